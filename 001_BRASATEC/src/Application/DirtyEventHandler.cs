@@ -1,0 +1,6 @@
+namespace BRASATEC.Application
+{
+    // The EventHandler delegate declaration
+
+    public delegate void DirtyEventHandler(object sender, DirtyEventArgs e);
+}

@@ -1,0 +1,9 @@
+namespace BRASATEC.Application
+{
+    public enum ErrorDisplayStatus
+    {
+        Hide = 0,
+        ShowChecking,
+        Show
+    }
+}

@@ -1,0 +1,4 @@
+namespace BRASATEC.Application
+{
+    public delegate void FileOperationHandler(string strFileName);
+}

@@ -1,0 +1,4 @@
+namespace BRASATEC.Application
+{
+    public delegate void FileStatusMonitorHandler(object sender, FileStatusMonitorArgs e);
+}

@@ -1,0 +1,10 @@
+namespace BRASATEC.Application
+{
+    public interface IRequireApplicationSettings
+    {
+        IApplicationSettings ApplicationSettings
+        {
+            set;
+        }
+    }
+}

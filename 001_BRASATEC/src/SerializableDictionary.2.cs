@@ -1,0 +1,6 @@
+using System.Xml.Schema;
+using System.Xml.Serialization;
+
+namespace BRASATEC
+{
+}

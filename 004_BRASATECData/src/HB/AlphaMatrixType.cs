@@ -1,0 +1,7 @@
+namespace BRASATEC.Data.HB {
+	public enum AlphaMatrixType {
+		Default,
+    CustomPrior,
+    Covariates
+	}
+}

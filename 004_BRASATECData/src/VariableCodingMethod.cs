@@ -1,0 +1,9 @@
+namespace BRASATEC.Data {
+	public enum VariableCodingMethod : int {
+		None,
+		Effects,
+		DummyTail,
+		DummyHead,
+		DummyFull
+	}
+}

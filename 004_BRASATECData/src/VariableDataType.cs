@@ -1,0 +1,10 @@
+namespace BRASATEC.Data {
+  public enum VariableDataType : int {
+    Categorical = 0,
+    Continuous,
+    UserSpecifiedContinuous,
+    Text,
+    CategoricalLogic,
+    ContinuousLogic
+  }
+}

@@ -1,0 +1,11 @@
+using BRASATEC.Data.Conjoint;
+
+namespace BRASATEC.Analysis.HB
+{
+    public enum EstimationResult
+    {
+        Success,
+        Canceled,
+        Failure,
+    }
+}
