@@ -17,9 +17,8 @@ namespace BRASATEC
         {
             if (formatter == null)
             {
-                int result = defaultvalue;
-                Int32.TryParse(str, out result);
-                return result;
+                int result;
+                return Int32.TryParse(str, out result) ? result : defaultvalue;
             }
             else
             {
@@ -62,9 +61,8 @@ namespace BRASATEC
         {
             if (formatter == null)
             {
-                double result = defaultvalue;
-                Double.TryParse(str, out result);
-                return result;
+                double result;
+                return Double.TryParse(str, out result) ? result : defaultvalue;
             }
             else
             {

@@ -51,7 +51,7 @@ namespace BRASATEC
         /// <typeparam name="T"></typeparam>
         /// <param name="description"></param>
         /// <returns></returns>
-        public static T FromDescription<T>(string description)
+        public static T FromDescription<T>(this string description)
         {
             foreach (T value in GetValues<T>())
             {

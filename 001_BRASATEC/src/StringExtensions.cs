@@ -284,7 +284,7 @@ namespace BRASATEC
         /// </summary>
         /// <param name="str"></param>
         /// <returns></returns>
-        public static string SafeTrim(string str)
+        public static string SafeTrim(this string str)
         {
             if (str == null)
             {

@@ -86,6 +86,7 @@ namespace BRASATEC.Application
 			//this should not throw exceptions, nor display errors or anything to the user:
 			try 
 			{
+				Directory.CreateDirectory(Path.GetDirectoryName(TrackingFilePath));
 				File.AppendAllText(TrackingFilePath, string.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3}\n", new object[] { DateTime.UtcNow.ToString("u", CultureInfo.InvariantCulture), product, id, message}));
 				//if the file is too long, save the data and erase the tracking data file:
 				FileInfo tempFile = new FileInfo(TrackingFilePath);

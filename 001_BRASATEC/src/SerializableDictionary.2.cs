@@ -1,6 +1,0 @@
-using System.Xml.Schema;
-using System.Xml.Serialization;
-
-namespace BRASATEC
-{
-}
