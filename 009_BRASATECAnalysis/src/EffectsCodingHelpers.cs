@@ -18,7 +18,7 @@ namespace BRASATEC.Analysis
         /// </summary>
         public static double[] Expand(this double[] adUtilities, Data.Conjoint.IAttributeModel model, bool bNonePresent)
         {
-            double[] adExpanded = new double[model.GetCodedParameterCount(VariableCodingMethod.DummyCode,true, bNonePresent)];
+            double[] adExpanded = new double[model.GetCodedParameterCount(VariableCodingMethod.Effects,true, bNonePresent)];
 
             int iUtilityIndex = 0;
             int iExpandedUtilityIndex = 0;
@@ -26,7 +26,7 @@ namespace BRASATEC.Analysis
             {
                 switch (model.GetAttributeCodingMethod(iAttribute))
                 {
-                    case Data.Conjoint.AttributeCodingMethod.DummyCode:
+                    case Data.Conjoint.AttributeCodingMethod.PartWorth:
                         double dRemainder = 0.0;
                         for (int iLevel = 0; iLevel < model.GetAttributeLevelCount(iAttribute) - 1; iLevel++)
                         {
@@ -73,8 +73,8 @@ namespace BRASATEC.Analysis
                     for (int iLevelB = 0; iLevelB < iLevelCountB; iLevelB++)
                     {
                         bool bCopyVariable = true;
-                        if (model.GetAttributeCodingMethod(iAttributeA) == Data.Conjoint.AttributeCodingMethod.DummyCode && iLevelA == iLevelCountA - 1) bCopyVariable = false;
-                        if (model.GetAttributeCodingMethod(iAttributeB) == Data.Conjoint.AttributeCodingMethod.DummyCode && iLevelB == iLevelCountB - 1) bCopyVariable = false;
+                        if (model.GetAttributeCodingMethod(iAttributeA) == Data.Conjoint.AttributeCodingMethod.PartWorth && iLevelA == iLevelCountA - 1) bCopyVariable = false;
+                        if (model.GetAttributeCodingMethod(iAttributeB) == Data.Conjoint.AttributeCodingMethod.PartWorth && iLevelB == iLevelCountB - 1) bCopyVariable = false;
 
                         if (bCopyVariable)
                         {
@@ -105,7 +105,7 @@ namespace BRASATEC.Analysis
                 }
 
                 iExpandedUtilityIndex = offset;
-                if (model.GetAttributeCodingMethod(iAttributeA) == Data.Conjoint.AttributeCodingMethod.DummyCode && model.GetAttributeCodingMethod(iAttributeB) == Data.Conjoint.AttributeCodingMethod.DummyCode)
+                if (model.GetAttributeCodingMethod(iAttributeA) == Data.Conjoint.AttributeCodingMethod.PartWorth && model.GetAttributeCodingMethod(iAttributeB) == Data.Conjoint.AttributeCodingMethod.PartWorth)
                 {
                     int iLastLevelA = iLevelCountA - 1;
                     int iLastLevelB = iLevelCountB - 1;
@@ -131,12 +131,12 @@ namespace BRASATEC.Analysis
                         }
                     }
                 }
-                else if (model.GetAttributeCodingMethod(iAttributeB) == Data.Conjoint.AttributeCodingMethod.DummyCode)
+                else if (model.GetAttributeCodingMethod(iAttributeB) == Data.Conjoint.AttributeCodingMethod.PartWorth)
                 {
                     adExpanded[iExpandedUtilityIndex + iLevelCountB - 1] = adOffsetsA[0];
                     iExpandedUtilityIndex += iLevelCountB;
                 }
-                else if (model.GetAttributeCodingMethod(iAttributeA) == Data.Conjoint.AttributeCodingMethod.DummyCode)
+                else if (model.GetAttributeCodingMethod(iAttributeA) == Data.Conjoint.AttributeCodingMethod.PartWorth)
                 {
                     adExpanded[iExpandedUtilityIndex + iLevelCountA - 1] = adOffsetsB[0];
                     iExpandedUtilityIndex += iLevelCountA;
@@ -168,7 +168,7 @@ namespace BRASATEC.Analysis
             {
                 switch (model.GetAttributeCodingMethod(iAttribute))
                 {
-                    case Data.Conjoint.AttributeCodingMethod.DummyCode:
+                    case Data.Conjoint.AttributeCodingMethod.PartWorth:
                         for (int iLevel = 0; iLevel < model.GetAttributeLevelCount(iAttribute) - 1; iLevel++)
                         {
                             adUtilities.Add(adExpandedUtilities[iExpandedUtilityIndex++]);
@@ -193,9 +193,9 @@ namespace BRASATEC.Analysis
 
                 model.GetInteraction(iInteraction, ref iAttributeA, ref iAttributeB);
 
-                if (model.GetAttributeCodingMethod(iAttributeA) == Data.Conjoint.AttributeCodingMethod.None || model.GetAttributeCodingMethod(iAttributeB) == Data.Conjoint.AttributeCodingMethod.None) continue;
+                if (model.GetAttributeCodingMethod(iAttributeA) == Data.Conjoint.AttributeCodingMethod.Excluded || model.GetAttributeCodingMethod(iAttributeB) == Data.Conjoint.AttributeCodingMethod.Excluded) continue;
 
-                if (model.GetAttributeCodingMethod(iAttributeA) == Data.Conjoint.AttributeCodingMethod.DummyCode && model.GetAttributeCodingMethod(iAttributeB) == Data.Conjoint.AttributeCodingMethod.DummyCode)
+                if (model.GetAttributeCodingMethod(iAttributeA) == Data.Conjoint.AttributeCodingMethod.PartWorth && model.GetAttributeCodingMethod(iAttributeB) == Data.Conjoint.AttributeCodingMethod.PartWorth)
                 {
                     for (int iLevelA = 0; iLevelA < model.GetAttributeLevelCount(iAttributeA) - 1; iLevelA++)
                     {
@@ -207,7 +207,7 @@ namespace BRASATEC.Analysis
                     }
                     iExpandedUtilityIndex += model.GetAttributeLevelCount(iAttributeB);
                 }
-                else if (model.GetAttributeCodingMethod(iAttributeA) == Data.Conjoint.AttributeCodingMethod.DummyCode)
+                else if (model.GetAttributeCodingMethod(iAttributeA) == Data.Conjoint.AttributeCodingMethod.PartWorth)
                 {
                     for (int iLevelA = 0; iLevelA < model.GetAttributeLevelCount(iAttributeA) - 1; iLevelA++)
                     {
@@ -215,7 +215,7 @@ namespace BRASATEC.Analysis
                     }
                     iExpandedUtilityIndex++;
                 }
-                else if (model.GetAttributeCodingMethod(iAttributeB) == Data.Conjoint.AttributeCodingMethod.DummyCode)
+                else if (model.GetAttributeCodingMethod(iAttributeB) == Data.Conjoint.AttributeCodingMethod.PartWorth)
                 {
                     for (int iLevelB = 0; iLevelB < model.GetAttributeLevelCount(iAttributeB) - 1; iLevelB++)
                     {
@@ -248,7 +248,7 @@ namespace BRASATEC.Analysis
             {
                 switch (model.GetAttributeCodingMethod(iAttribute))
                 {
-                    case Data.Conjoint.AttributeCodingMethod.DummyCode:
+                    case Data.Conjoint.AttributeCodingMethod.PartWorth:
                     case Data.Conjoint.AttributeCodingMethod.LinearSteps:
                         for (int iLevel = 0; iLevel < model.GetAttributeLevelCount(iAttribute); iLevel++)
                         {
@@ -287,7 +287,7 @@ namespace BRASATEC.Analysis
 
                 model.GetInteraction(iInteraction, ref iAttributeA, ref iAttributeB);
 
-                if (model.GetCodedParameterCount(iAttributeA, VariableCodingMethod.DummyCode,  true) > 1 && model.GetCodedParameterCount(iAttributeB, VariableCodingMethod.DummyCode,  true) > 1)
+                if (model.GetCodedParameterCount(iAttributeA, VariableCodingMethod.Effects,  true) > 1 && model.GetCodedParameterCount(iAttributeB, VariableCodingMethod.Effects,  true) > 1)
                 {
                     for (int iLevelA = 0; iLevelA < model.GetAttributeLevelCount(iAttributeA); iLevelA++)
                     {
@@ -297,14 +297,14 @@ namespace BRASATEC.Analysis
                         }
                     }
                 }
-                else if (model.GetCodedParameterCount(iAttributeA, VariableCodingMethod.DummyCode,  true) > 1)
+                else if (model.GetCodedParameterCount(iAttributeA, VariableCodingMethod.Effects,  true) > 1)
                 {
                     for (int iLevelA = 0; iLevelA < model.GetAttributeLevelCount(iAttributeA); iLevelA++)
                     {
                         asLabels.Add($"{model.GetAttributeLevelLabel(iAttributeA, iLevelA)} x {model.GetAttributeLabel(iAttributeB)}");
                     }
                 }
-                else if (model.GetCodedParameterCount(iAttributeB, VariableCodingMethod.DummyCode,  true) > 1)
+                else if (model.GetCodedParameterCount(iAttributeB, VariableCodingMethod.Effects,  true) > 1)
                 {
                     for (int iLevelB = 0; iLevelB < model.GetAttributeLevelCount(iAttributeB); iLevelB++)
                     {
@@ -335,7 +335,7 @@ namespace BRASATEC.Analysis
             {
                 switch (model.GetAttributeCodingMethod(iAttribute))
                 {
-                    case Data.Conjoint.AttributeCodingMethod.DummyCode:
+                    case Data.Conjoint.AttributeCodingMethod.PartWorth:
                         for (int iLevel = 0; iLevel < model.GetAttributeLevelCount(iAttribute) - 1; iLevel++)
                         {
                             if (bIncludeIndices)
@@ -386,26 +386,26 @@ namespace BRASATEC.Analysis
 
                 model.GetInteraction(iInteraction, ref iAttributeA, ref iAttributeB);
 
-                if (model.GetCodedParameterCount(iAttributeA, VariableCodingMethod.DummyCode, true) > 1 && model.GetCodedParameterCount(iAttributeB, VariableCodingMethod.DummyCode, true) > 1)
+                if (model.GetCodedParameterCount(iAttributeA, VariableCodingMethod.Effects, true) > 1 && model.GetCodedParameterCount(iAttributeB, VariableCodingMethod.Effects, true) > 1)
                 {
-                    for (int iLevelA = 0; iLevelA < model.GetCodedParameterCount(iAttributeA, VariableCodingMethod.DummyCode, false); iLevelA++)
+                    for (int iLevelA = 0; iLevelA < model.GetCodedParameterCount(iAttributeA, VariableCodingMethod.Effects, false); iLevelA++)
                     {
-                        for (int iLevelB = 0; iLevelB < model.GetCodedParameterCount(iAttributeB, VariableCodingMethod.DummyCode, false); iLevelB++)
+                        for (int iLevelB = 0; iLevelB < model.GetCodedParameterCount(iAttributeB, VariableCodingMethod.Effects, false); iLevelB++)
                         {
                             asLabels.Add($"{model.GetAttributeLevelLabel(iAttributeA, iLevelA)} x {model.GetAttributeLevelLabel(iAttributeB, iLevelB)}");
                         }
                     }
                 }
-                else if (model.GetCodedParameterCount(iAttributeA, VariableCodingMethod.DummyCode, true) > 1)
+                else if (model.GetCodedParameterCount(iAttributeA, VariableCodingMethod.Effects, true) > 1)
                 {
-                    for (int iLevelA = 0; iLevelA < model.GetCodedParameterCount(iAttributeA, VariableCodingMethod.DummyCode, false); iLevelA++)
+                    for (int iLevelA = 0; iLevelA < model.GetCodedParameterCount(iAttributeA, VariableCodingMethod.Effects, false); iLevelA++)
                     {
                         asLabels.Add($"{model.GetAttributeLevelLabel(iAttributeA, iLevelA)} x {model.GetAttributeLabel(iAttributeB)}");
                     }
                 }
-                else if (model.GetCodedParameterCount(iAttributeB, VariableCodingMethod.DummyCode, true) > 1)
+                else if (model.GetCodedParameterCount(iAttributeB, VariableCodingMethod.Effects, true) > 1)
                 {
-                    for (int iLevelB = 0; iLevelB < model.GetCodedParameterCount(iAttributeB, VariableCodingMethod.DummyCode, false); iLevelB++)
+                    for (int iLevelB = 0; iLevelB < model.GetCodedParameterCount(iAttributeB, VariableCodingMethod.Effects, false); iLevelB++)
                     {
                         asLabels.Add($"{model.GetAttributeLabel(iAttributeA)} x {model.GetAttributeLevelLabel(iAttributeB, iLevelB)}");
                     }

@@ -50,9 +50,9 @@ namespace BRASATEC.Analysis
             {
                 switch (_model.GetAttributeCodingMethod(iAtt))
                 {
-                    case AttributeCodingMethod.Continuous:
+                    case AttributeCodingMethod.Excluded:
                         break;
-                    case AttributeCodingMethod.MultinomialEffectsCoding:
+                    case AttributeCodingMethod.PartWorth:
                     case AttributeCodingMethod.FixedPriceSeries:
                         _parameterCount[iAtt] = _model.GetAttributeLevelCount(iAtt) - 1;
                         _interactionStartingIdx += _model.GetAttributeLevelCount(iAtt) - 1;
@@ -75,9 +75,9 @@ namespace BRASATEC.Analysis
                     {
                         switch (_model.GetAttributeCodingMethod(iPrevAtt))
                         {
-                            case AttributeCodingMethod.Continuous:
+                            case AttributeCodingMethod.Excluded:
                                 continue;
-                            case AttributeCodingMethod.MultinomialEffectsCoding:
+                            case AttributeCodingMethod.PartWorth:
                             case AttributeCodingMethod.FixedPriceSeries:
                                 _attributeIndices[iAtt] += _model.GetAttributeLevelCount(iPrevAtt) - 1;
                                 continue;
@@ -114,7 +114,7 @@ namespace BRASATEC.Analysis
 
                 switch (_model.GetAttributeCodingMethod(iAtt))
                 {
-                    case AttributeCodingMethod.MultinomialEffectsCoding:
+                    case AttributeCodingMethod.PartWorth:
                         if (iLev < _model.GetAttributeLevelCount(iAtt) - 1) //Last level is not estimated, it is the negative sum of the other levels
                         {
                             iResult = _attributeIndices[iAtt] + iLev;
@@ -128,7 +128,7 @@ namespace BRASATEC.Analysis
                     case AttributeCodingMethod.FixedPriceSeries:
                         iResult = _attributeIndices[iAtt] + iLev;
                         break;
-                    case AttributeCodingMethod.Continuous:
+                    case AttributeCodingMethod.Excluded:
                         break;
                 }
 

@@ -49,9 +49,9 @@ namespace BRASATEC.Analysis
             {
                 switch (_model.GetAttributeCodingMethod(iAtt))
                 {
-                    case AttributeCodingMethod.Continuous:
+                    case AttributeCodingMethod.Excluded:
                         break;
-                    case AttributeCodingMethod.MultinomialEffectsCoding:
+                    case AttributeCodingMethod.PartWorth:
                     case AttributeCodingMethod.FixedPriceSeries:
                         _parameterCount[iAtt] = _model.GetAttributeLevelCount(iAtt);
                         _interactionStartingIdx += _model.GetAttributeLevelCount(iAtt);
@@ -74,9 +74,9 @@ namespace BRASATEC.Analysis
                     {
                         switch (_model.GetAttributeCodingMethod(iPrevAtt))
                         {
-                            case AttributeCodingMethod.Continuous:
+                            case AttributeCodingMethod.Excluded:
                                 continue;
-                            case AttributeCodingMethod.MultinomialEffectsCoding:
+                            case AttributeCodingMethod.PartWorth:
                             case AttributeCodingMethod.FixedPriceSeries:
                                 _attributeIndices[iAtt] += _model.GetAttributeLevelCount(iPrevAtt);
                                 continue;
@@ -113,7 +113,7 @@ namespace BRASATEC.Analysis
 
                 switch (_model.GetAttributeCodingMethod(iAtt))
                 {
-                    case AttributeCodingMethod.MultinomialEffectsCoding:
+                    case AttributeCodingMethod.PartWorth:
                         if (iLev < _model.GetAttributeLevelCount(iAtt))
                         {
                             iResult = _attributeIndices[iAtt] + iLev;
@@ -127,7 +127,7 @@ namespace BRASATEC.Analysis
                     case AttributeCodingMethod.FixedPriceSeries:
                         iResult = _attributeIndices[iAtt] + iLev;
                         break;
-                    case AttributeCodingMethod.Continuous:
+                    case AttributeCodingMethod.Excluded:
                         break;
                 }
 

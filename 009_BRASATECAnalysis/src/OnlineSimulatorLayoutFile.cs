@@ -80,7 +80,7 @@ namespace BRASATEC.Analysis
 
                     switch (modelinfo.GetAttributeCodingMethod(iAtt))
                     {
-                        case AttributeCodingMethod.MultinomialEffectsCoding:
+                        case AttributeCodingMethod.PartWorth:
                             xtw.WriteAttributeString("coding", "partworth");
                             break;
                         case AttributeCodingMethod.Linear:
@@ -91,7 +91,7 @@ namespace BRASATEC.Analysis
                         case AttributeCodingMethod.ReverseBrownsLinear:
                         case AttributeCodingMethod.FixedPriceSeries:
                             throw new Exception("This attribute coding is unsupported at this time.");
-                        case AttributeCodingMethod.Continuous:
+                        case AttributeCodingMethod.Excluded:
                             xtw.WriteAttributeString("coding", "excluded");
                             break;
                         default:
@@ -102,7 +102,7 @@ namespace BRASATEC.Analysis
 
                     switch (modelinfo.GetAttributeCodingMethod(iAtt))
                     {
-                        case AttributeCodingMethod.MultinomialEffectsCoding:
+                        case AttributeCodingMethod.PartWorth:
                             #region MultinomialEffectsCoding
 
                             for (int iLev = 0; iLev < modelinfo.GetAttributeLevelCount(iAtt); iLev++)
@@ -133,7 +133,7 @@ namespace BRASATEC.Analysis
                         case AttributeCodingMethod.ReverseBrownsLinear:
                         case AttributeCodingMethod.FixedPriceSeries:
                             throw new Exception("This attribute coding is unsupported at this time.");
-                        case AttributeCodingMethod.Continuous:
+                        case AttributeCodingMethod.Excluded:
                             #region Continuous
 
                             for (int iLev = 0; iLev < modelinfo.GetAttributeLevelCount(iAtt); iLev++)
@@ -166,9 +166,9 @@ namespace BRASATEC.Analysis
 
                     switch (modelinfo.GetAttributeCodingMethod(iAtt1))
                     {
-                        case AttributeCodingMethod.Continuous:
+                        case AttributeCodingMethod.Excluded:
                             continue; //Continuous does not make sense with interactions
-                        case AttributeCodingMethod.MultinomialEffectsCoding:
+                        case AttributeCodingMethod.PartWorth:
                         case AttributeCodingMethod.FixedPriceSeries:
                             iNoTerms1 = modelinfo.GetAttributeLevelCount(iAtt1);
                             break;
@@ -182,9 +182,9 @@ namespace BRASATEC.Analysis
 
                     switch (modelinfo.GetAttributeCodingMethod(iAtt2))
                     {
-                        case AttributeCodingMethod.Continuous:
+                        case AttributeCodingMethod.Excluded:
                             continue; //Continuous does not make sense with interactions
-                        case AttributeCodingMethod.MultinomialEffectsCoding:
+                        case AttributeCodingMethod.PartWorth:
                         case AttributeCodingMethod.FixedPriceSeries:
                             iNoTerms2 = modelinfo.GetAttributeLevelCount(iAtt2);
                             break;

@@ -71,7 +71,7 @@ namespace BRASATEC.Analysis
             for (int a = 0, v = 0; a < modelinfo.AttributeCount; a++)
             {
                 adImportances[a] = 0;
-                if (modelinfo.GetAttributeCodingMethod(a) == AttributeCodingMethod.CategoricalEffects)
+                if (modelinfo.GetAttributeCodingMethod(a) == AttributeCodingMethod.PartWorth)
                 {
                     double minUtility = adUtilities[v], maxUtility = adUtilities[v];
                     int ic = modelinfo.GetAttributeLevelCount(a);
@@ -84,7 +84,7 @@ namespace BRASATEC.Analysis
                     dTotal += adImportances[a];
                     iVaryingCount++;
                 }
-                else if (modelinfo.GetAttributeCodingMethod(a) != AttributeCodingMethod.None)
+                else if (modelinfo.GetAttributeCodingMethod(a) != AttributeCodingMethod.Excluded)
                 {
                     double xmin = modelinfo.GetAttributeLevelValue(a, 0);
                     double xmax = modelinfo.GetAttributeLevelValue(a, 0);
@@ -125,7 +125,7 @@ namespace BRASATEC.Analysis
             UtilityConvert us = new UtilityConvert();
             us._model = modelinfo;
             us._noneOption = bNoneOption;
-            us._variableCount = modelinfo.GetCodedParameterCount(VariableCodingMethod.Categorical, true, bNoneOption);
+            us._variableCount = modelinfo.GetCodedParameterCount(VariableCodingMethod.DummyFull, true, bNoneOption);
             return us;
         }
 
@@ -229,7 +229,7 @@ namespace BRASATEC.Analysis
                     for (int a = 0, v = 0; a < n; a++)
                     {
                         adTransformed[a] = 0.0;
-                        if (_model.GetAttributeCodingMethod(a) == AttributeCodingMethod.CategoricalEffects)
+                        if (_model.GetAttributeCodingMethod(a) == AttributeCodingMethod.PartWorth)
                         {
                             double minUtility = adUtilities[v], maxUtility = adUtilities[v];
                             int ic = _model.GetAttributeLevelCount(a);
@@ -242,7 +242,7 @@ namespace BRASATEC.Analysis
                             dTotal += adTransformed[a];
                             iVaryingCount++;
                         }
-                        else if (_model.GetAttributeCodingMethod(a) != AttributeCodingMethod.None)
+                        else if (_model.GetAttributeCodingMethod(a) != AttributeCodingMethod.Excluded)
                         {
                             double xmin = _model.GetAttributeLevelValue(a, 0);
                             double xmax = _model.GetAttributeLevelValue(a, 0);
@@ -322,8 +322,8 @@ namespace BRASATEC.Analysis
             {
                 switch (_model.GetAttributeCodingMethod(a))
                 {
-                    case AttributeCodingMethod.None: break;
-                    case AttributeCodingMethod.CategoricalEffects:
+                    case AttributeCodingMethod.Excluded: break;
+                    case AttributeCodingMethod.PartWorth:
                     case AttributeCodingMethod.CategoricalDummy:
                         {
                             double dAvg = 0;
@@ -343,7 +343,7 @@ namespace BRASATEC.Analysis
                         }
                     case AttributeCodingMethod.Covariate: v += 1; break;
                     case AttributeCodingMethod.Linear: v += 1; break;
-                    case AttributeCodingMethod.Logarithm: v += 1; break;
+                    case AttributeCodingMethod.LogLinear: v += 1; break;
                 }
             }
 
@@ -380,10 +380,10 @@ namespace BRASATEC.Analysis
             {
                 switch (_model.GetAttributeCodingMethod(a))
                 {
-                    case AttributeCodingMethod.None: break;
+                    case AttributeCodingMethod.Excluded: break;
                     case AttributeCodingMethod.Covariate: break;
                     case AttributeCodingMethod.CategoricalDummy: break;
-                    case AttributeCodingMethod.CategoricalEffects:
+                    case AttributeCodingMethod.PartWorth:
                         {
                             double dMin = adUtilities[v];
                             int ic = _model.GetAttributeLevelCount(a);
@@ -399,7 +399,7 @@ namespace BRASATEC.Analysis
                             break;
                         }
                     case AttributeCodingMethod.Linear: v += 1; break;
-                    case AttributeCodingMethod.Logarithm: v += 1; break;
+                    case AttributeCodingMethod.LogLinear: v += 1; break;
                 }
             }
 
@@ -432,7 +432,7 @@ namespace BRASATEC.Analysis
             double attributeCount = 0;
             for (int a = 0, v = 0; a < _model.AttributeCount; a++)
             {
-                if (_model.GetAttributeCodingMethod(a) == AttributeCodingMethod.CategoricalEffects)
+                if (_model.GetAttributeCodingMethod(a) == AttributeCodingMethod.PartWorth)
                 {
                     for (int i = 0, ic = _model.GetAttributeLevelCount(a); i < ic; i++)
                     {
@@ -440,7 +440,7 @@ namespace BRASATEC.Analysis
                     }
                 }
 
-                if (_model.GetAttributeCodingMethod(a) != AttributeCodingMethod.None)
+                if (_model.GetAttributeCodingMethod(a) != AttributeCodingMethod.Excluded)
                 {
                     attributeCount++;
                 }
@@ -464,7 +464,7 @@ namespace BRASATEC.Analysis
             double attributeCount = 0;
             for (int a = 0, v = 0; a < _model.AttributeCount; a++)
             {
-                if (_model.GetAttributeCodingMethod(a) == AttributeCodingMethod.CategoricalEffects)
+                if (_model.GetAttributeCodingMethod(a) == AttributeCodingMethod.PartWorth)
                 {
                     double min = adUtilities[v], max = adUtilities[v];
                     int ic = _model.GetAttributeLevelCount(a);
@@ -475,7 +475,7 @@ namespace BRASATEC.Analysis
                     }
                     dTotal += max - min;
                 }
-                else if (_model.GetAttributeCodingMethod(a) != AttributeCodingMethod.None)
+                else if (_model.GetAttributeCodingMethod(a) != AttributeCodingMethod.Excluded)
                 {
                     double min = _model.GetAttributeLevelValue(a, 0);
                     double max = _model.GetAttributeLevelValue(a, 0);
@@ -487,7 +487,7 @@ namespace BRASATEC.Analysis
                     dTotal += (max - min) * Math.Abs(adUtilities[v++]);
                 }
 
-                if (_model.GetAttributeCodingMethod(a) != AttributeCodingMethod.None)
+                if (_model.GetAttributeCodingMethod(a) != AttributeCodingMethod.Excluded)
                 {
                     attributeCount++;
                 }
@@ -511,7 +511,7 @@ namespace BRASATEC.Analysis
             double attributeCount = 0;
             for (int a = 0, v = 0; a < _model.AttributeCount; a++)
             {
-                if (_model.GetAttributeCodingMethod(a) == AttributeCodingMethod.CategoricalEffects)
+                if (_model.GetAttributeCodingMethod(a) == AttributeCodingMethod.PartWorth)
                 {
                     double min = adUtilities[v], max = adUtilities[v];
                     int ic = _model.GetAttributeLevelCount(a);
@@ -522,7 +522,7 @@ namespace BRASATEC.Analysis
                     }
                     dTotal += max - min;
                 }
-                else if (_model.GetAttributeCodingMethod(a) != AttributeCodingMethod.None)
+                else if (_model.GetAttributeCodingMethod(a) != AttributeCodingMethod.Excluded)
                 {
                     double min = _model.GetAttributeLevelValue(a, 0);
                     double max = _model.GetAttributeLevelValue(a, 0);
@@ -534,7 +534,7 @@ namespace BRASATEC.Analysis
                     dTotal += (max - min) * Math.Abs(adUtilities[v++]);
                 }
 
-                if (_model.GetAttributeCodingMethod(a) != AttributeCodingMethod.None)
+                if (_model.GetAttributeCodingMethod(a) != AttributeCodingMethod.Excluded)
                 {
                     attributeCount++;
                 }

@@ -112,9 +112,9 @@ namespace BRASATEC.Analysis
             return x*sig;
         }
 
-        public double DrawNormal(double mu, double sigma)
+        public double DrawNormal(double mu, double variance)
         {
-            return mu + DrawNormal() * sigma;
+            return mu + DrawNormal() * Math.Sqrt(variance);
         }
 
 

@@ -13,5 +13,29 @@ namespace BRASATEC.Data.Conjoint {
     [Description("Piecewise")]
     Piecewise, 
     [Description("Excluded")]
-    Excluded }
+    Excluded,
+    [Description("Categorical dummy")]
+    CategoricalDummy,
+    [Description("Covariate")]
+    Covariate,
+    [Description("Linear count")]
+    LinearCount,
+    [Description("Linear count nonzero")]
+    LinearCountNonzero,
+    [Description("Linear coded")]
+    LinearCoded,
+    [Description("Linear steps")]
+    LinearSteps,
+    [Description("Reverse Browns linear")]
+    ReverseBrownsLinear,
+    [Description("Fixed price series")]
+    FixedPriceSeries,
+    [Description("Polynomial")]
+    Polynomial,
+    [Description("Non-informative")]
+    NonInformative,
+    [Description("Price")]
+    Price,
+    [Description("Constant")]
+    Constant }
 }

@@ -1,6 +1,4 @@
 using Data = BRASATEC.Data;
-using DataExt = BRASATEC.Data.Extensions;
-using BRASATEC.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,7 +14,7 @@ namespace BRASATEC.Data.Conjoint
     /// and the methods used to encode these variables into regressor sets used for model development (also known as
     /// statistical design variables). 
     /// </summary>
-    public class AttributeModel : AttributeTable, IAttributeModel
+    public class AttributeModel : AttributeTable, IAttributeModel, BRASATEC.Application.ISupportErrorQueries
     {
         /// <summary>
         /// Sequence of unordered attribute interactions
@@ -99,11 +97,23 @@ namespace BRASATEC.Data.Conjoint
                     switch (coding)
                     {
                         case AttributeCodingMethod.PartWorth:
+                        case AttributeCodingMethod.CategoricalDummy:
+                        case AttributeCodingMethod.FixedPriceSeries:
+                        case AttributeCodingMethod.LinearSteps:
+                        case AttributeCodingMethod.NonInformative:
                         case AttributeCodingMethod.Excluded:
                             newtypes.Add(VariableDataType.Categorical);
                             break;
                         case AttributeCodingMethod.Linear:
                         case AttributeCodingMethod.LogLinear:
+                        case AttributeCodingMethod.Covariate:
+                        case AttributeCodingMethod.LinearCount:
+                        case AttributeCodingMethod.LinearCountNonzero:
+                        case AttributeCodingMethod.LinearCoded:
+                        case AttributeCodingMethod.ReverseBrownsLinear:
+                        case AttributeCodingMethod.Polynomial:
+                        case AttributeCodingMethod.Price:
+                        case AttributeCodingMethod.Constant:
                         case AttributeCodingMethod.Piecewise:
                             newtypes.Add(VariableDataType.Continuous);
                             break;
@@ -253,12 +263,24 @@ namespace BRASATEC.Data.Conjoint
             switch (GetAttributeCodingMethod(iAtt))
             {
                 case AttributeCodingMethod.PartWorth:
+                case AttributeCodingMethod.CategoricalDummy:
+                case AttributeCodingMethod.FixedPriceSeries:
+                case AttributeCodingMethod.LinearSteps:
+                case AttributeCodingMethod.NonInformative:
                     return String.Format("{0} [{1}, {2} levels]", strlabel, GetAttributeCodingMethod(iAtt).ToDescription(), GetAttributeLevelCount(iAtt));
                 case AttributeCodingMethod.Excluded:
                 case AttributeCodingMethod.Piecewise:
                 case AttributeCodingMethod.UserSpecified:
                 case AttributeCodingMethod.Linear:
                 case AttributeCodingMethod.LogLinear:
+                case AttributeCodingMethod.Covariate:
+                case AttributeCodingMethod.LinearCount:
+                case AttributeCodingMethod.LinearCountNonzero:
+                case AttributeCodingMethod.LinearCoded:
+                case AttributeCodingMethod.ReverseBrownsLinear:
+                case AttributeCodingMethod.Polynomial:
+                case AttributeCodingMethod.Price:
+                case AttributeCodingMethod.Constant:
                     return String.Format("{0} [{1}]", strlabel, GetAttributeCodingMethod(iAtt).ToDescription());
             }
             throw new Exception("The attribute coding method is invalid.");
@@ -433,11 +455,23 @@ namespace BRASATEC.Data.Conjoint
             switch (GetAttributeCodingMethod(iAtt1))
             {
                 case AttributeCodingMethod.PartWorth:
+                case AttributeCodingMethod.CategoricalDummy:
+                case AttributeCodingMethod.FixedPriceSeries:
+                case AttributeCodingMethod.LinearSteps:
+                case AttributeCodingMethod.NonInformative:
                     c1 = _attributes[iAtt1].LevelCount;
                     break;
                 case AttributeCodingMethod.Linear:
                 case AttributeCodingMethod.UserSpecified:
                 case AttributeCodingMethod.LogLinear:
+                case AttributeCodingMethod.Covariate:
+                case AttributeCodingMethod.LinearCount:
+                case AttributeCodingMethod.LinearCountNonzero:
+                case AttributeCodingMethod.LinearCoded:
+                case AttributeCodingMethod.ReverseBrownsLinear:
+                case AttributeCodingMethod.Polynomial:
+                case AttributeCodingMethod.Price:
+                case AttributeCodingMethod.Constant:
                     c1 = 1;
                     break;
                 case AttributeCodingMethod.Piecewise:
@@ -447,11 +481,23 @@ namespace BRASATEC.Data.Conjoint
             switch (GetAttributeCodingMethod(iAtt2))
             {
                 case AttributeCodingMethod.PartWorth:
+                case AttributeCodingMethod.CategoricalDummy:
+                case AttributeCodingMethod.FixedPriceSeries:
+                case AttributeCodingMethod.LinearSteps:
+                case AttributeCodingMethod.NonInformative:
                     c2 = _attributes[iAtt2].LevelCount;
                     break;
                 case AttributeCodingMethod.Linear:
                 case AttributeCodingMethod.UserSpecified:
                 case AttributeCodingMethod.LogLinear:
+                case AttributeCodingMethod.Covariate:
+                case AttributeCodingMethod.LinearCount:
+                case AttributeCodingMethod.LinearCountNonzero:
+                case AttributeCodingMethod.LinearCoded:
+                case AttributeCodingMethod.ReverseBrownsLinear:
+                case AttributeCodingMethod.Polynomial:
+                case AttributeCodingMethod.Price:
+                case AttributeCodingMethod.Constant:
                     c2 = 1;
                     break;
                 case AttributeCodingMethod.Piecewise:
@@ -486,12 +532,24 @@ namespace BRASATEC.Data.Conjoint
             switch (GetAttributeCodingMethod(iAtt1))
             {
                 case AttributeCodingMethod.PartWorth:
+                case AttributeCodingMethod.CategoricalDummy:
+                case AttributeCodingMethod.FixedPriceSeries:
+                case AttributeCodingMethod.LinearSteps:
+                case AttributeCodingMethod.NonInformative:
                 case AttributeCodingMethod.Piecewise:
                     vlabels1.AddRange(GetAttributeLevelLabels(iAtt1));
                     break;
                 case AttributeCodingMethod.Linear:
                 case AttributeCodingMethod.UserSpecified:
                 case AttributeCodingMethod.LogLinear:
+                case AttributeCodingMethod.Covariate:
+                case AttributeCodingMethod.LinearCount:
+                case AttributeCodingMethod.LinearCountNonzero:
+                case AttributeCodingMethod.LinearCoded:
+                case AttributeCodingMethod.ReverseBrownsLinear:
+                case AttributeCodingMethod.Polynomial:
+                case AttributeCodingMethod.Price:
+                case AttributeCodingMethod.Constant:
                     vlabels1.Add(GetAttributeLabel(iAtt1));
                     break;
                 default:
@@ -502,12 +560,24 @@ namespace BRASATEC.Data.Conjoint
             switch (GetAttributeCodingMethod(iAtt2))
             {
                 case AttributeCodingMethod.PartWorth:
+                case AttributeCodingMethod.CategoricalDummy:
+                case AttributeCodingMethod.FixedPriceSeries:
+                case AttributeCodingMethod.LinearSteps:
+                case AttributeCodingMethod.NonInformative:
                 case AttributeCodingMethod.Piecewise:
                     vlabels2.AddRange(GetAttributeLevelLabels(iAtt2));
                     break;
                 case AttributeCodingMethod.Linear:
                 case AttributeCodingMethod.UserSpecified:
                 case AttributeCodingMethod.LogLinear:
+                case AttributeCodingMethod.Covariate:
+                case AttributeCodingMethod.LinearCount:
+                case AttributeCodingMethod.LinearCountNonzero:
+                case AttributeCodingMethod.LinearCoded:
+                case AttributeCodingMethod.ReverseBrownsLinear:
+                case AttributeCodingMethod.Polynomial:
+                case AttributeCodingMethod.Price:
+                case AttributeCodingMethod.Constant:
                     vlabels2.Add(GetAttributeLabel(iAtt2));
                     break;
                 default:
@@ -556,6 +626,10 @@ namespace BRASATEC.Data.Conjoint
             switch (GetAttributeCodingMethod(iAtt))
             {
                 case AttributeCodingMethod.PartWorth:
+                case AttributeCodingMethod.CategoricalDummy:
+                case AttributeCodingMethod.FixedPriceSeries:
+                case AttributeCodingMethod.LinearSteps:
+                case AttributeCodingMethod.NonInformative:
                 case AttributeCodingMethod.Piecewise:
                     return Attributes[iAtt].LevelCount - ((bExpanded || varcoding == VariableCodingMethod.DummyFull) ? 0 : 1);
                 case AttributeCodingMethod.Excluded:
@@ -563,6 +637,14 @@ namespace BRASATEC.Data.Conjoint
                 case AttributeCodingMethod.UserSpecified:
                 case AttributeCodingMethod.Linear:
                 case AttributeCodingMethod.LogLinear:
+                case AttributeCodingMethod.Covariate:
+                case AttributeCodingMethod.LinearCount:
+                case AttributeCodingMethod.LinearCountNonzero:
+                case AttributeCodingMethod.LinearCoded:
+                case AttributeCodingMethod.ReverseBrownsLinear:
+                case AttributeCodingMethod.Polynomial:
+                case AttributeCodingMethod.Price:
+                case AttributeCodingMethod.Constant:
                     return 1;
             }
             throw new Exception("An invalid attribute coding was specified");
@@ -590,12 +672,24 @@ namespace BRASATEC.Data.Conjoint
                 switch (GetAttributeCodingMethod(interaction.Attribute1))
                 {
                     case AttributeCodingMethod.PartWorth:
+                    case AttributeCodingMethod.CategoricalDummy:
+                    case AttributeCodingMethod.FixedPriceSeries:
+                    case AttributeCodingMethod.LinearSteps:
+                    case AttributeCodingMethod.NonInformative:
                     case AttributeCodingMethod.Piecewise:
                         nparms1 = _attributes[interaction.Attribute1].LevelCount - expadd;
                         break;
                     case AttributeCodingMethod.Linear:
                     case AttributeCodingMethod.UserSpecified:
                     case AttributeCodingMethod.LogLinear:
+                    case AttributeCodingMethod.Covariate:
+                    case AttributeCodingMethod.LinearCount:
+                    case AttributeCodingMethod.LinearCountNonzero:
+                    case AttributeCodingMethod.LinearCoded:
+                    case AttributeCodingMethod.ReverseBrownsLinear:
+                    case AttributeCodingMethod.Polynomial:
+                    case AttributeCodingMethod.Price:
+                    case AttributeCodingMethod.Constant:
                         nparms1 = 1;
                         break;
                     case AttributeCodingMethod.Excluded:
@@ -605,12 +699,24 @@ namespace BRASATEC.Data.Conjoint
                 switch (GetAttributeCodingMethod(interaction.Attribute2))
                 {
                     case AttributeCodingMethod.PartWorth:
+                    case AttributeCodingMethod.CategoricalDummy:
+                    case AttributeCodingMethod.FixedPriceSeries:
+                    case AttributeCodingMethod.LinearSteps:
+                    case AttributeCodingMethod.NonInformative:
                     case AttributeCodingMethod.Piecewise:
                         nparms2 = _attributes[interaction.Attribute2].LevelCount - expadd;
                         break;
                     case AttributeCodingMethod.Linear:
                     case AttributeCodingMethod.UserSpecified:
                     case AttributeCodingMethod.LogLinear:
+                    case AttributeCodingMethod.Covariate:
+                    case AttributeCodingMethod.LinearCount:
+                    case AttributeCodingMethod.LinearCountNonzero:
+                    case AttributeCodingMethod.LinearCoded:
+                    case AttributeCodingMethod.ReverseBrownsLinear:
+                    case AttributeCodingMethod.Polynomial:
+                    case AttributeCodingMethod.Price:
+                    case AttributeCodingMethod.Constant:
                         nparms2 = 1;
                         break;
                     case AttributeCodingMethod.Excluded:
@@ -643,12 +749,24 @@ namespace BRASATEC.Data.Conjoint
                         case AttributeCodingMethod.UserSpecified:
                             break;  // nothing to check at this time
                         case AttributeCodingMethod.LogLinear:
+                        case AttributeCodingMethod.Covariate:
+                        case AttributeCodingMethod.LinearCount:
+                        case AttributeCodingMethod.LinearCountNonzero:
+                        case AttributeCodingMethod.LinearCoded:
+                        case AttributeCodingMethod.ReverseBrownsLinear:
+                        case AttributeCodingMethod.Polynomial:
+                        case AttributeCodingMethod.Price:
+                        case AttributeCodingMethod.Constant:
                             break;  // nothing to check at this time
                         case AttributeCodingMethod.Piecewise:
                             break;  // nothing to check at this time
                         case AttributeCodingMethod.Excluded:
                             break;  // nothing to check at this time
                         case AttributeCodingMethod.PartWorth:
+                        case AttributeCodingMethod.CategoricalDummy:
+                        case AttributeCodingMethod.FixedPriceSeries:
+                        case AttributeCodingMethod.LinearSteps:
+                        case AttributeCodingMethod.NonInformative:
                             if (attr.LevelCount < 2)
                             {
                                 lst.Add("Error: '{0}' [Part Worth] requires at least two levels to be defined.", attr.Label);

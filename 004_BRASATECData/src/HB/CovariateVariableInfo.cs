@@ -1,4 +1,3 @@
-using BRASATEC.Extensions;
 using System;
 using System.Xml.Serialization;
 

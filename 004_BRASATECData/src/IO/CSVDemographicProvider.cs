@@ -85,10 +85,10 @@ namespace BRASATEC.Data.IO
 			using(var writer=CSVFileWriter.Create(DemographicsFile, _locale))
 			{
 				var labels=DemographicVariables.Select(v => v.Label);
-				writer.AddLine(Merge(RespondentIDLabel, labels));
+				writer.AddLine(Merge(RespondentIDLabel, labels).ToArray());
 				foreach(var id in RespondentIDs)
 				{
-					writer.AddLine(Merge(id, _respondents[id].GetValuesAsOrderedArray(labels, false)));
+					writer.AddLine(Merge(id, _respondents[id].GetValuesAsOrderedArray(labels, false)).ToArray());
 				}
 			}
 		}

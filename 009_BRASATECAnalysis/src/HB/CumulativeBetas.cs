@@ -7,7 +7,6 @@
  * mapped store overwrites the record with the draw as count 1; otherwise both stores add to what
  * is held.
  */
-using BRASATEC.Analysis.HB.IPC;
 using System.Linq;
 using System.IO.MemoryMappedFiles;
 

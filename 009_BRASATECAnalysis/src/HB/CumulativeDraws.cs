@@ -4,7 +4,6 @@
  * and a pair of dictionaries otherwise. Set writes a pair, and Get copies it back into the
  * caller's beta array, which must hold at least the beta count.
  */
-using BRASATEC.Analysis.HB.IPC;
 using System;
 using System.Collections.Generic;
 using System.IO.MemoryMappedFiles;

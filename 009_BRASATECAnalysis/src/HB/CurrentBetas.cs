@@ -6,7 +6,6 @@
  * these must be at least as long as the covariate and beta counts. Writes either replace the whole
  * record or only the log-likelihood and betas, leaving Z as it was.
  */
-using BRASATEC.Analysis.HB.IPC;
 using System;
 using System.Collections.Generic;
 using System.IO.MemoryMappedFiles;

@@ -8,14 +8,14 @@ namespace BRASATEC.Analysis.HB
   {
     public static double[][] Effects(double priorvariance, IAttributeModel modelinfo, bool includenone)
     {
-      double[][] aadCov = CollectionExtensions.AllocateMatrix<double>(modelinfo.GetCodedParameterCount(VariableCodingMethod.CategoricalEffects, false, includenone));
+      double[][] aadCov = CollectionExtensions.AllocateMatrix<double>(modelinfo.GetCodedParameterCount(VariableCodingMethod.Effects, false, includenone));
 
       int i = 0;
       for (int j = 0; j < modelinfo.AttributeCount; j++)
       {
         switch (modelinfo.GetAttributeCodingMethod(j))
         {
-          case AttributeCodingMethod.CategoricalEffects:  // diagonal of all (p-1) terms with off diagonal of -1/p.
+          case AttributeCodingMethod.PartWorth:  // diagonal of all (p-1) terms with off diagonal of -1/p.
             {
               int levelcount = modelinfo.GetAttributeLevelCount(j);
               for (int k = 0; k < levelcount - 1; k++)
@@ -34,7 +34,7 @@ namespace BRASATEC.Analysis.HB
               break;
             }
           case AttributeCodingMethod.Linear:
-          case AttributeCodingMethod.Logarithm:
+          case AttributeCodingMethod.LogLinear:
           case AttributeCodingMethod.Covariate:
             aadCov[i][i] = priorvariance;
             i += 1;
@@ -54,8 +54,8 @@ namespace BRASATEC.Analysis.HB
         for (int k = j + 1; k < modelinfo.AttributeCount; k++)
           if (modelinfo.DoesInteractionExist(j, k))
           {
-            int rows = modelinfo.GetCodedParameterCount(j, VariableCodingMethod.CategoricalEffects, false);
-            int columns = modelinfo.GetCodedParameterCount(k, VariableCodingMethod.CategoricalEffects, false);
+            int rows = modelinfo.GetCodedParameterCount(j, VariableCodingMethod.Effects, false);
+            int columns = modelinfo.GetCodedParameterCount(k, VariableCodingMethod.Effects, false);
             int termcount = rows * columns;
             int levelcount1 = System.Math.Max(2, rows);
             int levelcount2 = System.Math.Max(2, columns);
@@ -99,7 +99,7 @@ namespace BRASATEC.Analysis.HB
 
     public static double[][] Dummy(double priorvariance, IAttributeModel modelinfo, bool includenone)
     {
-      int codedCount = modelinfo.GetCodedParameterCount(VariableCodingMethod.CategoricalDummy, false, includenone);
+      int codedCount = modelinfo.GetCodedParameterCount(VariableCodingMethod.DummyTail, false, includenone);
       double[][] aadCov = CollectionExtensions.AllocateMatrix<double>(codedCount);
       for (int i = 0; i < codedCount; i++) aadCov[i][i] = priorvariance;	// diagonal entries
 
@@ -111,7 +111,7 @@ namespace BRASATEC.Analysis.HB
         {
           switch (modelinfo.GetAttributeCodingMethod(i))
           {
-            case AttributeCodingMethod.CategoricalEffects:
+            case AttributeCodingMethod.PartWorth:
               {
                 int levelcount = modelinfo.GetAttributeLevelCount(i);
                 for (int k = 0; k < levelcount - 1; k++)
@@ -129,7 +129,7 @@ namespace BRASATEC.Analysis.HB
                 break;
               }
             case AttributeCodingMethod.Linear:
-            case AttributeCodingMethod.Logarithm:
+            case AttributeCodingMethod.LogLinear:
             case AttributeCodingMethod.Covariate:
               j++;
               break;

@@ -11,7 +11,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
-using BRASATEC.Analysis.HB.IPC;
 using BRASATEC.Application;
 using System.Linq;
 using System.IO;
