@@ -72,8 +72,8 @@ namespace BRASATEC.Application
             bKeepManagementThreadRunning = false;
             if (threadManagement != null)
             {
-                // Interrupting ends the worker's sleep so Join returns promptly, but an action
-                // already running still runs to the end first.
+                // Interrupting ends the worker's sleep; the worker catches the interruption and
+                // returns, so Join returns promptly. An action already running still runs to the end first.
                 if (threadManagement.ThreadState == System.Threading.ThreadState.WaitSleepJoin)
                 {
                     threadManagement.Interrupt();
@@ -85,6 +85,8 @@ namespace BRASATEC.Application
         }
         private void ManagementWorker()
         {
+            try
+            {
             while (bKeepManagementThreadRunning)
             {
                 // Pause is checked only here, so a pass already under way keeps going until the
@@ -140,6 +142,11 @@ namespace BRASATEC.Application
                 {
                     Thread.Sleep(100);
                 }
+            }
+            }
+            catch (ThreadInterruptedException)
+            {
+                // ShutDown interrupted the worker's sleep: the worker ends.
             }
         }
         public void Dispose()

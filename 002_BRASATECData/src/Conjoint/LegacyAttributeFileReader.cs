@@ -39,7 +39,7 @@ namespace BRASATEC.Data.Conjoint {
       LegacyAttributeFileReader f = new LegacyAttributeFileReader();
 
       f._atttable = new AttributeTable();
-      f._atttable.AddAttribute("Attribute1", VariableDataType.Integer, AttributeRankOrder.None, false);
+      f._atttable.AddAttribute("Attribute1", VariableDataType.Categorical, AttributeRankOrder.None, false);
       f._taskList = new List<TaskListItem>();
       f._fixedTasks = new Dictionary<string, ConjointTask>();
       f._fixedTaskAttOrder = new Dictionary<string, int[]>();
@@ -234,17 +234,17 @@ namespace BRASATEC.Data.Conjoint {
           if (string.IsNullOrEmpty(strLine)) {
             if (sb.Length > 0) {
               if (iAttribute >= f._atttable.AttributeCount) {
-                f._atttable.AddAttribute(string.Format("Attribute{0}", iAttribute + 1), VariableDataType.Integer, AttributeRankOrder.None, false);
+                f._atttable.AddAttribute(string.Format("Attribute{0}", iAttribute + 1), VariableDataType.Categorical, AttributeRankOrder.None, false);
               }
 
               String strLabel = sb.ToString().Replace("\r", "").Replace("\n", " ").Trim();
 
               if (strLabel.StartsWith("/+")) {
                 strLabel = strLabel.Remove(0, 2);
-                f._atttable[iAttribute].RankOrder = AttributeRankOrder.Desc;
+                f._atttable[iAttribute].RankOrder = AttributeRankOrder.BestToWorst;
               } else if (strLabel.StartsWith("/-")) {
                 strLabel = strLabel.Remove(0, 2);
-                f._atttable[iAttribute].RankOrder = AttributeRankOrder.Asc;
+                f._atttable[iAttribute].RankOrder = AttributeRankOrder.WorstToBest;
               } else if (strLabel.StartsWith(":") && strLabel.Length > 1) {
                 strLabel = strLabel.Remove(0, 1);
               }
@@ -269,17 +269,17 @@ namespace BRASATEC.Data.Conjoint {
       // If multiple levels are broken up by multiple sets of newlines, this parses the last one
       if (isAttributeInfoSection && !string.IsNullOrWhiteSpace(sb.ToString())) {
         if (iAttribute >= f._atttable.AttributeCount) {
-          f._atttable.AddAttribute(string.Format("Attribute{0}", iAttribute + 1), VariableDataType.Integer, AttributeRankOrder.None, false);
+          f._atttable.AddAttribute(string.Format("Attribute{0}", iAttribute + 1), VariableDataType.Categorical, AttributeRankOrder.None, false);
         }
 
         String strLabel = sb.ToString().Replace("\r", "").Replace("\n", " ").Trim();
 
         if (strLabel.StartsWith("/+")) {
           strLabel = strLabel.Remove(0, 2);
-          f._atttable[iAttribute].RankOrder = AttributeRankOrder.Desc;
+          f._atttable[iAttribute].RankOrder = AttributeRankOrder.BestToWorst;
         } else if (strLabel.StartsWith("/-")) {
           strLabel = strLabel.Remove(0, 2);
-          f._atttable[iAttribute].RankOrder = AttributeRankOrder.Asc;
+          f._atttable[iAttribute].RankOrder = AttributeRankOrder.WorstToBest;
         } else if (strLabel.StartsWith(":") && strLabel.Length > 0) {
           strLabel = strLabel.Remove(0, 1);
         }

@@ -44,7 +44,7 @@ namespace BRASATEC.Data.Legacy
             LegacyEffectsFileReader effects = new LegacyEffectsFileReader { Codings = new AttributeCodingMethod[iMaxAttribute], EstimateNone = false };
             for (int iAttribute = 0; iAttribute < iMaxAttribute; iAttribute++)
             {
-                effects.Codings[iAttribute] = AttributeCodingMethod.NotUsed;
+                effects.Codings[iAttribute] = AttributeCodingMethod.Excluded;
             }
 
             for(int iToken = 0; iToken < astrTokens.Length; iToken++)
@@ -62,7 +62,7 @@ namespace BRASATEC.Data.Legacy
                 }
                 else if(iAttribute >= 0)
                 {
-                    effects.Codings[iAttribute] = AttributeCodingMethod.Categorical;
+                    effects.Codings[iAttribute] = AttributeCodingMethod.PartWorth;
                 }
                 else if(iAttribute == -1)
                 {

@@ -42,7 +42,7 @@ namespace BRASATEC.Data.Legacy
                     {
                         throw new Exception("A respondent filter file must have 3 numbers on each line.");
                     }
-                    RespondentFilterComparator comparator = RespondentFilterComparator.EqualsTo;
+                    RespondentFilterComparator comparator = RespondentFilterComparator.Equal;
                     if (tokens[1] == ">")
                     {
                         comparator = RespondentFilterComparator.GreaterThan;

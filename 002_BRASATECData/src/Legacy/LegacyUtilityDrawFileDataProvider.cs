@@ -17,7 +17,7 @@ using BRASATEC.Data.IO;
 
 namespace BRASATEC.Data.Legacy
 {
-    public class LegacyUtilityDrawFileDataProvider : IUtilityFileDataProvider
+    public class LegacyUtilityDrawFileDataProvider : IUtilityFileDataProvider, IUtilityDraws, IUtilityAttributeModelProvider, IDisposable
     {
         /// <summary>
         /// Returns null if the user cancels through the progress meter. Read and format failures
@@ -179,7 +179,7 @@ namespace BRASATEC.Data.Legacy
 
         public string Name => "Legacy Draws";
 
-        public UtilityProviderType ProviderType => UtilityProviderType.FromFile;
+        public UtilityProviderType ProviderType => UtilityProviderType.File;
 
         public UtilityType UtilityType => UtilityType.Draws;
 

@@ -13,7 +13,6 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using BRASATEC.Data.Conjoint;
-using BRASATEC.Enumerations;
 
 namespace BRASATEC.Data.Legacy
 {
@@ -208,18 +207,18 @@ namespace BRASATEC.Data.Legacy
                 // If both do, every level pair is labelled; if one does, that side's levels are
                 // each paired with the other attribute's label; if neither does, a single label is
                 // used. All are joined with " x ", as in "Red x Large".
-                if (modelinfo.GetCodedParameterCount(iAttID1, VariableCodingMethod.DummyCoded, true) > 1 && modelinfo.GetCodedParameterCount(iAttID2, VariableCodingMethod.DummyCoded, true) > 1)
+                if (modelinfo.GetCodedParameterCount(iAttID1, VariableCodingMethod.DummyFull, true) > 1 && modelinfo.GetCodedParameterCount(iAttID2, VariableCodingMethod.DummyFull, true) > 1)
                 {
                     for (var i = 0; i < modelinfo.GetAttributeLevelCount(iAttID1); ++i)
                         for (var k = 0; k < modelinfo.GetAttributeLevelCount(iAttID2); ++k)
                             strLabels.Add(modelinfo.GetAttributeLevelLabel(iAttID1, i) + " x " + modelinfo.GetAttributeLevelLabel(iAttID2, k));
                 }
-                else if (modelinfo.GetCodedParameterCount(iAttID1, VariableCodingMethod.DummyCoded, true) > 1)
+                else if (modelinfo.GetCodedParameterCount(iAttID1, VariableCodingMethod.DummyFull, true) > 1)
                 {
                     for (var i = 0; i < modelinfo.GetAttributeLevelCount(iAttID1); ++i)
                         strLabels.Add(modelinfo.GetAttributeLevelLabel(iAttID1, i) + " x " + modelinfo.GetAttributeLabel(iAttID2));
                 }
-                else if (modelinfo.GetCodedParameterCount(iAttID2, VariableCodingMethod.DummyCoded, true) > 1)
+                else if (modelinfo.GetCodedParameterCount(iAttID2, VariableCodingMethod.DummyFull, true) > 1)
                 {
                     for (var i = 0; i < modelinfo.GetAttributeLevelCount(iAttID2); ++i)
                         strLabels.Add(modelinfo.GetAttributeLabel(iAttID1) + " x " + modelinfo.GetAttributeLevelLabel(iAttID2, i));

@@ -241,7 +241,7 @@ namespace BRASATEC.Data.Conjoint
         /// <param name="strLabel">Attribute label</param>
         /// <param name="coding">Coding method used to encode the attribute when developing the model</param>
         /// <returns>True if attribute could be added, false otherwise</returns>
-        public bool AddAttribute(string strLabel, VariableDataType vartype, AttributeCodingMethod coding, AttributeRankOrder order, bool isprice)
+        public bool AddAttribute(string strLabel, VariableDataType vartype, AttributeCodingMethod coding, AttributeRankOrder order = AttributeRankOrder.None, bool isprice = false)
         {
             bool isDone = AddAttribute(strLabel, vartype, order, isprice);
             if (isDone)

@@ -5,7 +5,7 @@ namespace BRASATEC.Data.Conjoint {
     AttributeCodingMethod GetAttributeCodingMethod(int iAtt);
     bool SetAttributeCodingMethod(int iAtt, AttributeCodingMethod coding);
 
-    bool AddAttribute(string strLabel, VariableDataType vartype, AttributeCodingMethod coding, AttributeRankOrder order, bool isprice);
+    bool AddAttribute(string strLabel, VariableDataType vartype, AttributeCodingMethod coding, AttributeRankOrder order = AttributeRankOrder.None, bool isprice = false);
 
     string GetAttributeSummary(int iAtt);
 

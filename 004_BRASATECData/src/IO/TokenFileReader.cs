@@ -219,7 +219,7 @@ namespace BRASATEC.Data.IO
         /// <param name="iEOFCode">The integer to return at the end of the file.</param>
         /// <exception cref="Exception">The token is not a valid integer.</exception>
         /// <returns>The token from the file as an integer.</returns>
-        public static int GetInteger(this TokenFileReader reader, string strErrorField, int iEOFCode)
+        public static int GetInteger(this TokenFileReader reader, string strErrorField, int iEOFCode = int.MaxValue)
         {
             string strnext = reader.GetNextToken();
 

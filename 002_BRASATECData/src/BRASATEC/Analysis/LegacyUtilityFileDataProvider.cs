@@ -8,7 +8,7 @@ using System.Linq;
 
 namespace BRASATEC.Analysis
 {
-    public class LegacyUtilityFileDataProvider : IUtilityAttributeModelProvider, IUtilityFileDataProvider
+    public class LegacyUtilityFileDataProvider : IUtilityAttributeModelProvider, IUtilityFileDataProvider, IIndividualUtilities
     {
         #region Fields
         AttributeModel _model = new AttributeModel();
@@ -46,10 +46,10 @@ namespace BRASATEC.Analysis
                 {
                     switch (aeCodings[iAttribute])
                     {
-                        case AttributeCodingMethod.Categorical:
+                        case AttributeCodingMethod.PartWorth:
                             model.AddAttribute(
                                 String.Format("Attribute{0}", iAttribute + 1),
-                                VariableDataType.Numeric,
+                                VariableDataType.Categorical,
                                 aeCodings[iAttribute]);
                             for (int iLevel = 0; iLevel < aiLevels[iAttribute]; iLevel++)
                             {
@@ -61,17 +61,17 @@ namespace BRASATEC.Analysis
                         case AttributeCodingMethod.Linear:
                             model.AddAttribute(
                                 strExtraNames[iExtras++],
-                                VariableDataType.Linear,
+                                VariableDataType.Continuous,
                                 aeCodings[iAttribute]);
                             for (int iLevel = 0; iLevel < aiLevels[iAttribute]; iLevel++)
                             {
                                 model.AddAttributeLevel(iAttribute, String.Format("Level{0}", iLevel + 1), Convert.ToDouble(iLevel + 1));
                             }
                             break;
-                        case AttributeCodingMethod.NotUsed:
+                        case AttributeCodingMethod.Excluded:
                             model.AddAttribute(
                                 String.Format("Attribute{0}", iAttribute + 1),
-                                VariableDataType.Numeric,
+                                VariableDataType.Categorical,
                                 aeCodings[iAttribute]);
                             for (int iLevel = 0; iLevel < aiLevels[iAttribute]; iLevel++)
                             {
@@ -157,7 +157,7 @@ namespace BRASATEC.Analysis
         {
             get
             {
-                return UtilityProviderType.FileData;
+                return UtilityProviderType.File;
             }
         }
 
