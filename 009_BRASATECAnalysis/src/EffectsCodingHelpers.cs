@@ -36,7 +36,7 @@ namespace BRASATEC.Analysis
                         }
                         adExpanded[iExpandedUtilityIndex++] = dRemainder;
                         break;
-                    case Data.Conjoint.AttributeCodingMethod.LinearCount:
+                    case Data.Conjoint.AttributeCodingMethod.Linear:
                     case Data.Conjoint.AttributeCodingMethod.LinearCountNonzero:
                         adExpanded[iExpandedUtilityIndex++] = adUtilities[iUtilityIndex++];
 
@@ -56,13 +56,13 @@ namespace BRASATEC.Analysis
                 model.GetInteraction(iInteraction, ref iAttributeA, ref iAttributeB);
 
                 int iLevelCountA = model.GetAttributeLevelCount(iAttributeA);
-                if (model.GetAttributeCodingMethod(iAttributeA) == Data.Conjoint.AttributeCodingMethod.LinearCount || model.GetAttributeCodingMethod(iAttributeA) == Data.Conjoint.AttributeCodingMethod.LinearCountNonzero)
+                if (model.GetAttributeCodingMethod(iAttributeA) == Data.Conjoint.AttributeCodingMethod.Linear || model.GetAttributeCodingMethod(iAttributeA) == Data.Conjoint.AttributeCodingMethod.LinearCountNonzero)
                 {
                     iLevelCountA = 1;
                 }
 
                 int iLevelCountB = model.GetAttributeLevelCount(iAttributeB);
-                if (model.GetAttributeCodingMethod(iAttributeB) == Data.Conjoint.AttributeCodingMethod.LinearCount || model.GetAttributeCodingMethod(iAttributeB) == Data.Conjoint.AttributeCodingMethod.LinearCountNonzero)
+                if (model.GetAttributeCodingMethod(iAttributeB) == Data.Conjoint.AttributeCodingMethod.Linear || model.GetAttributeCodingMethod(iAttributeB) == Data.Conjoint.AttributeCodingMethod.LinearCountNonzero)
                 {
                     iLevelCountB = 1;
                 }
@@ -175,7 +175,7 @@ namespace BRASATEC.Analysis
                         }
                         iExpandedUtilityIndex++;
                         break;
-                    case Data.Conjoint.AttributeCodingMethod.LinearCount:
+                    case Data.Conjoint.AttributeCodingMethod.Linear:
                     case Data.Conjoint.AttributeCodingMethod.LinearCountNonzero:
                     case Data.Conjoint.AttributeCodingMethod.LinearCoded:
                         adUtilities.Add(adExpandedUtilities[iExpandedUtilityIndex++]);
@@ -262,7 +262,7 @@ namespace BRASATEC.Analysis
                             }
                         }
                         break;
-                    case Data.Conjoint.AttributeCodingMethod.LinearCount:
+                    case Data.Conjoint.AttributeCodingMethod.Linear:
                     case Data.Conjoint.AttributeCodingMethod.LinearCountNonzero:
                     case Data.Conjoint.AttributeCodingMethod.LinearCoded:
                         if (bIncludeIndices)
@@ -361,7 +361,7 @@ namespace BRASATEC.Analysis
                             }
                         }
                         break;
-                    case Data.Conjoint.AttributeCodingMethod.LinearCount:
+                    case Data.Conjoint.AttributeCodingMethod.Linear:
                     case Data.Conjoint.AttributeCodingMethod.LinearCountNonzero:
                     case Data.Conjoint.AttributeCodingMethod.LinearCoded:
                         if (bIncludeIndices)

@@ -18,8 +18,6 @@ namespace BRASATEC.Data.Conjoint {
     CategoricalDummy,
     [Description("Covariate")]
     Covariate,
-    [Description("Linear count")]
-    LinearCount,
     [Description("Linear count nonzero")]
     LinearCountNonzero,
     [Description("Linear coded")]

@@ -107,7 +107,6 @@ namespace BRASATEC.Data.Conjoint
                         case AttributeCodingMethod.Linear:
                         case AttributeCodingMethod.LogLinear:
                         case AttributeCodingMethod.Covariate:
-                        case AttributeCodingMethod.LinearCount:
                         case AttributeCodingMethod.LinearCountNonzero:
                         case AttributeCodingMethod.LinearCoded:
                         case AttributeCodingMethod.ReverseBrownsLinear:
@@ -274,7 +273,6 @@ namespace BRASATEC.Data.Conjoint
                 case AttributeCodingMethod.Linear:
                 case AttributeCodingMethod.LogLinear:
                 case AttributeCodingMethod.Covariate:
-                case AttributeCodingMethod.LinearCount:
                 case AttributeCodingMethod.LinearCountNonzero:
                 case AttributeCodingMethod.LinearCoded:
                 case AttributeCodingMethod.ReverseBrownsLinear:
@@ -465,7 +463,6 @@ namespace BRASATEC.Data.Conjoint
                 case AttributeCodingMethod.UserSpecified:
                 case AttributeCodingMethod.LogLinear:
                 case AttributeCodingMethod.Covariate:
-                case AttributeCodingMethod.LinearCount:
                 case AttributeCodingMethod.LinearCountNonzero:
                 case AttributeCodingMethod.LinearCoded:
                 case AttributeCodingMethod.ReverseBrownsLinear:
@@ -491,7 +488,6 @@ namespace BRASATEC.Data.Conjoint
                 case AttributeCodingMethod.UserSpecified:
                 case AttributeCodingMethod.LogLinear:
                 case AttributeCodingMethod.Covariate:
-                case AttributeCodingMethod.LinearCount:
                 case AttributeCodingMethod.LinearCountNonzero:
                 case AttributeCodingMethod.LinearCoded:
                 case AttributeCodingMethod.ReverseBrownsLinear:
@@ -543,7 +539,6 @@ namespace BRASATEC.Data.Conjoint
                 case AttributeCodingMethod.UserSpecified:
                 case AttributeCodingMethod.LogLinear:
                 case AttributeCodingMethod.Covariate:
-                case AttributeCodingMethod.LinearCount:
                 case AttributeCodingMethod.LinearCountNonzero:
                 case AttributeCodingMethod.LinearCoded:
                 case AttributeCodingMethod.ReverseBrownsLinear:
@@ -571,7 +566,6 @@ namespace BRASATEC.Data.Conjoint
                 case AttributeCodingMethod.UserSpecified:
                 case AttributeCodingMethod.LogLinear:
                 case AttributeCodingMethod.Covariate:
-                case AttributeCodingMethod.LinearCount:
                 case AttributeCodingMethod.LinearCountNonzero:
                 case AttributeCodingMethod.LinearCoded:
                 case AttributeCodingMethod.ReverseBrownsLinear:
@@ -638,7 +632,6 @@ namespace BRASATEC.Data.Conjoint
                 case AttributeCodingMethod.Linear:
                 case AttributeCodingMethod.LogLinear:
                 case AttributeCodingMethod.Covariate:
-                case AttributeCodingMethod.LinearCount:
                 case AttributeCodingMethod.LinearCountNonzero:
                 case AttributeCodingMethod.LinearCoded:
                 case AttributeCodingMethod.ReverseBrownsLinear:
@@ -683,7 +676,6 @@ namespace BRASATEC.Data.Conjoint
                     case AttributeCodingMethod.UserSpecified:
                     case AttributeCodingMethod.LogLinear:
                     case AttributeCodingMethod.Covariate:
-                    case AttributeCodingMethod.LinearCount:
                     case AttributeCodingMethod.LinearCountNonzero:
                     case AttributeCodingMethod.LinearCoded:
                     case AttributeCodingMethod.ReverseBrownsLinear:
@@ -710,7 +702,6 @@ namespace BRASATEC.Data.Conjoint
                     case AttributeCodingMethod.UserSpecified:
                     case AttributeCodingMethod.LogLinear:
                     case AttributeCodingMethod.Covariate:
-                    case AttributeCodingMethod.LinearCount:
                     case AttributeCodingMethod.LinearCountNonzero:
                     case AttributeCodingMethod.LinearCoded:
                     case AttributeCodingMethod.ReverseBrownsLinear:
@@ -750,7 +741,6 @@ namespace BRASATEC.Data.Conjoint
                             break;  // nothing to check at this time
                         case AttributeCodingMethod.LogLinear:
                         case AttributeCodingMethod.Covariate:
-                        case AttributeCodingMethod.LinearCount:
                         case AttributeCodingMethod.LinearCountNonzero:
                         case AttributeCodingMethod.LinearCoded:
                         case AttributeCodingMethod.ReverseBrownsLinear:
