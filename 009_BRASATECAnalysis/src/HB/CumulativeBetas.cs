@@ -3,9 +3,8 @@
  * respondent, so that means and second moments can be read later. Create picks the backing store
  * once, from respondents times record bytes: a memory-mapped file for large totals, plain arrays
  * otherwise. Both stores sit behind ICumulativeBetas. Callers add one draw at a time with Add and
- * read results with GetAverage, which divides every total by the draw count. With bInitialize, the
- * mapped store overwrites the record with the draw as count 1; otherwise both stores add to what
- * is held.
+ * read results with GetAverage, which divides every total by the draw count. With bInitialize, both
+ * stores overwrite the record with the draw as count 1; otherwise they add to what is held.
  */
 using System.Linq;
 using System.IO.MemoryMappedFiles;
@@ -100,7 +99,7 @@ namespace BRASATEC.Analysis.HB
             /// </summary>
             public void Add(int idx, double dFit, double[] adBeta, bool bInitialize = false)
             {
-                using (MemoryMappedViewAccessor accessor = mmf.CreateViewAccessor(idx * iRecordLength, iRecordLength, MemoryMappedFileAccess.Write))
+                using (MemoryMappedViewAccessor accessor = mmf.CreateViewAccessor(idx * iRecordLength, iRecordLength, MemoryMappedFileAccess.ReadWrite))
                 {
                     if (bInitialize)
                     {
@@ -184,6 +183,13 @@ namespace BRASATEC.Analysis.HB
             /// </summary>
             public void Add(int idx, double dFit, double[] adBeta, bool bInitialize = false)
             {
+                if (bInitialize)
+                {
+                    aiDrawCount[idx] = 0;
+                    adFit[idx] = 0;
+                    aadBeta[idx] = new double[iNumBetas];
+                    aadBetaSquared[idx] = new double[iNumBetas];
+                }
                 aiDrawCount[idx]++;
                 adFit[idx] += dFit;
                 for (int b = 0; b < iNumBetas; b++)

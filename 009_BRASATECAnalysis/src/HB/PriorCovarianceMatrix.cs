@@ -57,8 +57,8 @@ namespace BRASATEC.Analysis.HB
             int rows = modelinfo.GetCodedParameterCount(j, VariableCodingMethod.Effects, false);
             int columns = modelinfo.GetCodedParameterCount(k, VariableCodingMethod.Effects, false);
             int termcount = rows * columns;
-            int levelcount1 = System.Math.Max(2, rows);
-            int levelcount2 = System.Math.Max(2, columns);
+            int levelcount1 = System.Math.Max(2, rows + 1);
+            int levelcount2 = System.Math.Max(2, columns + 1);
             double subpriorvariance = priorvariance / termcount;
 
             for (int l = 0; l < levelcount1 - 1; l++)
