@@ -100,6 +100,9 @@ namespace BRASATEC.Application
 							if (reader.NodeType == XmlNodeType.Element && String.Compare(reader.Name, "updatetexturl", true) == 0)
 								if (reader.Read())
 									strUpdateUrl = reader.Value.Trim();
+
+							if (reader.NodeType == XmlNodeType.EndElement && String.Compare(reader.Name, strProduct, true) == 0)
+								break;
 						}
 
 						break; //done reading product settings
@@ -142,6 +145,7 @@ namespace BRASATEC.Application
 				HttpWebResponse response = (HttpWebResponse)WebRequest.Create(strUrl).GetResponse();
 				XmlSerializer serializer = new XmlSerializer(typeof(UpdateInfo));
 				var data = serializer.Deserialize(response.GetResponseStream());
+				response.Close();
 
 				return data as UpdateInfo;
 			}
@@ -171,6 +175,7 @@ namespace BRASATEC.Application
 				HttpWebResponse response = (HttpWebResponse)WebRequest.Create(strUrl).GetResponse();
 				XmlSerializer serializer = new XmlSerializer(typeof(UpdateInfo));
 				UpdateInfo data = (UpdateInfo)serializer.Deserialize(response.GetResponseStream());
+				response.Close();
 
 				return data.DownloadLink;
 			}
@@ -200,6 +205,7 @@ namespace BRASATEC.Application
 				HttpWebResponse response = (HttpWebResponse)WebRequest.Create(strUrl).GetResponse();
 				XmlSerializer serializer = new XmlSerializer(typeof(UpdateInfo));
 				var data = serializer.Deserialize(response.GetResponseStream());
+				response.Close();
 
 				return (data as UpdateInfo).HistoryLink;
 			}
