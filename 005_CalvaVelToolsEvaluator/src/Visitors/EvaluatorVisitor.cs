@@ -95,7 +95,7 @@ namespace CalvaVel.Tools.Evaluator.Visitors
 
         public override ICalvaVelValue VisitStringLiteral([NotNull] CalvaVelParser.StringLiteralContext context)
         {
-            string tokenValue = TokenUtilities.ConvertStringLiteralToCSharpString(context.StringToken().GetText());
+            string tokenValue = TokenUtilities.ConvertStringLiteral(context.StringToken().GetText());
 
             return new StringValue
             {
@@ -111,6 +111,34 @@ namespace CalvaVel.Tools.Evaluator.Visitors
             {
                 Value = TokenUtilities.ConvertBooleanLiteral(tokenValue)
             };
+        }
+
+        public override ICalvaVelValue VisitTernaryExpression([NotNull] CalvaVelParser.TernaryExpressionContext context)
+        {
+            var expressions = context.expression();
+
+            if (((BooleanValue)Visit(expressions[0])).Value)
+            {
+                return Visit(expressions[1]);
+            }
+
+            if (expressions.Length == 3)
+            {
+                return Visit(expressions[2]);
+            }
+
+            // Without a false expression the result is the empty value of the true expression's type.
+            switch (expressions[1].ValueType)
+            {
+                case CalvaVelType.Number:
+                    return new NumberValue();
+
+                case CalvaVelType.String:
+                    return new StringValue { Value = string.Empty };
+
+                default:
+                    return new BooleanValue();
+            }
         }
 
         public override ICalvaVelValue VisitIdentifier([NotNull] CalvaVelParser.IdentifierContext context)

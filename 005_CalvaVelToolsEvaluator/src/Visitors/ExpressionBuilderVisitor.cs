@@ -3,6 +3,7 @@ using Antlr4.Runtime.Tree;
 using CalvaVel.Tools.Parser;
 using CalvaVel.Tools.Visitors;
 using System;
+using System.Linq;
 using System.Linq.Expressions;
 
 namespace CalvaVel.Tools.Evaluator.Visitors
@@ -26,6 +27,11 @@ namespace CalvaVel.Tools.Evaluator.Visitors
         public override Expression VisitMain([NotNull] CalvaVelParser.MainContext context)
         {
             return Visit((IParseTree)context.script());
+        }
+
+        public override Expression VisitScript([NotNull] CalvaVelParser.ScriptContext context)
+        {
+            return Expression.Block(context.scriptStatement().Select(s => Visit((IParseTree)s)).Where(e => e != null));
         }
 
         public override Expression VisitScriptStatement([NotNull] CalvaVelParser.ScriptStatementContext context)
@@ -123,11 +129,41 @@ namespace CalvaVel.Tools.Evaluator.Visitors
         {
             var tokenValue = context.StringToken().GetText();
 
-            var value = TokenUtilities.ConvertStringLiteralToCSharpString(tokenValue);
+            var value = TokenUtilities.ConvertStringLiteral(tokenValue);
 
             var constant = Expression.Constant(value);
 
             return constant;
+        }
+
+        public override Expression VisitFunctionCallExpression([NotNull] CalvaVelParser.FunctionCallExpressionContext context)
+        {
+            var arguments = context.expression();
+
+            return _expressionBuilderLogic.FunctionCallToExpressionTree(
+                context.Symbol().GetText(),
+                arguments.Select(a => a.AllTypes).ToArray(),
+                arguments.Select(a => Visit((IParseTree)a)).ToArray());
+        }
+
+        public override Expression VisitTernaryExpression([NotNull] CalvaVelParser.TernaryExpressionContext context)
+        {
+            var expressions = context.expression();
+            Expression test = Visit((IParseTree)expressions[0]);
+            Expression ifTrue = Visit((IParseTree)expressions[1]);
+            Expression ifFalse = expressions.Length == 3 ? Visit((IParseTree)expressions[2]) : Expression.Default(ifTrue.Type);
+
+            if (test.Type != typeof(bool))
+            {
+                test = Expression.Equal(test, Expression.Constant(true, test.Type));
+            }
+
+            if (ifFalse.Type != ifTrue.Type)
+            {
+                ifFalse = Expression.Convert(ifFalse, ifTrue.Type);
+            }
+
+            return Expression.Condition(test, ifTrue, ifFalse);
         }
 
         public override Expression VisitIdentifier([NotNull] CalvaVelParser.IdentifierContext context)

@@ -23,6 +23,26 @@ namespace CalvaVel.Tools.Visitors
         EqualOperator             = 0x4000,
         NotEqualOperator          = 0x8000,
 
+        // Other names of the same operators, one value per operator text
+        UnaryMinus                = MinusOperator,
+        UnaryPlus                 = PlusOperator,
+        LogicalNot                = NotOperator,
+        BinaryMinus               = MinusOperator,
+        BinaryPlus                = PlusOperator,
+        Power                     = PowerOperator,
+        Asterisk                  = MultOperator,
+        Slash                     = DivisionOperator,
+        Modulo                    = ModOperator,
+        Concat                    = ConcatOperator,
+        LessThan                  = LessThanOperator,
+        GreaterThan               = GreaterThanOperator,
+        LessThanOrEqual           = LessThanEqualOperator,
+        GreatherThanOrEqual       = GreaterThanEqualOperator,
+        Equals                    = EqualOperator,
+        NotEquals                 = NotEqualOperator,
+        LogicalAnd                = AndOperator,
+        LogicalOr                 = OrOperator,
+
         UnaryOperators = PlusOperator | NotOperator | MinusOperator,
         BinaryOperators = 0xFFFF & ~NotOperator
     }

@@ -2,6 +2,7 @@ using Antlr4.Runtime;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Text.RegularExpressions;
 
 namespace CalvaVel.Tools.Visitors
 {
@@ -168,6 +169,7 @@ namespace CalvaVel.Tools.Visitors
             "Error Character",
             "Begin Script Tag",
             "Keyword",
+            "Whitespace",
             "Html",
             "Keyword",
             "Whitespace",
@@ -327,11 +329,27 @@ namespace CalvaVel.Tools.Visitors
 
         public static double ConvertNumberLiteral(string literalText)
         {
-            if (double.TryParse(literalText, out var returnVal))
+            if (TryParseNumberLiteral(literalText, out var returnVal))
             {
                 return returnVal;
             }
             throw new ArgumentException(string.Format(NotSupportedTypeFormat, literalText, NumberFillin));
+        }
+
+        /// <summary>
+        /// Parses a number literal as the lexer read it: digits with at most the script locale's decimal separator.
+        /// </summary>
+        public static bool TryParseNumberLiteral(string literalText, out double value)
+        {
+            return double.TryParse(Regex.Replace(literalText, "[^0-9]", "."), NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out value);
+        }
+
+        /// <summary>
+        /// The value of a string literal: its text without the enclosing quotes, with each doubled quote made single.
+        /// </summary>
+        public static string ConvertStringLiteral(string stringLiteral)
+        {
+            return stringLiteral.Substring(1, stringLiteral.Length - 2).Replace("\"\"", "\"");
         }
 
         public static bool ConvertBooleanLiteral(string literalText)

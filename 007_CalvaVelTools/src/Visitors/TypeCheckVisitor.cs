@@ -41,7 +41,7 @@ namespace CalvaVel.Tools.Visitors
         public override ExpressionTypeCheckResult VisitNumberLiteral([NotNull] CalvaVelParser.NumberLiteralContext context)
         {
             var text = context.GetText();
-            var success = double.TryParse(text, out var _);
+            var success = TokenUtilities.TryParseNumberLiteral(text, out var _);
 
             if (!success)
             {
@@ -419,8 +419,8 @@ namespace CalvaVel.Tools.Visitors
             expressions[0].SetTypes(intersectedTypes);
             expressions[1].SetTypes(intersectedTypes);
 
-            if (expressions[0].ValueType == CalvaVelType.Undefined ||
-                expressions[1].ValueType == CalvaVelType.Undefined)
+            if (expressions[0].ValueType == CalvaVelType.Invalid ||
+                expressions[1].ValueType == CalvaVelType.Invalid)
             {
                 throw new TypeCheckException("Invalid comparison type.", context);
             }
