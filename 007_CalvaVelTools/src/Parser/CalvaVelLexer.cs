@@ -79,6 +79,9 @@ public partial class CalvaVelLexer : Lexer {
 
 	    private bool IsDecimalSeparator(int c) { return c == _decimalSeparator; }
 
+	    // A '%]' outside an html block leaves the mode as it is, so that the parser reports the token.
+	    public override int PopMode() { return _modeStack.Count > 0 ? base.PopMode() : _mode; }
+
 
 	public CalvaVelLexer(ICharStream input)
 		: base(input)

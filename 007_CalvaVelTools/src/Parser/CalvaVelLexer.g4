@@ -22,6 +22,9 @@ using CalvaVel.Tools.Visitors;
     private bool IsListSeparator(int c) { return c == _listSeparator; }
 
     private bool IsDecimalSeparator(int c) { return c == _decimalSeparator; }
+
+    // A '%]' outside an html block leaves the mode as it is, so that the parser reports the token.
+    public override int PopMode() { return _modeStack.Count > 0 ? base.PopMode() : _mode; }
 }
 
 // Script mode: token types 1-31
