@@ -7,7 +7,6 @@ using Infragistics.Windows;
 using Infragistics.Windows.DataPresenter;
 using Infragistics.Windows.Editors;
 using Infragistics.Windows.Helpers;
-using BRASATEC.ApplicationUtilities.Extensions;
 using System;
 using System.Windows;
 using System.Windows.Controls;
