@@ -88,6 +88,8 @@ namespace BRASATEC.Windows.Data.Segmentation
         private void SettingsButton_Click(object sender, RoutedEventArgs e)
         {
             SegmentsMenuTool.IsOpen = true;
+            // Handed on to the settings command, which opens its dialog over this window or tool.
+            SettingsCommandParameter = new WindowAndMenuToolObject { Window = Window.GetWindow(this), Tool = this };
         }
         private void SegmentsCheckBox_OnClick(object sender, RoutedEventArgs e)
         {

@@ -56,7 +56,7 @@ namespace BRASATEC.Windows.Data.Segmentation
                 var hiddenSegments = GetHiddenSegments();
 
                 var demoSettingsViewModel = SegmentSettingsViewModel.Create(_demographicProvider, shareSegments, hiddenSegments,
-                VariableDataType.Number, VariableDataType.CheckBox);
+                VariableDataType.Categorical, VariableDataType.CategoricalLogic);
                 var toolObejct = parameter as WindowAndMenuToolObject;
                 if (toolObejct.Window != null)
                 {
@@ -116,7 +116,7 @@ namespace BRASATEC.Windows.Data.Segmentation
                 var shareWeights = _exercise.AdditionalSettings.GetValueAsType("ShareWeights", false);
                 var hiddenWeights = GetHiddenWeights();
 
-                var demoSettingsViewModel = SegmentSettingsViewModel.Create(_demographicProvider, shareWeights, hiddenWeights, VariableDataType.Option, VariableDataType.RadioButton);
+                var demoSettingsViewModel = SegmentSettingsViewModel.Create(_demographicProvider, shareWeights, hiddenWeights, VariableDataType.Continuous, VariableDataType.ContinuousLogic);
                 var toolObejct = parameter as WindowAndMenuToolObject;
                 if (toolObejct.Window != null)
                 {
@@ -201,18 +201,18 @@ namespace BRASATEC.Windows.Data.Segmentation
                     WeightOptions.Add(new CheckBoxOption("None", true, -1, true));
                     foreach (var weightingVar in _demographicProvider.DemographicVariables)
                     {
-                        if (weightingVar.VariableType.IsOneOf(VariableDataType.Option, VariableDataType.RadioButton))
+                        if (weightingVar.VariableType.IsOneOf(VariableDataType.Continuous, VariableDataType.ContinuousLogic))
                         {
                             if (!hiddenWeights.Contains(weightingVar.Label) && !hiddenWeights.Contains(weightingVar.Label))
                             {
                                 WeightOptions.Add(new CheckBoxOption(weightingVar.Label, false, -1, true));
                             }
                         }
-                        else if (weightingVar.VariableType.IsOneOf(VariableDataType.Number, VariableDataType.CheckBox))
+                        else if (weightingVar.VariableType.IsOneOf(VariableDataType.Categorical, VariableDataType.CategoricalLogic))
                         {
                             if (!hiddenSegments.Contains(weightingVar.Label))
                             {
-                                var segmentvm = new SegmentsViewModel() { Name = weightingVar.Label, IsChecked = false };
+                                var segmentvm = new SegmentsViewModel(null) { Name = weightingVar.Label, IsChecked = false };
                                 var subCategories =
                                     weightingVar.Categories.Select(v => new SegmentsViewModel(segmentvm) { Name = v.Label, IsChecked = false });
                                 foreach (var subCategory in subCategories)
@@ -233,7 +233,7 @@ namespace BRASATEC.Windows.Data.Segmentation
                 RaisePropertyChanged(nameof(SegmentOptions));
                 RaisePropertyChanged(nameof(WeightOptions));
 
-                loop.Finish(trace: false);
+                loop.Finish(bWriteToConsole: false);
             }
         }
         //Updating Segment and Weights after Initialisation
@@ -249,13 +249,13 @@ namespace BRASATEC.Windows.Data.Segmentation
                 if (_demographicProvider != null && _demographicProvider.DemographicVariables != null &&
                     _demographicProvider.DemographicVariables.Any())
                 {
-                    foreach (var segvar in _demographicProvider.DemographicVariables.Where(v => v.VariableType.IsOneOf(VariableDataType.Number, VariableDataType.CheckBox)))
+                    foreach (var segvar in _demographicProvider.DemographicVariables.Where(v => v.VariableType.IsOneOf(VariableDataType.Categorical, VariableDataType.CategoricalLogic)))
                     {
                         var oldsegmentvm = SegmentOptions.SingleOrDefault(v => v.Name == segvar.Label);
                         SegmentsViewModel newsegmentvm = null;
                         if (oldsegmentvm != null)
                         {
-                            newsegmentvm = new SegmentsViewModel
+                            newsegmentvm = new SegmentsViewModel(null)
                             {
                                 IsChecked = oldsegmentvm.IsChecked,
                                 Name = oldsegmentvm.Name
@@ -277,7 +277,7 @@ namespace BRASATEC.Windows.Data.Segmentation
                         }
                         else
                         {
-                            newsegmentvm = new SegmentsViewModel()
+                            newsegmentvm = new SegmentsViewModel(null)
                             {
                                 Name = segvar.Label,
                                 IsChecked = false
@@ -311,7 +311,7 @@ namespace BRASATEC.Windows.Data.Segmentation
                             newSegment.Add(newsegmentvm);
                     }
 
-                    foreach (var label in _demographicProvider.DemographicVariables.Where(v => v.VariableType.IsOneOf(VariableDataType.Option, VariableDataType.RadioButton)).Select(v => v.Label))
+                    foreach (var label in _demographicProvider.DemographicVariables.Where(v => v.VariableType.IsOneOf(VariableDataType.Continuous, VariableDataType.ContinuousLogic)).Select(v => v.Label))
                     {
                         if (!hiddenWeights.Contains(label))
                         {
@@ -343,7 +343,7 @@ namespace BRASATEC.Windows.Data.Segmentation
 
                 RaisePropertyChanged(nameof(SegmentOptions));
                 RaisePropertyChanged(nameof(WeightOptions));
-                loop.Finish(trace: false);
+                loop.Finish(bWriteToConsole: false);
             }
         }
     }

@@ -105,6 +105,8 @@ namespace BRASATEC.Windows.Data.Segmentation
         private void SettingsButton_Click(object sender, RoutedEventArgs e)
         {
             WeightMenuTool.IsOpen = true; // we want to stay open here
+            // Handed on to the settings command, which opens its dialog over this window or tool.
+            SettingsCommandParameter = new WindowAndMenuToolObject { Window = Window.GetWindow(this), Tool = this };
         }
 
         private void WeightRadioButton_OnClick(object sender, RoutedEventArgs e)
