@@ -5,7 +5,10 @@ using System;
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Markup;
 using Infragistics.Windows.Editors.Events;
+
+[assembly: XmlnsDefinition("http://infragistics.com/Editors", "Infragistics.Controls.Editors")]
 
 namespace Infragistics.Windows.Editors.Events
 {
@@ -75,8 +78,25 @@ namespace Infragistics.Controls.Editors
 {
     public class XamComboEditor : ComboBox
     {
+        public static readonly DependencyProperty AllowMultipleSelectionProperty = DependencyProperty.Register("AllowMultipleSelection",
+            typeof(bool), typeof(XamComboEditor), new FrameworkPropertyMetadata(false));
+
+        public static readonly DependencyProperty CheckBoxVisibilityProperty = DependencyProperty.Register("CheckBoxVisibility",
+            typeof(Visibility), typeof(XamComboEditor), new FrameworkPropertyMetadata(Visibility.Collapsed));
+
         public ObservableCollection<object> SelectedItems { get; } = new ObservableCollection<object>();
-        public bool AllowMultipleSelection { get; set; }
+
+        public bool AllowMultipleSelection
+        {
+            get { return (bool)GetValue(AllowMultipleSelectionProperty); }
+            set { SetValue(AllowMultipleSelectionProperty, value); }
+        }
+
+        public Visibility CheckBoxVisibility
+        {
+            get { return (Visibility)GetValue(CheckBoxVisibilityProperty); }
+            set { SetValue(CheckBoxVisibilityProperty, value); }
+        }
     }
 }
 
