@@ -79,9 +79,7 @@ namespace BRASATEC
         /// <returns></returns>
         public static double Ceiling(this double value, double step = 1.0)
         {
-            return (value < 0)
-                ? System.Math.Ceiling((value + step / 2) / step) * step
-                : System.Math.Ceiling((value - step / 2) / step) * step;
+            return System.Math.Ceiling(value / step) * step;
         }
 
         /// <summary>
@@ -92,9 +90,7 @@ namespace BRASATEC
         /// <returns></returns>
         public static double Floor(this double value, double step = 1.0)
         {
-            return (value < 0)
-                ? System.Math.Floor((value + step / 2) / step) * step
-                : System.Math.Floor((value - step / 2) / step) * step;
+            return System.Math.Floor(value / step) * step;
         }
 
         /// <summary>

@@ -141,6 +141,7 @@ namespace BRASATEC.Analysis
                     adExpanded[iExpandedUtilityIndex + iLevelCountA - 1] = adOffsetsB[0];
                     iExpandedUtilityIndex += iLevelCountA;
                 }
+                iExpandedUtilityIndex = offset + iLevelCountA * iLevelCountB;
             }
 
 

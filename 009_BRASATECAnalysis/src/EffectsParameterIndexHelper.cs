@@ -173,7 +173,7 @@ namespace BRASATEC.Analysis
                     {
                         if (_model.DoesInteractionExist(iPrevAtt1, iPrevAtt2))
                         {
-                            iInteractionIdx += _model.GetInteractionTermCount(iPrevAtt1, iPrevAtt2);
+                            iInteractionIdx += _parameterCount[iPrevAtt1] * _parameterCount[iPrevAtt2];
                         }
                     }
                 }
@@ -183,7 +183,7 @@ namespace BRASATEC.Analysis
                 {
                     if (_model.DoesInteractionExist(iAtt1, iAttPair2))
                     {
-                        iInteractionIdx += _model.GetInteractionTermCount(iAtt1, iAttPair2);
+                        iInteractionIdx += _parameterCount[iAtt1] * _parameterCount[iAttPair2];
                     }
                 }
                 _interactionAttIndices[iAtt1, iAtt2] = iInteractionIdx;

@@ -198,9 +198,9 @@ namespace BRASATEC.Analysis
                 }
                 else
                 {
-                    if (iLev1 < _model.GetAttributeLevelCount(iAtt1) - 1 && iLev2 < _model.GetAttributeLevelCount(iAtt2) - 1)
+                    if (iLev1 < _model.GetAttributeLevelCount(iAtt1) && iLev2 < _model.GetAttributeLevelCount(iAtt2))
                     {
-                        iResult = _interactionAttIndices[iAtt1, iAtt2] + (iLev1 * (_model.GetAttributeLevelCount(iAtt2) - 1) + iLev2);
+                        iResult = _interactionAttIndices[iAtt1, iAtt2] + (iLev1 * _model.GetAttributeLevelCount(iAtt2) + iLev2);
                     }
                 }
 

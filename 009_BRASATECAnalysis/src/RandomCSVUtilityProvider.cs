@@ -58,7 +58,7 @@ namespace BRASATEC.Analysis
                             {
                                 long offset = writer.BaseStream.Position;
                                 string id = reader[0];
-                                csvuf._offsets[id] = offset;
+                                csvuf._offsets.Add(id, offset);
                                 writer.Write(Convert.ToDouble(reader[1],locale));
 
                                 for (int fieldIndex = 2; fieldIndex < fieldCount; fieldIndex++)

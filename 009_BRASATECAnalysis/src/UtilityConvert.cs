@@ -381,8 +381,8 @@ namespace BRASATEC.Analysis
                 switch (_model.GetAttributeCodingMethod(a))
                 {
                     case AttributeCodingMethod.Excluded: break;
-                    case AttributeCodingMethod.Covariate: break;
-                    case AttributeCodingMethod.CategoricalDummy: break;
+                    case AttributeCodingMethod.Covariate: v += 1; break;
+                    case AttributeCodingMethod.CategoricalDummy: v += _model.GetAttributeLevelCount(a); break;
                     case AttributeCodingMethod.PartWorth:
                         {
                             double dMin = adUtilities[v];
@@ -438,6 +438,10 @@ namespace BRASATEC.Analysis
                     {
                         dTotal += adUtilities[v++];
                     }
+                }
+                else if (_model.GetAttributeCodingMethod(a) != AttributeCodingMethod.Excluded)
+                {
+                    v++;
                 }
 
                 if (_model.GetAttributeCodingMethod(a) != AttributeCodingMethod.Excluded)

@@ -75,8 +75,8 @@ namespace BRASATEC.Tests
             Assert.Equal(2, 1.25.GetPrecision());
             Assert.True(0.1.AlmostEquals(0.1 + 1e-12));
             Assert.Equal(15.0, 14.0.RoundToNearest(5));
-            Assert.Equal(6.0, 7.0.Floor(2.0));
-            Assert.Equal(8.0, 8.0.Ceiling(2.0));
+            Assert.Equal(new[] { 6.0, 8, -2.5 }, new[] { 7.0.Floor(2.0), 8.0.Floor(2.0), (-0.5).Floor(2.5) });
+            Assert.Equal(new[] { 8.0, 8 }, new[] { 7.0.Ceiling(2.0), 8.0.Ceiling(2.0) });
         }
 
         [Fact]

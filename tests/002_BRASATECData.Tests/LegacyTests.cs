@@ -36,6 +36,7 @@ namespace BRASATEC.Data.Legacy.Tests
         public void WritesUtilityFileAndReadsItBack()
         {
             var model = Model();
+            model.AddInteraction(0, 2); // with the excluded attribute: no parameters, no labels
             var f = Temp("u.hbu");
             using (var w = LegacyUtilityFileWriter.Create(f))
             {
@@ -50,6 +51,7 @@ namespace BRASATEC.Data.Legacy.Tests
             Assert.Equal(model.GetAttributeLevelLabels(0), back.GetAttributeLevelLabels(0));
             Assert.Equal("Attribute2", back.GetAttributeLabel(1));
             Assert.True(back.DoesInteractionExist(0, 1));
+            Assert.Equal(new[] { "Blue x Attribute2", "NONE" }, File.ReadLines(f).Skip(11).Take(2));
             Assert.True(p.ContainsNoneParameter);
             IIndividualUtilities utilities = p;
             Assert.Equal(new[] { "101", "102" }, utilities.RespondentIDs);

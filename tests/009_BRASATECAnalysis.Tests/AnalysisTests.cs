@@ -100,6 +100,8 @@ namespace BRASATEC.Analysis.Tests
                 Assert.False(random.IsRespondentAvailable("9"));
                 Assert.Throws<KeyNotFoundException>(() => random.GetRespondent("9"));
             }
+            var dup = Assert.Throws<Exception>(() => RandomCSVUtilityProvider.Open(Temp("dup.csv", "ID,Fit,U1\n7,1,1\n8,1,2\n7,1,3\n"), Inv, null));
+            Assert.Contains("duplicate respondent number", dup.Message);
             using (var seq = SequentialCSVUtilityProvider.Open(f, Inv, null))
             {
                 Assert.Equal(new[] { 1.5, -1.5 }, seq.GetRespondent("1").Utilities);
@@ -170,6 +172,13 @@ namespace BRASATEC.Analysis.Tests
             Assert.Equal(16.0 / 6, uc.EffectiveSampleSize, 10);
             uc.GetAverageImportances(out var avg, out var sd);
             Assert.Equal(3, avg.Length);
+
+            // Points: a linear attribute ahead of a part-worth one; ZeroFloor: a categorical-dummy one
+            var priceBrand = AttributeModel.Create(new[] { 3, 3 }, codings: new[] { AttributeCodingMethod.Linear, AttributeCodingMethod.PartWorth });
+            var points = UtilityConvert.Rescale(UtilityConversionType.Points, priceBrand, false, new[] { 0.5, 2, 1, 0 });
+            Assert.Equal(new[] { 100 / 3.0, 400 / 3.0, 200 / 3.0, 0 }, points, new ToleranceComparer());
+            var regionBrand = AttributeModel.Create(new[] { 2, 3 }, codings: new[] { AttributeCodingMethod.CategoricalDummy, AttributeCodingMethod.PartWorth });
+            Assert.Equal(new[] { 5.0, 7, 2, 1, 0 }, UtilityConvert.Rescale(UtilityConversionType.ZeroFloored, regionBrand, false, new[] { 5.0, 7, 3, 2, 1 }));
         }
 
         class ToleranceComparer : IEqualityComparer<double>
@@ -203,6 +212,18 @@ namespace BRASATEC.Analysis.Tests
             Assert.True(effects.GetIndex(0, 0, 1, 0) >= 3);
             var dummy = FullDummyParameterIndexHelper.Create(model);
             Assert.Equal(new[] { 0, 1, 2, 3 }, new[] { dummy.GetIndex(0, 0), dummy.GetIndex(0, 1), dummy.GetIndex(0, 2), dummy.GetIndex(1, 0) });
+
+            // three part-worth attributes (2, 3, 2 levels), every pair interacting
+            var abc = AttributeModel.Create(new[] { 2, 3, 2 });
+            abc.AddInteraction(0, 1); abc.AddInteraction(0, 2); abc.AddInteraction(1, 2);
+            var abcEffects = EffectsParameterIndexHelper.Create(abc);
+            Assert.Equal(new[] { 6, 7, 8 }, new[] { abcEffects.GetIndex(0, 0, 2, 0), abcEffects.GetIndex(1, 0, 2, 0), abcEffects.GetIndex(1, 1, 2, 0) });
+            var abcDummy = FullDummyParameterIndexHelper.Create(abc);
+            Assert.Equal(new[] { 9, 10, 12, 19 }, new[] { abcDummy.GetIndex(0, 0, 1, 2), abcDummy.GetIndex(0, 1, 1, 0), abcDummy.GetIndex(0, 1, 1, 2), abcDummy.GetIndex(1, 1, 2, 0) });
+
+            var linears = AttributeModel.Create(new[] { 2, 2 }, codings: new[] { AttributeCodingMethod.Linear, AttributeCodingMethod.Linear });
+            linears.AddInteraction(0, 1);
+            Assert.Equal(new[] { 1.0, 2, 3, 4 }, new[] { 1.0, 2, 3, 4 }.Expand(linears, true));
             var expanded = new[] { 1.0, 2, 0.5, 0.1, 0.2 }.Expand(model, false);
             Assert.Equal(new[] { 1.0, 2, -3, 0.5 }, expanded.Take(4));
             Assert.Equal(new[] { 1.0, 2, 0.5 }, expanded.Compress(model, false).Take(3));
@@ -243,6 +264,8 @@ namespace BRASATEC.Analysis.Tests
             var h = Histogram.Create(bins, new[] { "a", "b", "c", "d" }, "s");
             h.AddValuesToSeries("s", new[] { 0.5, 1.5, 1.7, 3.9 });
             Assert.Equal(new[] { 1.0, 2, 0, 1 }, h.Values["s"]);
+            var fixedWidth = Histogram.ComputeFixedWidthBins(0.1, 1.2, 0.5);
+            Assert.Equal(new[] { 0.0, 1.5 }, new[] { fixedWidth[0].Min, fixedWidth.Last().Max });
             Assert.Throws<Exception>(() => h.AddValuesToSeries("t", new[] { 1.0 }));
             var box = BoxPlotInfo.Create(Enumerable.Range(1, 9).Select(i => (double)i));
             Assert.Equal(new[] { 1.0, 2.5, 5, 7.5, 9 }, new[] { box.Minimum, box.FirstQuartile, box.Median, box.ThirdQuartile, box.Maximum });

@@ -84,6 +84,7 @@ namespace BRASATEC.Analysis.Tests
         public void PriorCovarianceMatrices()
         {
             var model = AnalysisTests.Model();
+            model.AddInteraction(1, 2); // with the excluded attribute: no parameters
             var effects = PriorCovarianceMatrix.Effects(2.0, model, true);
             Assert.Equal(model.GetCodedParameterCount(VariableCodingMethod.Effects, false, true), effects.Length);
             Assert.Equal(effects, effects.Transpose());

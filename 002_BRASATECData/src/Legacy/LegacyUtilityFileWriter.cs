@@ -202,6 +202,9 @@ namespace BRASATEC.Data.Legacy
                 int iAttID1 = 0, iAttID2 = 0;
                 modelinfo.GetInteraction(j, ref iAttID1, ref iAttID2);
                 saInteractions.Add(new[] { iAttID1, iAttID2 });
+                // An interaction with an excluded attribute has no parameters, so no labels.
+                if (modelinfo.GetAttributeCodingMethod(iAttID1) == AttributeCodingMethod.Excluded || modelinfo.GetAttributeCodingMethod(iAttID2) == AttributeCodingMethod.Excluded)
+                    continue;
 
                 // Interaction labels depend on which side has more than one dummy-coded parameter.
                 // If both do, every level pair is labelled; if one does, that side's levels are

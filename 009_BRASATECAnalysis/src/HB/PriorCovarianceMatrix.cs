@@ -57,6 +57,7 @@ namespace BRASATEC.Analysis.HB
             int rows = modelinfo.GetCodedParameterCount(j, VariableCodingMethod.Effects, false);
             int columns = modelinfo.GetCodedParameterCount(k, VariableCodingMethod.Effects, false);
             int termcount = rows * columns;
+            if (termcount == 0) continue; // an interaction with an excluded attribute has no parameters
             int levelcount1 = System.Math.Max(2, rows + 1);
             int levelcount2 = System.Math.Max(2, columns + 1);
             double subpriorvariance = priorvariance / termcount;
