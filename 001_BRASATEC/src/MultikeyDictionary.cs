@@ -130,6 +130,7 @@ namespace BRASATEC
                 reader.ReadEndElement();
                 this.Add(key, val);
                 reader.ReadEndElement();
+                reader.MoveToContent();
             }
             reader.ReadEndElement();
         }

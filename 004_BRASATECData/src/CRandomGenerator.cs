@@ -42,7 +42,7 @@ namespace BRASATEC.Data
 
         public uint NextUInt32(uint max = UInt32.MaxValue)
         {
-            return Convert.ToUInt32(NextInt32(Int32.MaxValue));
+            return Convert.ToUInt32(NextInt32(Int32.MaxValue)) % max;
         }
 
         public double NextDouble(double max = 1.0)

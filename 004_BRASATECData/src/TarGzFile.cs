@@ -323,6 +323,10 @@ namespace BRASATEC.Data
                 {
                     foreach (string strItem in Directory.GetFileSystemEntries(strSourceFolder))
                     {
+                        if (Directory.Exists(strItem) && !bIncludeSubFolders)
+                        {
+                            continue;
+                        }
                         if (Directory.Exists(strItem) & bIncludeSubFolders)
                         {
                             AddDirectory(strItem, strSourceFolder, gzStream);

@@ -68,6 +68,7 @@ namespace BRASATEC.Data
             reader.ReadStartElement("Sources");
             this.Sources = (TKeySourceType[])sourceserializer.Deserialize(reader);
             reader.ReadEndElement();
+            reader.MoveToContent();
 
             while (reader.NodeType != XmlNodeType.EndElement)
             {

@@ -91,7 +91,9 @@ namespace UpdateServer
             {
                 return; // stopped
             }
-            var body = Answer(context.Request);
+            string body;
+            try { body = Answer(context.Request); }
+            catch (Exception) { body = null; } // a request it cannot read, such as a version that is no number: 404
             context.Response.StatusCode = body == null ? 404 : 200;
             var bytes = Encoding.UTF8.GetBytes(body ?? "Not found");
             context.Response.ContentLength64 = bytes.Length;

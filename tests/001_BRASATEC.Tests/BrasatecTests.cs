@@ -117,7 +117,7 @@ namespace BRASATEC.Tests
             var ser = new XmlSerializer(typeof(MultikeyDictionary<int, string>));
             var sw = new StringWriter();
             ser.Serialize(sw, d);
-            var back = (MultikeyDictionary<int, string>)ser.Deserialize(new StringReader(sw.ToString()));
+            var back = (MultikeyDictionary<int, string>)ser.Deserialize(new System.Xml.XmlTextReader(new StringReader(sw.ToString())));
             Assert.Equal(2, back.KeyLength);
             Assert.Equal("b", back[2, 1]);
 
@@ -217,6 +217,8 @@ namespace BRASATEC.Tests
             var t = new TraceTimer("work");
             System.Threading.Thread.Sleep(20);
             Assert.True(t.Finish().TotalMilliseconds >= 15);
+            t.Start("next task");
+            Assert.True(t.Finish().TotalMilliseconds < 15);
         }
 
         [Fact]
@@ -248,6 +250,14 @@ namespace BRASATEC.Tests
             UsageTracking.EnableTrackingData = true;
             UsageTracking.AddData("PRODUCT", "id 1", "a=1");
             Assert.Contains(",PRODUCT,id 1,a=1", File.ReadAllText(UsageTracking.TrackingFilePath));
+            var reported = new StringWriter();
+            var listener = new System.Diagnostics.TextWriterTraceListener(reported);
+            System.Diagnostics.Trace.Listeners.Add(listener);
+            for (int i = 0; i < 63; i++)
+                UsageTracking.AddData("PRODUCT", "id 1", "line=" + i + new string('x', 60));
+            System.Diagnostics.Trace.Listeners.Remove(listener);
+            Assert.Contains("line=40", reported.ToString());
+            Assert.True(new FileInfo(UsageTracking.TrackingFilePath).Length < 4096);
             UsageTracking.EnableTrackingData = false;
             Assert.False(File.Exists(UsageTracking.TrackingFilePath));
         }

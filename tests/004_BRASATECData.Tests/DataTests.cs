@@ -98,7 +98,8 @@ namespace BRASATEC.Data.Tests
             var f = Temp("data.sdf");
             using (var w = StructuredDataFileWriter.Create(f))
             {
-                w.AddSectionHeader("Info", new Dictionary<string, string> { ["Name"] = "test", ["Count"] = "2" });
+                w.AddSectionHeader("Info", new Dictionary<string, string> { ["Name"] = "test", ["Count"] = "2", ["Note"] = "two\nlines in C:\\new" });
+                w.AddRecord(new[] { "p\nq", "0" });
                 w.AddRecord(new[] { "a", "1" });
                 w.AddRecord(new[] { "b", "2" });
             }
@@ -106,6 +107,8 @@ namespace BRASATEC.Data.Tests
             {
                 Assert.Equal("Info", r.Headers[0].Label);
                 Assert.Equal("test", r.Headers[0]["Name"]);
+                Assert.Equal("two\nlines in C:\\new", r.Headers[0]["Note"]);
+                Assert.Equal(new[] { "p\nq", "0" }, r.ReadNextRecord());
                 Assert.Equal(new[] { "a", "1" }, r.ReadNextRecord());
                 Assert.Equal(new[] { "b", "2" }, r.ReadNextRecord());
                 Assert.Null(r.ReadNextRecord());
@@ -172,6 +175,9 @@ namespace BRASATEC.Data.Tests
             TarGzFile.ExtractToFolder(archive, dest);
             Assert.Equal("beta", File.ReadAllText(Path.Combine(dest, "sub", "b.txt")));
             Assert.Equal("alpha", TarGzFile.ExtractSingleFileContents(archive, "a.txt"));
+            var flat = Temp("flat.tar.gz");
+            TarGzFile.CreateArchive(flat, src, false);
+            Assert.Equal(new[] { "a.txt" }, TarGzFile.GetFileList(flat));
         }
 
         internal static AttributeModel Model()
@@ -224,6 +230,9 @@ namespace BRASATEC.Data.Tests
             var back = XmlSerializer<TupleTable<int, int, string>>.ReadFromString(XmlSerializer<TupleTable<int, int, string>>.WriteToString(t));
             Assert.Equal(new[] { 1, 3 }, back.Sources);
             Assert.Equal("$12", back[2, 1]);
+            var f = Temp("empty.xml");
+            XmlSerializer<TupleTable<int, int, string>>.WriteToFile(f, new TupleTable<int, int, string>(new[] { 2 }));
+            Assert.Equal(new[] { 2 }, XmlSerializer<TupleTable<int, int, string>>.ReadFromFile(f).Sources);
         }
 
         [Fact]
@@ -284,6 +293,7 @@ namespace BRASATEC.Data.Tests
                 Assert.Equal(first, Enumerable.Range(0, 20).Select(_ => g.NextDouble()));
                 Assert.All(first, d => Assert.InRange(d, 0.0, 1.0));
                 Assert.InRange(g.NextInt32(7), 0, 6);
+                Assert.All(Enumerable.Range(0, 50).Select(_ => g.NextUInt32(10)), u => Assert.InRange(u, 0u, 9u));
                 Assert.Equal(Enumerable.Range(0, 9), g.GenerateRandomSequence(9).OrderBy(x => x));
             }
         }

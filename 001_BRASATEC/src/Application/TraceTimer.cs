@@ -60,7 +60,7 @@ namespace BRASATEC.Application
 		public void Start(string task = "")
 		{
 			if (!string.IsNullOrEmpty(task)) { _task = task; }
-			_stopwatch.Start();
+			_stopwatch.Restart();
 		}
 
 		/// <summary>
@@ -78,15 +78,15 @@ namespace BRASATEC.Application
 			{
 				strTime = elapsed.ToString(@"m\:ss\.ffff");
 			}
-			else if (elapsed.Minutes == 0 && elapsed.Seconds > 0)
+			else if (elapsed.Hours == 0 && elapsed.Minutes == 0 && elapsed.Seconds > 0)
 			{
 				strTime = string.Format("{0} s", elapsed.ToString(@"s\.ffff"));
 			}
-			else if (elapsed.Seconds == 0 && elapsed.TotalMilliseconds >= 1.0)
+			else if (elapsed.Hours == 0 && elapsed.Seconds == 0 && elapsed.TotalMilliseconds >= 1.0)
 			{
 				strTime = string.Format("{0} ms", elapsed.TotalMilliseconds);
 			}
-			else
+			else if (elapsed.Hours == 0)
 				strTime = string.Format("{0} ticks", elapsed.Ticks);
 
 			string strOutput = string.Format("{0}: {1}", this._task, strTime);

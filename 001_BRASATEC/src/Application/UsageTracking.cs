@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Globalization;
 
@@ -109,6 +110,10 @@ namespace BRASATEC.Application
 
 		private static void ReportAndRemove()
 		{
+			// The usage-report service is not part of this code: the data are handed on through Trace.
+			if (!File.Exists(TrackingFilePath)) return;
+			Trace.WriteLine(File.ReadAllText(TrackingFilePath), "UsageTracking");
+			File.Delete(TrackingFilePath);
 		}
 	}
 }

@@ -10,6 +10,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text.RegularExpressions;
 
 #pragma warning disable 1591 // Disable missing XML comments warning for this file
 
@@ -142,7 +143,7 @@ namespace BRASATEC.Data.IO
                             );
                     }
                     string key = currentline.Substring(0, equalssign);
-                    string value = currentline.Substring(equalssign + 1);
+                    string value = Regex.Replace(currentline.Substring(equalssign + 1), @"\\([\\rn])", m => m.Groups[1].Value == "r" ? "\r" : m.Groups[1].Value == "n" ? "\n" : "\\");
                     pending[key] = value;
                 }
                 currentline = _reader.ReadLine().SafeTrim();

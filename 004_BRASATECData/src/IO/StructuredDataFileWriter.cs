@@ -124,9 +124,10 @@ namespace BRASATEC.Data.IO
             _writer.WriteLine("[{0}]", label);
             foreach (string key in values.Keys)
             {
-                // Line breaks in values are written as a backslash followed by r or n, so each
-                // pair stays on one line. Keys are written as given.
-                string fixedvalue = values[key].Replace("\r", "\\r");
+                // Line breaks in values are written as a backslash followed by r or n, and a
+                // backslash as two, so each pair stays on one line and the reader can turn them
+                // back. Keys are written as given.
+                string fixedvalue = values[key].Replace("\\", "\\\\").Replace("\r", "\\r");
                 fixedvalue = fixedvalue.Replace("\n", "\\n");
                 _writer.WriteLine("{0}={1}", key, fixedvalue);
             }
@@ -174,7 +175,7 @@ namespace BRASATEC.Data.IO
 
         #region Private Methods
         /// <summary>
-        /// A field holding a quote or a comma is wrapped in quotes, with its inner quotes doubled,
+        /// A field holding a quote, a comma or a line break is wrapped in quotes, with its inner quotes doubled,
         /// so say "hi", ok becomes "say ""hi"", ok". A null field becomes an empty field. This is
         /// the form that ParseFields in the reader unwraps.
         /// </summary>
@@ -185,7 +186,7 @@ namespace BRASATEC.Data.IO
             foreach (string column in columns)
             {
                 string columnvalue = column == null ? string.Empty : string.Copy(column);
-                if (columnvalue.Contains("\"") || columnvalue.Contains(','))
+                if (columnvalue.IndexOfAny(new[] { '"', ',', '\r', '\n' }) >= 0)
                 {
                     formatted.Add(string.Format("\"{0}\"", columnvalue.Replace("\"", "\"\"")));
                 }
