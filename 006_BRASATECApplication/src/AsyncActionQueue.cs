@@ -97,7 +97,8 @@ namespace BRASATEC.Application
                 }
                 try
                 {
-                    while (queue.Count > 0)
+                    // A shutdown discards what is still queued once the running action ends.
+                    while (bKeepManagementThreadRunning && queue.Count > 0)
                     {
                         Action action = null;
                         lock (queuelock)
@@ -110,31 +111,35 @@ namespace BRASATEC.Application
                         {
                             Trace.WriteLine("Work started on object " + action.ToString());
                             action.Invoke();
-                            lock (queuelock)
-                            {
-                                QueueCount--;
-                                if (QueueCount < 0)
-                                {
-                                    QueueCount = 0;
-                                    Trace.WriteLine("The queue count was less than zero somehow.");
-                                }
-                                // The follow-up runs on this thread with queuelock held, so other
-                                // threads that call Enqueue or ReleaseQueue wait for it to return.
-                                if (QueueCount == 0 && postqueueaction != null)
-                                {
-                                    lock (queuelock)
-                                    {
-                                        postqueueaction();
-                                        postqueueaction = null;
-                                        Trace.WriteLine("The post-queue action was executed.");
-                                    }
-                                }
-                            }
-                            Trace.WriteLine("Work ended on object " + action.ToString());
                         }
                         else
                         {
                             Trace.WriteLine("Action was null!");
+                        }
+                        // A null action is uncounted too, so the count returns to zero.
+                        lock (queuelock)
+                        {
+                            QueueCount--;
+                            if (QueueCount < 0)
+                            {
+                                QueueCount = 0;
+                                Trace.WriteLine("The queue count was less than zero somehow.");
+                            }
+                            // The follow-up runs on this thread with queuelock held, so other
+                            // threads that call Enqueue or ReleaseQueue wait for it to return.
+                            if (QueueCount == 0 && postqueueaction != null)
+                            {
+                                lock (queuelock)
+                                {
+                                    postqueueaction();
+                                    postqueueaction = null;
+                                    Trace.WriteLine("The post-queue action was executed.");
+                                }
+                            }
+                        }
+                        if (action != null)
+                        {
+                            Trace.WriteLine("Work ended on object " + action.ToString());
                         }
                     }
                 }

@@ -131,6 +131,7 @@ namespace BRASATEC.Application.Licensing
                     GetUserInfoFromDisk();
                 }
             };
+            _monitor.EnableRaisingEvents = true;
         }
 
         private void GetUserInfoFromDisk()

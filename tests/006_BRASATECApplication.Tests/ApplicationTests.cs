@@ -42,19 +42,27 @@ namespace BRASATEC.Application.Tests
             queue.PauseQueue();
             Thread.Sleep(300);
             queue.Enqueue(() => { workerThread = Thread.CurrentThread.ManagedThreadId; ran.Enqueue("a"); });
+            queue.Enqueue(null);
             queue.Enqueue(() => ran.Enqueue("b"));
             Thread.Sleep(400);
             Assert.Empty(ran);
-            Assert.Equal(2, queue.QueueCount);
+            Assert.Equal(3, queue.QueueCount);
             queue.ReleaseQueue(() => { ran.Enqueue("post"); done.Set(); });
             Assert.True(done.Wait(5000));
             Assert.Equal(new[] { "a", "b", "post" }, ran);
             Assert.NotEqual(Thread.CurrentThread.ManagedThreadId, workerThread);
-            Thread.Sleep(50);
+            Assert.Equal(0, queue.QueueCount);
+
+            // a shutdown while an action runs lets it finish and discards the queued ones
+            var started = new ManualResetEventSlim();
+            queue.Enqueue(() => { started.Set(); var w = System.Diagnostics.Stopwatch.StartNew(); while (w.ElapsedMilliseconds < 400) { } ran.Enqueue("busy"); });
+            queue.Enqueue(() => ran.Enqueue("queued 1"));
+            queue.Enqueue(() => ran.Enqueue("queued 2"));
+            Assert.True(started.Wait(5000));
             queue.ShutDown();
             queue.Enqueue(() => ran.Enqueue("late"));
             Thread.Sleep(300);
-            Assert.Equal(3, ran.Count);
+            Assert.Equal(new[] { "a", "b", "post", "busy" }, ran);
         }
 
         static long MeminfoKb(string key) =>

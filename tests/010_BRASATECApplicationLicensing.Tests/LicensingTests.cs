@@ -4,13 +4,18 @@ using System.Globalization;
 using System.Net;
 using System.Threading.Tasks;
 using BRASATEC.Application.Licensing;
+using SawtoothOpenId.Desktop.DataPersistence;
 using SawtoothOpenId.Desktop.Models;
 using Xunit;
 
 namespace BRASATEC.Application.Licensing.Tests
 {
-    public class LicensingTests
+    public class LicensingTests : IDisposable
     {
+        readonly IWebProxy _previous = WebRequest.DefaultWebProxy;
+
+        public void Dispose() => WebRequest.DefaultWebProxy = _previous;
+
         /// <summary>Points .NET's default web proxy at a listener on this machine that answers every request.</summary>
         sealed class LocalProxy : IDisposable
         {
@@ -74,6 +79,30 @@ namespace BRASATEC.Application.Licensing.Tests
                 licensing.UserSigningOut = () => true;
                 licensing.SignOut();
                 Assert.Equal(new[] { "signed out" }, events);
+            }
+        }
+
+        // Nobody signed in: UserName throws under Mono (platform.md), so it is read as null.
+        static string Name(Licensing licensing) { try { return licensing.UserName; } catch (NullReferenceException) { return null; } }
+
+        [Fact]
+        public void PicksUpAUserFileWrittenByAnotherInstance()
+        {
+            var store = new PersistEncryptedJson(new DpApiDataProtector(), "SawtoothAccountClient");
+            using (var licensing = new Licensing())
+            {
+                try
+                {
+                    store.Store("sawtoothaccountuser", new[] { Tuple.Create("email", "ann@example.com") });
+                    var waited = System.Diagnostics.Stopwatch.StartNew();
+                    while (Name(licensing) == null && waited.ElapsedMilliseconds < 10000)
+                        System.Threading.Thread.Sleep(100);
+                    Assert.Equal("ann@example.com", licensing.UserName);
+                }
+                finally
+                {
+                    store.Delete("sawtoothaccountuser");
+                }
             }
         }
 
