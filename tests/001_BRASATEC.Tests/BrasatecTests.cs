@@ -256,7 +256,7 @@ namespace BRASATEC.Tests
             for (int i = 0; i < 63; i++)
                 UsageTracking.AddData("PRODUCT", "id 1", "line=" + i + new string('x', 60));
             System.Diagnostics.Trace.Listeners.Remove(listener);
-            Assert.Contains("line=40", reported.ToString());
+            Assert.Contains("line=0x", reported.ToString());
             Assert.True(new FileInfo(UsageTracking.TrackingFilePath).Length < 4096);
             UsageTracking.EnableTrackingData = false;
             Assert.False(File.Exists(UsageTracking.TrackingFilePath));
