@@ -323,13 +323,13 @@ namespace BRASATEC.Data
                 {
                     foreach (string strItem in Directory.GetFileSystemEntries(strSourceFolder))
                     {
-                        if (Directory.Exists(strItem) && !bIncludeSubFolders)
-                        {
-                            continue;
-                        }
                         if (Directory.Exists(strItem) & bIncludeSubFolders)
                         {
                             AddDirectory(strItem, strSourceFolder, gzStream);
+                        }
+                        else if (Directory.Exists(strItem))
+                        {
+                            continue; // sub folders are left out
                         }
                         else if (File.Exists(strItem))
                         {

@@ -111,6 +111,7 @@ namespace BRASATEC.Application
                         {
                             Trace.WriteLine("Work started on object " + action.ToString());
                             action.Invoke();
+                            Trace.WriteLine("Work ended on object " + action.ToString());
                         }
                         else
                         {
@@ -136,10 +137,6 @@ namespace BRASATEC.Application
                                     Trace.WriteLine("The post-queue action was executed.");
                                 }
                             }
-                        }
-                        if (action != null)
-                        {
-                            Trace.WriteLine("Work ended on object " + action.ToString());
                         }
                     }
                 }
