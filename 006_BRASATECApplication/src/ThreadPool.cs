@@ -104,10 +104,10 @@ namespace BRASATEC.Application
         {
             /// <summary>
             /// WakeUp sets this before the thread resumes, so QueueWork does not pick the same
-            /// thread twice and the idle reaper leaves it alone. It is cleared after each pass
-            /// through the queue.
+            /// thread twice and the idle reaper leaves it alone. A new thread starts on a pass at
+            /// once, so it starts busy. It is cleared after each pass through the queue.
             /// </summary>
-            public bool Busy { get; private set; } = false;
+            public bool Busy { get; private set; } = true;
             /// <summary>
             /// Set when a job starts, not when it ends, so idle time is counted from the start of
             /// the last job.

@@ -81,6 +81,7 @@ namespace BRASATEC.Application.Tests
             for (int i = 0; i < 3; i++)
                 pool.QueueWork(1024 * 1024, () => done.Signal());
             Assert.True(done.Wait(10000));
+            Thread.Sleep(200); // workers leave their pass: a worker between its memory check and its dequeue would take the next item unchecked
 
             bool held = false;
             pool.QueueWork(MemoryInfo.TotalVirtualMemory * 4, () => held = true);
