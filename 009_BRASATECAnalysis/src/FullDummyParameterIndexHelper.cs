@@ -167,7 +167,7 @@ namespace BRASATEC.Analysis
                     {
                         if (_model.DoesInteractionExist(iPrevAtt1, iPrevAtt2))
                         {
-                            iInteractionIdx += _model.GetAttributeLevelCount(iPrevAtt1) * _model.GetAttributeLevelCount(iPrevAtt2);
+                            iInteractionIdx += _parameterCount[iPrevAtt1] * _parameterCount[iPrevAtt2];
                         }
                     }
                 }
@@ -177,7 +177,7 @@ namespace BRASATEC.Analysis
                 {
                     if (_model.DoesInteractionExist(iAtt1, iAttPair2))
                     {
-                        iInteractionIdx += _model.GetAttributeLevelCount(iAtt1) * _model.GetAttributeLevelCount(iAttPair2);
+                        iInteractionIdx += _parameterCount[iAtt1] * _parameterCount[iAttPair2];
                     }
                 }
                 _interactionAttIndices[iAtt1, iAtt2] = iInteractionIdx;

@@ -160,6 +160,9 @@ namespace BRASATEC.Analysis
             if(File.Exists(_fileName))
             {
                 Dispose();
+                _offsets.Clear();
+                _lengths.Clear();
+                _cache = new Application.Cache<int, T>(RespondentList<T>.CacheSize);
             }
 
             _fileName = System.IO.Path.GetTempFileName();

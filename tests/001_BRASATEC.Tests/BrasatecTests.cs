@@ -280,6 +280,8 @@ namespace BRASATEC.Tests
             var changed = (int[])b.Clone();
             changed[1]++;
             Assert.False(server.VerifyClientUnlockBKey(changed));
+            server.Init();
+            Assert.False(server.VerifyClientUnlockAKey(a));
         }
     }
 }

@@ -90,6 +90,10 @@ namespace BRASATEC.Data.Tests
             Assert.Equal("B", back["Segment"].Categories[1].Label);
             var reader = SDFDemographicFileReader.Open(f);
             Assert.Equal(new[] { "1", "ok" }, reader.GetRespondent("r2"));
+            // a file that ends without [Data] keeps its last section
+            var noData = SDFDemographicFileReader.Open(Temp("nodata.sdf", "[Demographics File]\nVersion=1\nVariableCount=1\n[Variable]\nIndex=1\nLabel=Age\nType=Continuous\n"));
+            Assert.Equal("Age", noData.Variables.Single().Label);
+            Assert.Empty(noData.RespondentIDs);
         }
 
         [Fact]

@@ -221,6 +221,12 @@ namespace BRASATEC.Analysis.Tests
             var abcDummy = FullDummyParameterIndexHelper.Create(abc);
             Assert.Equal(new[] { 9, 10, 12, 19 }, new[] { abcDummy.GetIndex(0, 0, 1, 2), abcDummy.GetIndex(0, 1, 1, 0), abcDummy.GetIndex(0, 1, 1, 2), abcDummy.GetIndex(1, 1, 2, 0) });
 
+            // a linear attribute has one full-dummy parameter in the offsets of later interactions
+            var linearFirst = AttributeModel.Create(new[] { 3, 3, 2 }, codings: new[] { AttributeCodingMethod.Linear, AttributeCodingMethod.PartWorth, AttributeCodingMethod.PartWorth });
+            linearFirst.AddInteraction(0, 1); linearFirst.AddInteraction(1, 2);
+            var linearDummy = FullDummyParameterIndexHelper.Create(linearFirst);
+            Assert.Equal(new[] { 6, 8, 9, 14 }, new[] { linearDummy.GetIndex(0, 0, 1, 0), linearDummy.GetIndex(0, 0, 1, 2), linearDummy.GetIndex(1, 0, 2, 0), linearDummy.GetIndex(1, 2, 2, 1) });
+
             var linears = AttributeModel.Create(new[] { 2, 2 }, codings: new[] { AttributeCodingMethod.Linear, AttributeCodingMethod.Linear });
             linears.AddInteraction(0, 1);
             Assert.Equal(new[] { 1.0, 2, 3, 4 }, new[] { 1.0, 2, 3, 4 }.Expand(linears, true));
@@ -313,6 +319,11 @@ namespace BRASATEC.Analysis.Tests
                 Assert.Equal(-2, list[1].Value);
                 Assert.Equal(1, list[0].Id);
                 Assert.Throws<IndexOutOfRangeException>(() => list[2]);
+                // a second writer starts the list afresh
+                using (var w = list.GetWriter())
+                    w.AddRange(new Point { Id = 7, Value = 3 });
+                Assert.Equal(1, list.Count);
+                Assert.Equal(7, list[0].Id);
             }
         }
     }

@@ -108,7 +108,7 @@ namespace BRASATEC.Data.IO
         private void ReadHeaders(bool allowemptydata)
         {
             List<SectionHeader> lstheaders = new List<SectionHeader>();
-            // The section being filled. It is added to the list only when the next label or [Data]
+            // The section being filled. It is added to the list when the next label, [Data] or the end of the file
             // is seen, so a section's keys may span any number of lines.
             SectionHeader pending = null;
 
@@ -151,13 +151,13 @@ namespace BRASATEC.Data.IO
                 _linenumber++;
             }
 
+            if (pending != null)
+            {
+                lstheaders.Add(pending);
+            }
+
             if (String.Compare(currentline, "[Data]", true) == 0)
             {
-                if (pending != null)
-                {
-                    lstheaders.Add(pending);
-                }
-
                 _firstrecordline = _linenumber + 1;
             }
             else if (string.IsNullOrWhiteSpace(currentline) && !allowemptydata)

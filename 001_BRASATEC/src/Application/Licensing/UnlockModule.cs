@@ -18,10 +18,10 @@ namespace BRASATEC.Application.Licensing
 
         public void Init()
         {
-            aaiPrimes.Initialize();
-            aiClientUnlockAKey.Initialize();
-            aiServerUnlockAKey.Initialize();
-            aiClientUnlockBKey.Initialize();
+            aaiPrimes.InitializeZero();
+            aiClientUnlockAKey.InitializeZero();
+            aiServerUnlockAKey.InitializeZero();
+            aiClientUnlockBKey.InitializeZero();
         }
 
         public void SetPrimes(int[,] aaiPrimes)
