@@ -94,25 +94,14 @@ namespace BRASATEC.Data.Conjoint
                 List<VariableDataType> newtypes = new List<VariableDataType>();
                 foreach (var coding in codings2)
                 {
-                    switch (coding)
+                    switch (CountedAs(coding))
                     {
                         case AttributeCodingMethod.PartWorth:
-                        case AttributeCodingMethod.CategoricalDummy:
-                        case AttributeCodingMethod.FixedPriceSeries:
-                        case AttributeCodingMethod.LinearSteps:
-                        case AttributeCodingMethod.NonInformative:
                         case AttributeCodingMethod.Excluded:
                             newtypes.Add(VariableDataType.Categorical);
                             break;
                         case AttributeCodingMethod.Linear:
                         case AttributeCodingMethod.LogLinear:
-                        case AttributeCodingMethod.Covariate:
-                        case AttributeCodingMethod.LinearCountNonzero:
-                        case AttributeCodingMethod.LinearCoded:
-                        case AttributeCodingMethod.ReverseBrownsLinear:
-                        case AttributeCodingMethod.Polynomial:
-                        case AttributeCodingMethod.Price:
-                        case AttributeCodingMethod.Constant:
                         case AttributeCodingMethod.Piecewise:
                             newtypes.Add(VariableDataType.Continuous);
                             break;
@@ -215,6 +204,32 @@ namespace BRASATEC.Data.Conjoint
         }
 
         /// <summary>
+        /// The coding whose rules this model applies to a coding method: the other categorical methods
+        /// count as part-worth, the other single-parameter methods as log-linear.
+        /// </summary>
+        private static AttributeCodingMethod CountedAs(AttributeCodingMethod coding)
+        {
+            switch (coding)
+            {
+                case AttributeCodingMethod.CategoricalDummy:
+                case AttributeCodingMethod.FixedPriceSeries:
+                case AttributeCodingMethod.LinearSteps:
+                case AttributeCodingMethod.NonInformative:
+                    return AttributeCodingMethod.PartWorth;
+                case AttributeCodingMethod.Covariate:
+                case AttributeCodingMethod.LinearCountNonzero:
+                case AttributeCodingMethod.LinearCoded:
+                case AttributeCodingMethod.ReverseBrownsLinear:
+                case AttributeCodingMethod.Polynomial:
+                case AttributeCodingMethod.Price:
+                case AttributeCodingMethod.Constant:
+                    return AttributeCodingMethod.LogLinear;
+                default:
+                    return coding;
+            }
+        }
+
+        /// <summary>
         /// Sets the method to encode continuous functional parameters for the specified attribute index
         /// </summary>
         /// <param name="iAtt">The zero-based index of the attribute</param>
@@ -259,26 +274,15 @@ namespace BRASATEC.Data.Conjoint
                 throw new ArgumentException();
             string strlabel = _attributes[iAtt].Label;
 
-            switch (GetAttributeCodingMethod(iAtt))
+            switch (CountedAs(GetAttributeCodingMethod(iAtt)))
             {
                 case AttributeCodingMethod.PartWorth:
-                case AttributeCodingMethod.CategoricalDummy:
-                case AttributeCodingMethod.FixedPriceSeries:
-                case AttributeCodingMethod.LinearSteps:
-                case AttributeCodingMethod.NonInformative:
                     return String.Format("{0} [{1}, {2} levels]", strlabel, GetAttributeCodingMethod(iAtt).ToDescription(), GetAttributeLevelCount(iAtt));
                 case AttributeCodingMethod.Excluded:
                 case AttributeCodingMethod.Piecewise:
                 case AttributeCodingMethod.UserSpecified:
                 case AttributeCodingMethod.Linear:
                 case AttributeCodingMethod.LogLinear:
-                case AttributeCodingMethod.Covariate:
-                case AttributeCodingMethod.LinearCountNonzero:
-                case AttributeCodingMethod.LinearCoded:
-                case AttributeCodingMethod.ReverseBrownsLinear:
-                case AttributeCodingMethod.Polynomial:
-                case AttributeCodingMethod.Price:
-                case AttributeCodingMethod.Constant:
                     return String.Format("{0} [{1}]", strlabel, GetAttributeCodingMethod(iAtt).ToDescription());
             }
             throw new Exception("The attribute coding method is invalid.");
@@ -450,50 +454,28 @@ namespace BRASATEC.Data.Conjoint
         {
 
             int c1 = 0, c2 = 0;
-            switch (GetAttributeCodingMethod(iAtt1))
+            switch (CountedAs(GetAttributeCodingMethod(iAtt1)))
             {
                 case AttributeCodingMethod.PartWorth:
-                case AttributeCodingMethod.CategoricalDummy:
-                case AttributeCodingMethod.FixedPriceSeries:
-                case AttributeCodingMethod.LinearSteps:
-                case AttributeCodingMethod.NonInformative:
                     c1 = _attributes[iAtt1].LevelCount;
                     break;
                 case AttributeCodingMethod.Linear:
                 case AttributeCodingMethod.UserSpecified:
                 case AttributeCodingMethod.LogLinear:
-                case AttributeCodingMethod.Covariate:
-                case AttributeCodingMethod.LinearCountNonzero:
-                case AttributeCodingMethod.LinearCoded:
-                case AttributeCodingMethod.ReverseBrownsLinear:
-                case AttributeCodingMethod.Polynomial:
-                case AttributeCodingMethod.Price:
-                case AttributeCodingMethod.Constant:
                     c1 = 1;
                     break;
                 case AttributeCodingMethod.Piecewise:
                     throw new Exception("Piecewise coding is not allowed with interactions.");
             }
 
-            switch (GetAttributeCodingMethod(iAtt2))
+            switch (CountedAs(GetAttributeCodingMethod(iAtt2)))
             {
                 case AttributeCodingMethod.PartWorth:
-                case AttributeCodingMethod.CategoricalDummy:
-                case AttributeCodingMethod.FixedPriceSeries:
-                case AttributeCodingMethod.LinearSteps:
-                case AttributeCodingMethod.NonInformative:
                     c2 = _attributes[iAtt2].LevelCount;
                     break;
                 case AttributeCodingMethod.Linear:
                 case AttributeCodingMethod.UserSpecified:
                 case AttributeCodingMethod.LogLinear:
-                case AttributeCodingMethod.Covariate:
-                case AttributeCodingMethod.LinearCountNonzero:
-                case AttributeCodingMethod.LinearCoded:
-                case AttributeCodingMethod.ReverseBrownsLinear:
-                case AttributeCodingMethod.Polynomial:
-                case AttributeCodingMethod.Price:
-                case AttributeCodingMethod.Constant:
                     c2 = 1;
                     break;
                 case AttributeCodingMethod.Piecewise:
@@ -525,26 +507,15 @@ namespace BRASATEC.Data.Conjoint
             var iAtt2 = _interactions[idx].Attribute2;
 
             List<string> vlabels1 = new List<string>();
-            switch (GetAttributeCodingMethod(iAtt1))
+            switch (CountedAs(GetAttributeCodingMethod(iAtt1)))
             {
                 case AttributeCodingMethod.PartWorth:
-                case AttributeCodingMethod.CategoricalDummy:
-                case AttributeCodingMethod.FixedPriceSeries:
-                case AttributeCodingMethod.LinearSteps:
-                case AttributeCodingMethod.NonInformative:
                 case AttributeCodingMethod.Piecewise:
                     vlabels1.AddRange(GetAttributeLevelLabels(iAtt1));
                     break;
                 case AttributeCodingMethod.Linear:
                 case AttributeCodingMethod.UserSpecified:
                 case AttributeCodingMethod.LogLinear:
-                case AttributeCodingMethod.Covariate:
-                case AttributeCodingMethod.LinearCountNonzero:
-                case AttributeCodingMethod.LinearCoded:
-                case AttributeCodingMethod.ReverseBrownsLinear:
-                case AttributeCodingMethod.Polynomial:
-                case AttributeCodingMethod.Price:
-                case AttributeCodingMethod.Constant:
                     vlabels1.Add(GetAttributeLabel(iAtt1));
                     break;
                 default:
@@ -552,26 +523,15 @@ namespace BRASATEC.Data.Conjoint
             }
 
             List<string> vlabels2 = new List<string>();
-            switch (GetAttributeCodingMethod(iAtt2))
+            switch (CountedAs(GetAttributeCodingMethod(iAtt2)))
             {
                 case AttributeCodingMethod.PartWorth:
-                case AttributeCodingMethod.CategoricalDummy:
-                case AttributeCodingMethod.FixedPriceSeries:
-                case AttributeCodingMethod.LinearSteps:
-                case AttributeCodingMethod.NonInformative:
                 case AttributeCodingMethod.Piecewise:
                     vlabels2.AddRange(GetAttributeLevelLabels(iAtt2));
                     break;
                 case AttributeCodingMethod.Linear:
                 case AttributeCodingMethod.UserSpecified:
                 case AttributeCodingMethod.LogLinear:
-                case AttributeCodingMethod.Covariate:
-                case AttributeCodingMethod.LinearCountNonzero:
-                case AttributeCodingMethod.LinearCoded:
-                case AttributeCodingMethod.ReverseBrownsLinear:
-                case AttributeCodingMethod.Polynomial:
-                case AttributeCodingMethod.Price:
-                case AttributeCodingMethod.Constant:
                     vlabels2.Add(GetAttributeLabel(iAtt2));
                     break;
                 default:
@@ -617,13 +577,9 @@ namespace BRASATEC.Data.Conjoint
         /// <returns></returns>
         public int GetCodedParameterCount(int iAtt, VariableCodingMethod varcoding, bool bExpanded)
         {
-            switch (GetAttributeCodingMethod(iAtt))
+            switch (CountedAs(GetAttributeCodingMethod(iAtt)))
             {
                 case AttributeCodingMethod.PartWorth:
-                case AttributeCodingMethod.CategoricalDummy:
-                case AttributeCodingMethod.FixedPriceSeries:
-                case AttributeCodingMethod.LinearSteps:
-                case AttributeCodingMethod.NonInformative:
                 case AttributeCodingMethod.Piecewise:
                     return Attributes[iAtt].LevelCount - ((bExpanded || varcoding == VariableCodingMethod.DummyFull) ? 0 : 1);
                 case AttributeCodingMethod.Excluded:
@@ -631,13 +587,6 @@ namespace BRASATEC.Data.Conjoint
                 case AttributeCodingMethod.UserSpecified:
                 case AttributeCodingMethod.Linear:
                 case AttributeCodingMethod.LogLinear:
-                case AttributeCodingMethod.Covariate:
-                case AttributeCodingMethod.LinearCountNonzero:
-                case AttributeCodingMethod.LinearCoded:
-                case AttributeCodingMethod.ReverseBrownsLinear:
-                case AttributeCodingMethod.Polynomial:
-                case AttributeCodingMethod.Price:
-                case AttributeCodingMethod.Constant:
                     return 1;
             }
             throw new Exception("An invalid attribute coding was specified");
@@ -662,52 +611,30 @@ namespace BRASATEC.Data.Conjoint
             foreach (var interaction in _interactions)
             {
                 int nparms1 = 0, nparms2 = 0;
-                switch (GetAttributeCodingMethod(interaction.Attribute1))
+                switch (CountedAs(GetAttributeCodingMethod(interaction.Attribute1)))
                 {
                     case AttributeCodingMethod.PartWorth:
-                    case AttributeCodingMethod.CategoricalDummy:
-                    case AttributeCodingMethod.FixedPriceSeries:
-                    case AttributeCodingMethod.LinearSteps:
-                    case AttributeCodingMethod.NonInformative:
                     case AttributeCodingMethod.Piecewise:
                         nparms1 = _attributes[interaction.Attribute1].LevelCount - expadd;
                         break;
                     case AttributeCodingMethod.Linear:
                     case AttributeCodingMethod.UserSpecified:
                     case AttributeCodingMethod.LogLinear:
-                    case AttributeCodingMethod.Covariate:
-                    case AttributeCodingMethod.LinearCountNonzero:
-                    case AttributeCodingMethod.LinearCoded:
-                    case AttributeCodingMethod.ReverseBrownsLinear:
-                    case AttributeCodingMethod.Polynomial:
-                    case AttributeCodingMethod.Price:
-                    case AttributeCodingMethod.Constant:
                         nparms1 = 1;
                         break;
                     case AttributeCodingMethod.Excluded:
                         break;
                 }
 
-                switch (GetAttributeCodingMethod(interaction.Attribute2))
+                switch (CountedAs(GetAttributeCodingMethod(interaction.Attribute2)))
                 {
                     case AttributeCodingMethod.PartWorth:
-                    case AttributeCodingMethod.CategoricalDummy:
-                    case AttributeCodingMethod.FixedPriceSeries:
-                    case AttributeCodingMethod.LinearSteps:
-                    case AttributeCodingMethod.NonInformative:
                     case AttributeCodingMethod.Piecewise:
                         nparms2 = _attributes[interaction.Attribute2].LevelCount - expadd;
                         break;
                     case AttributeCodingMethod.Linear:
                     case AttributeCodingMethod.UserSpecified:
                     case AttributeCodingMethod.LogLinear:
-                    case AttributeCodingMethod.Covariate:
-                    case AttributeCodingMethod.LinearCountNonzero:
-                    case AttributeCodingMethod.LinearCoded:
-                    case AttributeCodingMethod.ReverseBrownsLinear:
-                    case AttributeCodingMethod.Polynomial:
-                    case AttributeCodingMethod.Price:
-                    case AttributeCodingMethod.Constant:
                         nparms2 = 1;
                         break;
                     case AttributeCodingMethod.Excluded:
@@ -735,28 +662,17 @@ namespace BRASATEC.Data.Conjoint
                 {
                     Data.Conjoint.Attribute attr = _attributes[iAtt];
                     var coding = GetAttributeCodingMethod(iAtt);
-                    switch (coding)
+                    switch (CountedAs(coding))
                     {
                         case AttributeCodingMethod.UserSpecified:
                             break;  // nothing to check at this time
                         case AttributeCodingMethod.LogLinear:
-                        case AttributeCodingMethod.Covariate:
-                        case AttributeCodingMethod.LinearCountNonzero:
-                        case AttributeCodingMethod.LinearCoded:
-                        case AttributeCodingMethod.ReverseBrownsLinear:
-                        case AttributeCodingMethod.Polynomial:
-                        case AttributeCodingMethod.Price:
-                        case AttributeCodingMethod.Constant:
                             break;  // nothing to check at this time
                         case AttributeCodingMethod.Piecewise:
                             break;  // nothing to check at this time
                         case AttributeCodingMethod.Excluded:
                             break;  // nothing to check at this time
                         case AttributeCodingMethod.PartWorth:
-                        case AttributeCodingMethod.CategoricalDummy:
-                        case AttributeCodingMethod.FixedPriceSeries:
-                        case AttributeCodingMethod.LinearSteps:
-                        case AttributeCodingMethod.NonInformative:
                             if (attr.LevelCount < 2)
                             {
                                 lst.Add("Error: '{0}' [Part Worth] requires at least two levels to be defined.", attr.Label);
