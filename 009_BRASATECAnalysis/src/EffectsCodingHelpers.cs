@@ -134,12 +134,10 @@ namespace BRASATEC.Analysis
                 else if (model.GetAttributeCodingMethod(iAttributeB) == Data.Conjoint.AttributeCodingMethod.PartWorth)
                 {
                     adExpanded[iExpandedUtilityIndex + iLevelCountB - 1] = adOffsetsA[0];
-                    iExpandedUtilityIndex += iLevelCountB;
                 }
                 else if (model.GetAttributeCodingMethod(iAttributeA) == Data.Conjoint.AttributeCodingMethod.PartWorth)
                 {
                     adExpanded[iExpandedUtilityIndex + iLevelCountA - 1] = adOffsetsB[0];
-                    iExpandedUtilityIndex += iLevelCountA;
                 }
                 iExpandedUtilityIndex = offset + iLevelCountA * iLevelCountB;
             }
