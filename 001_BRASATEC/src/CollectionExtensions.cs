@@ -1023,7 +1023,7 @@ namespace BRASATEC
         {
             foreach (var element in array)
             {
-                if (element.Equals(obj))
+                if (Equals(element, obj))
                 {
                     return true;
                 }

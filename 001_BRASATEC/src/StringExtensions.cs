@@ -14,7 +14,7 @@ namespace BRASATEC
         /// <returns></returns>
         public static bool EndsWithDigit(this string str)
         {
-            return char.IsDigit(str[str.Length - 1]);
+            return str.Length > 0 && char.IsDigit(str[str.Length - 1]);
         }
 
         /// <summary>

@@ -51,6 +51,7 @@ namespace BRASATEC.Tests
             Assert.False("-3".IsPositiveInteger());
             Assert.True("1,5".IsNumber(new CultureInfo("de-DE")));
             Assert.True("abc1".EndsWithDigit());
+            Assert.False("".EndsWithDigit());
             Assert.Equal("plain", "plain".ToBase64().FromBase64());
         }
 
@@ -226,14 +227,16 @@ namespace BRASATEC.Tests
         {
             var f = Path.GetTempFileName();
             File.WriteAllText(f, "abc");
-            Assert.Equal("90150983CD24FB0D6963F7D28E17F72", MD5Checksum.GetChecksum("abc"));
+            Assert.Equal("900150983CD24FB0D6963F7D28E17F72", MD5Checksum.GetChecksum("abc"));
             Assert.Equal(MD5Checksum.GetChecksum("abc"), MD5Checksum.GetFileChecksum(f));
             Assert.Throws<FileNotFoundException>(() => MD5Checksum.GetFileChecksum(f + ".none"));
             using (var a = new MD5Checksum())
             using (var b = new MD5Checksum())
             {
                 a.Add("x"); b.Add("y");
-                Assert.NotEqual(a.Hash, b.Hash);
+                var hash = b.Hash;
+                Assert.Equal("66C498965472BCDE43A2F96EC68400E9", hash); // MD5 of "yFinish": a zero byte keeps both digits
+                Assert.NotEqual(a.Hash, hash);
             }
         }
 
@@ -242,6 +245,9 @@ namespace BRASATEC.Tests
         {
             Assert.Equal("data\\x.csv", PathHelpers.ToRelativePath("file:///C:/proj/", "file:///C:/proj/data/x.csv"));
             Assert.Equal("C:\\proj\\data\\my x.csv", PathHelpers.ToAbsolutePath("file:///C:/proj/", "data/my x.csv"));
+            Assert.Equal("data\\café #1.csv", PathHelpers.ToRelativePath("file:///C:/proj/", new Uri("C:/proj/data/café #1.csv").AbsoluteUri));
+            Assert.Equal("C:\\proj\\data\\café.csv", PathHelpers.ToAbsolutePath("file:///C:/proj/", "data/café.csv"));
+            Assert.Equal("\\\\server\\share\\proj\\x.csv", PathHelpers.ToAbsolutePath("file://server/share/proj/", "x.csv"));
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Net;
+using System.Net.Security;
 using BRASATEC.Application;
 using Xunit;
 
@@ -10,6 +11,8 @@ namespace BRASATEC.Tests
     {
         readonly UpdateServer.UpdateServer _server;
         readonly IWebProxy _previous = WebRequest.DefaultWebProxy;
+        readonly RemoteCertificateValidationCallback _previousValidation = ServicePointManager.ServerCertificateValidationCallback;
+        bool _secured;
 
         public UpdateCheckTests()
         {
@@ -21,11 +24,15 @@ namespace BRASATEC.Tests
 </versions>");
             _server = new UpdateServer.UpdateServer(versions, new Random().Next(41000, 49000));
             WebRequest.DefaultWebProxy = _server.Proxy;
+            // the stand-in's made-up certificate is trusted here, and nothing else
+            ServicePointManager.ServerCertificateValidationCallback = (sender, certificate, chain, errors) =>
+                _secured = certificate.GetCertHashString() == _server.Certificate.GetCertHashString();
         }
 
         public void Dispose()
         {
             WebRequest.DefaultWebProxy = _previous;
+            ServicePointManager.ServerCertificateValidationCallback = _previousValidation;
             _server.Dispose();
         }
 
@@ -36,6 +43,7 @@ namespace BRASATEC.Tests
             Assert.Equal("MYTOOL", old.Product);
             Assert.Equal("2.5.1", old.Update.Version);
             Assert.Equal("New charts", old.Latest.Description);
+            Assert.True(_secured); // asked over https
             Assert.Null(WebUpdateCheck.CheckForUpdate("MYTOOL", "2.5.1").Update);
             Assert.Null(WebUpdateCheck.CheckForUpdate("UNKNOWN", "1.0.0"));
         }
@@ -44,7 +52,10 @@ namespace BRASATEC.Tests
         public void DownloadAndHistoryLinks()
         {
             Assert.Equal("http://downloads.example/mytool/MYTOOL.zip", WebUpdateCheck.GetDownloadLink("mytool", "1.0.0"));
+            Assert.True(_secured);
+            _secured = false;
             Assert.Equal("http://downloads.example/mytool/history.html", WebUpdateCheck.GetHistoryLink("mytool", "2.5.1"));
+            Assert.True(_secured);
         }
 
         [Fact]

@@ -14,7 +14,7 @@ namespace BRASATEC.Application
             get
             {
                 object v = _cache.Get(Convert.ToString(k));
-                return (TValue)v;
+                return v == null ? default(TValue) : (TValue)v;
             }
         }
 

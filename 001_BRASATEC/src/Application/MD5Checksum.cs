@@ -23,7 +23,7 @@ namespace BRASATEC.Application
 				string s = "Finish";
 				byte[] buffer = ASCIIEncoding.UTF8.GetBytes(s);
 				md5.TransformFinalBlock(buffer, 0, buffer.Length);
-				return md5.Hash.Select(b => b.ToString("X1")).Aggregate((x, y) => x + y);
+				return md5.Hash.Select(b => b.ToString("X2")).Aggregate((x, y) => x + y);
 			}
 		}
 
@@ -71,7 +71,7 @@ namespace BRASATEC.Application
 			{
 				using (MD5CryptoServiceProvider md5Provider = new MD5CryptoServiceProvider())
 				{
-					return md5Provider.ComputeHash(reader).Select(b => b.ToString("X1")).Aggregate((x, y) => x + y);
+					return md5Provider.ComputeHash(reader).Select(b => b.ToString("X2")).Aggregate((x, y) => x + y);
 				}
 			}
 		}
@@ -86,7 +86,7 @@ namespace BRASATEC.Application
 			byte[] data = ASCIIEncoding.UTF8.GetBytes(strContent);
 			using (MD5CryptoServiceProvider md5Provider = new MD5CryptoServiceProvider())
 			{
-				return md5Provider.ComputeHash(data).Select(b => b.ToString("X1")).Aggregate((x, y) => x + y);
+				return md5Provider.ComputeHash(data).Select(b => b.ToString("X2")).Aggregate((x, y) => x + y);
 			}
 		}
 	}

@@ -22,7 +22,7 @@ namespace BRASATEC.Application
 			Uri baseUri = new Uri(strOrigin);
 
 			//convert to a relative path and return
-			return baseUri.MakeRelativeUri(new Uri(strFile)).OriginalString.Replace("%2f", "/").Replace("%2F", "/").Replace("%20", " ").Replace('/', '\\');
+			return Uri.UnescapeDataString(baseUri.MakeRelativeUri(new Uri(strFile)).OriginalString).Replace('/', '\\');
 		}
 
 		/// <summary>
@@ -38,7 +38,8 @@ namespace BRASATEC.Application
 			//convert to an absolute uri and return
 			Uri absoluteUri = new Uri(baseUri, strFile);
 
-			return absoluteUri.AbsoluteUri.Replace("file:///", "").Replace("%2f", "/").Replace("%2F", "/").Replace("%20", " ").Replace('/', '\\');
+			// a network share (file://server/share/) keeps its two leading slashes, which become \\server\share
+			return Uri.UnescapeDataString(absoluteUri.AbsoluteUri.Replace("file:///", "").Replace("file:", "")).Replace('/', '\\');
 		}
 	}
 }

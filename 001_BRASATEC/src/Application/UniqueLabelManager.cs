@@ -90,7 +90,7 @@ namespace BRASATEC.Application
 		/// <param name="label">Label to remove</param>
 		public void Remove(string label)
 		{
-			this._labels.Remove(label);
+			this._labels.RemoveWhere(l => Equals(l, label));
 		}
 
 		/// <summary>

@@ -141,7 +141,7 @@ namespace BRASATEC.Application
 				strProduct = strProduct.Replace("-", "");
 				strProduct = strProduct.Replace(" ", "");
 
-				string strUrl = string.Format("http://www.valletecsoftware.com/version/version.php?api=1&productname={0}&productversion={1}", strProduct.ToUpperInvariant(), strVersion);
+				string strUrl = string.Format("https://www.valletecsoftware.com/version/version.php?api=1&productname={0}&productversion={1}", strProduct.ToUpperInvariant(), strVersion);
 				HttpWebResponse response = (HttpWebResponse)WebRequest.Create(strUrl).GetResponse();
 				XmlSerializer serializer = new XmlSerializer(typeof(UpdateInfo));
 				var data = serializer.Deserialize(response.GetResponseStream());
@@ -171,7 +171,7 @@ namespace BRASATEC.Application
 				strProduct = strProduct.Replace("-", "");
 				strProduct = strProduct.Replace(" ", "");
 
-				string strUrl = string.Format("http://www.valletecsoftware.com/version/version.php?api=1&productname={0}&productversion={1}", strProduct.ToUpperInvariant(), strVersion);
+				string strUrl = string.Format("https://www.valletecsoftware.com/version/version.php?api=1&productname={0}&productversion={1}", strProduct.ToUpperInvariant(), strVersion);
 				HttpWebResponse response = (HttpWebResponse)WebRequest.Create(strUrl).GetResponse();
 				XmlSerializer serializer = new XmlSerializer(typeof(UpdateInfo));
 				UpdateInfo data = (UpdateInfo)serializer.Deserialize(response.GetResponseStream());
@@ -201,7 +201,7 @@ namespace BRASATEC.Application
 				strProduct = strProduct.Replace("-", "");
 				strProduct = strProduct.Replace(" ", "");
 
-				string strUrl = string.Format("http://www.valletecsoftware.com/version/version.php?api=1&productname={0}&productversion={1}", strProduct.ToUpperInvariant(), strVersion);
+				string strUrl = string.Format("https://www.valletecsoftware.com/version/version.php?api=1&productname={0}&productversion={1}", strProduct.ToUpperInvariant(), strVersion);
 				HttpWebResponse response = (HttpWebResponse)WebRequest.Create(strUrl).GetResponse();
 				XmlSerializer serializer = new XmlSerializer(typeof(UpdateInfo));
 				var data = serializer.Deserialize(response.GetResponseStream());
