@@ -40,8 +40,8 @@ namespace BRASATEC.Windows.InfragisticsExtensions
         {
             object model = (AssociatedObject as FrameworkElement).DataContext;
             // The DataContext is read at each update, so a context swapped in later is still
-            // flagged. A context without a public writable instance IsDirty is left untouched.
-            PropertyInfo info = model.GetType().GetProperty("IsDirty", BindingFlags.Instance | BindingFlags.Public);
+            // flagged. A null context, or one without a public writable instance IsDirty, is left untouched.
+            PropertyInfo info = model?.GetType().GetProperty("IsDirty", BindingFlags.Instance | BindingFlags.Public);
             if (null != info && info.CanWrite)
             {
                 info.SetValue(model, true, null);

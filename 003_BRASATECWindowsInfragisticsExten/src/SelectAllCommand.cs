@@ -37,12 +37,13 @@ namespace BRASATEC.Windows.InfragisticsExtensions
         public void IterateRecords(object sender)
         {
             XamDataGrid grid = (XamDataGrid)sender;
-            // With no active record, the first record and its first cell become active before
-            // selection starts.
+            // With no active record, the first record, and its first cell when it is a data record
+            // (not a group header), become active before selection starts.
             if (grid.ActiveRecord == null && grid.Records.Count > 0)
             {
                 grid.ActiveRecord = grid.Records[0];
-                grid.ActiveCell = ((DataRecord)grid.Records[0]).Cells[0];
+                if (grid.Records[0] is DataRecord first)
+                    grid.ActiveCell = first.Cells[0];
             }
             var record_sel_type = grid.FieldLayoutSettings.SelectionTypeRecord;
             if (record_sel_type != Infragistics.Windows.Controls.SelectionType.Extended)

@@ -111,6 +111,11 @@ namespace BRASATEC.Windows.InfragisticsExtensions
         private IEnumerable _selecteditemsinternal;
 
         /// <summary>
+        /// The inner combo's DropDownOpened handler added at edit start, kept so edit end removes it.
+        /// </summary>
+        private EventHandler _dropdownopened;
+
+        /// <summary>
         /// Initializes static members of the <see cref="XamMultiSelectionComboEditor"/> class.
         /// </summary>
         static XamMultiSelectionComboEditor()
@@ -430,7 +435,7 @@ namespace BRASATEC.Windows.InfragisticsExtensions
                     // A linear search compares each item's SelectedValuePath property to val with
                     // Equals. For example, items with Id 1, 2 and 3 and val 2 select the second
                     // item; if several items match, the first wins.
-                    object selecteditem = this.ItemsSource.Cast<object>().Where(obj => obj.GetType().GetProperty(this.SelectedValuePath).GetValue(obj, null).Equals(val)).FirstOrDefault();
+                    object selecteditem = this.ItemsSource.Cast<object>().Where(obj => object.Equals(obj.GetType().GetProperty(this.SelectedValuePath).GetValue(obj, null), val)).FirstOrDefault();
 
                     // With no match, SelectedItem keeps its previous item rather than being
                     // cleared.
@@ -471,7 +476,7 @@ namespace BRASATEC.Windows.InfragisticsExtensions
                 }
 
                 // Need to set the combo editor width to the desired override.
-                combo.DropDownOpened += new EventHandler((s, e) =>
+                combo.DropDownOpened += _dropdownopened = new EventHandler((s, e) =>
                 {
                     // Runs on every opening. It finds the popup by name inside the combo, then its
                     // RootPopupElement border, which may be the popup's direct child or further
@@ -533,9 +538,7 @@ namespace BRASATEC.Windows.InfragisticsExtensions
             XamComboEditor combo = Infragistics.Windows.Utilities.GetDescendantFromType(this, typeof(XamComboEditor), false) as XamComboEditor;
             if (combo != null)
             {
-                combo.DropDownOpened -= new EventHandler((s, e) =>
-                {
-                });
+                combo.DropDownOpened -= _dropdownopened;
 
                 if (SelectedItemsInternal != null)
                 {
@@ -548,10 +551,10 @@ namespace BRASATEC.Windows.InfragisticsExtensions
 
                 // If the pre-existing selection was null, then we need to just pass back the new selected items
                 // We need a valid instance
-                var list = Activator.CreateInstance(this.ValueType, new object[] { }) as object;
-                // The field type is created through its parameterless constructor. Only an
-                // instance that implements IList is filled and stored; otherwise the combo's picks
-                // are dropped.
+                var list = this.ValueType != null && !this.ValueType.IsAbstract && this.ValueType.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(this.ValueType, new object[] { }) : null;
+                // The field type is created through its public parameterless constructor, where it
+                // has one. Only an instance that implements IList is filled and stored; otherwise
+                // the combo's picks are dropped.
                 if (list != null && list is IList)
                 {
                     TransferredSome(combo.SelectedItems, list as IList);

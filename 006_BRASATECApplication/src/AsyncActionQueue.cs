@@ -110,7 +110,16 @@ namespace BRASATEC.Application
                         if (action != null)
                         {
                             Trace.WriteLine("Work started on object " + action.ToString());
-                            action.Invoke();
+                            // A failing action is reported and counted down like any other, so the
+                            // queue goes on; an interruption from ShutDown still ends the worker.
+                            try
+                            {
+                                action.Invoke();
+                            }
+                            catch (Exception ex) when (!(ex is ThreadInterruptedException))
+                            {
+                                Trace.WriteLine("Work failed on object " + action.ToString() + ": " + ex.Message);
+                            }
                             Trace.WriteLine("Work ended on object " + action.ToString());
                         }
                         else

@@ -81,10 +81,12 @@ namespace BRASATEC.Windows.Data.Segmentation
 
         public SegmentsViewModel Clone(SegmentsViewModel parent = null)
         {
+            // The state is copied as it is: set through IsChecked, each cloned child would recompute
+            // the half-built parent from the children added so far.
             var n = new SegmentsViewModel(parent)
             {
                 Name = this.Name,
-                IsChecked = this.IsChecked,
+                _ischecked = this.IsChecked,
             };
             foreach (var child in SubCategories)
             {

@@ -45,6 +45,7 @@ namespace BRASATEC.Data.Legacy.Tests
                 w.WriteRespondent(102, -1, true, new[] { -2.0, 1, 1, -0.5, 0, 0, 0, 1.5 });
             }
             var p = LegacyUtilityFileDataProvider.Open(f);
+            using (File.Open(f, FileMode.Open, FileAccess.ReadWrite, FileShare.None)) { } // the provider's reader let the file go
             var back = (AttributeModel)p.GetAttributeModel();
             Assert.Equal(3, back.AttributeCount);
             Assert.Equal(Enumerable.Range(0, 3).Select(model.GetAttributeCodingMethod), Enumerable.Range(0, 3).Select(back.GetAttributeCodingMethod));
@@ -63,6 +64,13 @@ namespace BRASATEC.Data.Legacy.Tests
             var reader = LegacyUtilityFileReader.Open(Temp("bad.hbu", "2 0 9 1 1\n3 2\n 1 0\n 0 -1\n"));
             int n = 0; int[] levels = null; AttributeCodingMethod[] codings = null; int[][] inter = null; string[] labels = null; bool none = false;
             Assert.Contains("does not match", Assert.Throws<Exception>(() => reader.ReadHeader(ref n, ref levels, ref codings, ref inter, ref labels, ref none)).Message);
+
+            // price and constant attributes are written as linear, non-informative ones as part-worth
+            var priced = AttributeModel.Create(new[] { 3, 2, 2 }, codings: new[] { AttributeCodingMethod.Price, AttributeCodingMethod.NonInformative, AttributeCodingMethod.Constant });
+            var g = Temp("p.hbu");
+            using (var w = LegacyUtilityFileWriter.Create(g))
+                w.WriteHeader(priced, false);
+            Assert.Equal(new[] { " -1 0 0", " 0 1 0", " 0 0 -1" }, File.ReadLines(g).Skip(2).Take(3));
         }
 
         [Fact]
@@ -96,6 +104,10 @@ namespace BRASATEC.Data.Legacy.Tests
             Assert.True(r.ContainsAttributeInfoSection);
             Assert.Equal(2.0, r.FixedTasks["T2"][1, 0]);
             Assert.Equal(new[] { LegacyAttributeFileReader.TaskListItemType.Random, LegacyAttributeFileReader.TaskListItemType.Fixed }, r.TaskListInfo.Select(t => t.TaskType).ToArray());
+            // a section marker right after the last level label
+            var tight = LegacyAttributeFileReader.Open(Temp("t.att", "Red\n\nGreen\n\n\nSmall\n\nLarge\n/@\n2\n2 Colour\n1 2\n2 Size\n10 20\n"));
+            Assert.Equal(new[] { "Small", "Large" }, tight.AttributeInfo.GetAttributeLevelLabels(1));
+            Assert.Equal(20, tight.AttributeInfo.GetAttributeLevelValue(1, 1, false));
             var bad = Temp("b.att", "Red\n\nGreen\n\n\n/@\n2\n");
             Assert.Contains("does not match", Assert.Throws<Exception>(() => LegacyAttributeFileReader.Open(bad)).Message);
         }
@@ -146,6 +158,10 @@ namespace BRASATEC.Data.Legacy.Tests
             var filters = LegacyRespondentFilterFileReader.Read(Temp("f.fil", "1 > 3\n2 = 1\n3 < 10\n")).Filters;
             Assert.Equal(new[] { RespondentFilterComparator.GreaterThan, RespondentFilterComparator.Equal, RespondentFilterComparator.LessThan }, filters.Select(x => x.Comparator).ToArray());
             Assert.Equal(10, filters[2].CompareValue);
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try { Assert.Equal(1.5, LegacyRespondentFilterFileReader.Read(Temp("d.fil", "2 > 1.5\n")).Filters[0].CompareValue); }
+            finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
             Assert.Throws<Exception>(() => LegacyRespondentFilterFileReader.Read(Temp("b.fil", "1 >\n")));
             Assert.Equal(4, LegacyRespondentWeightingFileReader.Read(Temp("w.wgt", " 4\n")));
             Assert.Throws<Exception>(() => LegacyRespondentWeightingFileReader.Read(Temp("b.wgt", "-2")));

@@ -43,10 +43,11 @@ namespace BRASATEC.Application.Tests
             Thread.Sleep(300);
             queue.Enqueue(() => { workerThread = Thread.CurrentThread.ManagedThreadId; ran.Enqueue("a"); });
             queue.Enqueue(null);
+            queue.Enqueue(() => throw new InvalidOperationException("a failing action")); // the queue goes on past it
             queue.Enqueue(() => ran.Enqueue("b"));
             Thread.Sleep(400);
             Assert.Empty(ran);
-            Assert.Equal(3, queue.QueueCount);
+            Assert.Equal(4, queue.QueueCount);
             queue.ReleaseQueue(() => { ran.Enqueue("post"); done.Set(); });
             Assert.True(done.Wait(5000));
             Assert.Equal(new[] { "a", "b", "post" }, ran);

@@ -28,6 +28,11 @@ namespace BRASATEC.Windows.Data.Segmentation.Tests
             copy.SubCategories[1].IsChecked = true;
             Assert.Null(copy.IsChecked);
             Assert.False(region.SubCategories[1].IsChecked);
+
+            region.SubCategories[2].IsChecked = true; // mixed: the clone keeps each state
+            var mixed = region.Clone();
+            Assert.Null(mixed.IsChecked);
+            Assert.Equal(new bool?[] { false, false, true }, mixed.SubCategories.Select(c => c.IsChecked));
         }
     }
 }

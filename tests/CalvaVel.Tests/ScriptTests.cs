@@ -111,6 +111,8 @@ namespace CalvaVel.Tools.Tests
 
             Assert.StartsWith("Keyword cannot be next to Symbol.", Assert.Throws<ParseException>(() => Checker().TypeCheck("Begin Unverified Perl x End Unverified Age")).Message);
 
+            Assert.Equal("Invalid Token Type", TokenUtilities.GetTokenFriendlyName(new Antlr4.Runtime.CommonToken(Antlr4.Runtime.TokenConstants.Eof))); // the end of input
+
             var type = Assert.Throws<TypeCheckException>(() => Checker().TypeCheck("Age > 1\nName * 2"));
             Assert.Equal(2, type.Region.StartLine);
         }

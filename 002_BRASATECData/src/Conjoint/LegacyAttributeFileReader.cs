@@ -54,6 +54,13 @@ namespace BRASATEC.Data.Conjoint {
       for (int i = 0; i < astrLines.Length; i++) {
         String strLine = astrLines[i].Trim();
 
+        // A section marker right after a level label ends that level first, as a blank line would;
+        // the marker line is then read again.
+        if (isAttributeInfoSection && sb.Length > 0 && (strLine.StartsWith("/@") || strLine.StartsWith("/$") || strLine.StartsWith("/*"))) {
+          strLine = string.Empty;
+          i--;
+        }
+
         if (strLine.StartsWith("/@")) {   //check to see if data is specifying number of levels and level values
           f.ContainsAttributeInfoSection = true;
           isAttributeInfoSection = false;
@@ -280,7 +287,7 @@ namespace BRASATEC.Data.Conjoint {
         } else if (strLabel.StartsWith("/-")) {
           strLabel = strLabel.Remove(0, 2);
           f._atttable[iAttribute].RankOrder = AttributeRankOrder.WorstToBest;
-        } else if (strLabel.StartsWith(":") && strLabel.Length > 0) {
+        } else if (strLabel.StartsWith(":") && strLabel.Length > 1) {
           strLabel = strLabel.Remove(0, 1);
         }
 

@@ -1,6 +1,7 @@
 using BRASATEC.Analysis;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 
@@ -51,7 +52,7 @@ namespace BRASATEC.Data.Legacy
                     {
                         comparator = RespondentFilterComparator.LessThan;
                     }
-                    filters.Add(new RespondentFilter { Variable = Convert.ToInt32(tokens[0]), Comparator = comparator, CompareValue = Convert.ToDouble(tokens[2]) });
+                    filters.Add(new RespondentFilter { Variable = Convert.ToInt32(tokens[0]), Comparator = comparator, CompareValue = Convert.ToDouble(tokens[2], CultureInfo.InvariantCulture) });
                 }
             }
 

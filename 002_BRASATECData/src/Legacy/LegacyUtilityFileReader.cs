@@ -268,12 +268,15 @@ namespace BRASATEC.Data.Legacy
         }
 
         /// <summary>
-        /// Clears the reference to the token reader; calling it again does nothing further.
+        /// Closes the token reader and clears the reference to it; calling it again does nothing further.
         /// </summary>
         public void Close()
         {
             if (_datafile != default(TokenFileReader))
+            {
+                _datafile.Close();
                 _datafile = default(TokenFileReader);
+            }
         }
 
         public void Dispose()

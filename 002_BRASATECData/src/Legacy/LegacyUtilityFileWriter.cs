@@ -172,9 +172,12 @@ namespace BRASATEC.Data.Legacy
             for (var i = 0; i < modelinfo.AttributeCount; ++i)
             {
                 aiNumLevels[i] = modelinfo.GetAttributeLevelCount(i);
-                aenumAttCodings[i] = modelinfo.GetAttributeCodingMethod(i);
-
                 var enumCoding = modelinfo.GetAttributeCodingMethod(i);
+                // The file knows part-worth, linear and excluded codings: a non-informative attribute
+                // is written as part-worth, and a price or constant attribute as linear.
+                aenumAttCodings[i] = enumCoding == AttributeCodingMethod.NonInformative ? AttributeCodingMethod.PartWorth
+                    : enumCoding == AttributeCodingMethod.Price || enumCoding == AttributeCodingMethod.Constant ? AttributeCodingMethod.Linear : enumCoding;
+
                 switch (enumCoding)
                 {
                     // Excluded attributes get no label. Part-worth and non-informative attributes

@@ -192,7 +192,9 @@ namespace CalvaVel.Tools.Evaluator.Visitors
                 {
                     var method = typeof(string).GetMethod("CompareTo", new[] { typeof(string) }) ?? throw new NullReferenceException("CompareTo could not be found.");
 
-                    var result = Expression.Call(leftExpression, method, rightExpression);
+                    // CompareTo gives any negative or positive number, so its sign is compared.
+                    var sign = typeof(Math).GetMethod("Sign", new[] { typeof(int) });
+                    var result = Expression.Call(sign, Expression.Call(leftExpression, method, rightExpression));
 
                     return
                         equal ?
@@ -290,7 +292,7 @@ namespace CalvaVel.Tools.Evaluator.Visitors
         {
             var method = typeof(string).GetMethod("Concat", new[] { typeof(object), typeof(object) }) ?? throw new NullReferenceException("Concat could not be found.");
 
-            return Expression.Call(method, leftExpression, rightExpression);
+            return Expression.Call(method, Expression.Convert(leftExpression, typeof(object)), Expression.Convert(rightExpression, typeof(object)));
         }
     }
 }

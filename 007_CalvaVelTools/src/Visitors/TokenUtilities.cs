@@ -304,7 +304,8 @@ namespace CalvaVel.Tools.Visitors
 
         public static string GetTokenFriendlyName(IToken token)
         {
-            return TokenFriendlyNames[token?.Type ?? 0];
+            // The end of input (type -1) has no name of its own and gets the invalid type's.
+            return TokenFriendlyNames[Math.Max(token?.Type ?? 0, 0)];
         }
 
         public static bool IsKeyword(IToken token)
