@@ -34,7 +34,8 @@ namespace BRASATEC.Data
 
         public int NextInt32(int max = Int32.MaxValue)
         {
-            max %= (Int16.MaxValue + 1);
+            // rand() gives 0 to 32767, so a larger bound is lowered to 32768, not wrapped.
+            max = Math.Min(max, Int16.MaxValue + 1);
 
             _seed = (_seed * 214013) + 2531011;
             return Convert.ToInt32((_seed >> 16) & Int16.MaxValue) % max;

@@ -3,6 +3,7 @@ using System.Text;
 using System.IO;
 using System.Globalization;
 using LumenWorks.Framework.IO.Csv;
+using BRASATEC.Data.IO;
 
 namespace BRASATEC.Data
 {
@@ -46,8 +47,9 @@ namespace BRASATEC.Data
                         }
                         catch
                         {
-                            // Write the string exactly as it is.
-                            writer.Write(csv[i]);
+                            // Write the string as a field of the destination culture, quoted where it
+                            // holds its separator or a quote, as CSVFileWriter writes it.
+                            writer.Write(CSVFile.FormatField(csv[i], localeDest));
                         }
                     }
                     writer.WriteLine();

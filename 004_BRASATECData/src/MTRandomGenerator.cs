@@ -39,7 +39,8 @@ namespace BRASATEC.Data
 
         public void Seed(int seed)
         {
-            mt[0] = Convert.ToUInt32(seed) & 0xffffffff;
+            // A negative seed keeps its bits.
+            mt[0] = unchecked((uint)seed) & 0xffffffff;
 
             mti = 1;
             while (mti < N)

@@ -14,8 +14,9 @@ namespace BRASATEC.Data
 
         public double CompareValue { get; set; }
 
-        public bool IsValid { get { return (Variable >= 0 && !Double.IsNaN(CompareValue)); } }
-        public bool IsValidVariable { get { return Variable >= 0; } }
+        // Variables are numbered from 1, and read at Variable - 1.
+        public bool IsValid { get { return (Variable > 0 && !Double.IsNaN(CompareValue)); } }
+        public bool IsValidVariable { get { return Variable > 0; } }
         public bool IsValidValue { get { return !Double.IsNaN(CompareValue); } }
         public bool IsEmpty { get { return ((Variable == -1) && Double.IsNaN(CompareValue)); } }
 

@@ -60,8 +60,12 @@ namespace BRASATEC.Data
 			{
 				get
 				{
-					if (_magic[0] != 0 && Encoding.ASCII.GetString(_magic).Trim() == "ustar")
-						return TrimNull(Encoding.ASCII.GetString(_prefix)) + TrimNull(Encoding.ASCII.GetString(_name));
+					// "ustar " as written here, or POSIX "ustar\0", whose prefix is joined to the name by a slash
+					if (_magic[0] != 0 && TrimNull(Encoding.ASCII.GetString(_magic)) == "ustar")
+					{
+						string prefix = TrimNull(Encoding.ASCII.GetString(_prefix));
+						return prefix + (prefix.Length > 0 && _magic[5] == 0 ? "/" : "") + TrimNull(Encoding.ASCII.GetString(_name));
+					}
 
 					return TrimNull(Encoding.ASCII.GetString(_name));
 				}
@@ -439,7 +443,7 @@ namespace BRASATEC.Data
 
             using (var gzStream = new GZipStream(File.Open(strArchive, FileMode.Open, FileAccess.Read), CompressionMode.Decompress))
             {
-                while (gzStream.Read(lBuffer, 0, lBuffer.Length) > 0)
+                while (ReadFully(gzStream, lBuffer, lBuffer.Length) > 0)
                 {
                     var lHeader = FileHeader.ToFileHeader(lBuffer);
                     if (String.IsNullOrEmpty(lHeader.Name)) break;
@@ -454,7 +458,7 @@ namespace BRASATEC.Data
                     long lFullBlockCount = lHeader.Size > 0 ? (lHeader.Size - 1L) / 512L + 1L : 0L;
                     for (long i = 0; i < lFullBlockCount; i++)
                     {
-                        gzStream.Read(lBuffer, 0, lBuffer.Length);
+                        ReadFully(gzStream, lBuffer, lBuffer.Length);
                     }
                 }
             }
@@ -480,7 +484,7 @@ namespace BRASATEC.Data
 
             using (var gzStream = new GZipStream(File.Open(strArchive, FileMode.Open, FileAccess.Read), CompressionMode.Decompress))
             {
-                while (gzStream.Read(lHeaderBuffer, 0, lHeaderBuffer.Length) > 0)
+                while (ReadFully(gzStream, lHeaderBuffer, lHeaderBuffer.Length) > 0)
                 {
                     var lHeader = FileHeader.ToFileHeader(lHeaderBuffer);
                     if (String.IsNullOrEmpty(lHeader.Name)) break;
@@ -514,13 +518,13 @@ namespace BRASATEC.Data
                                 long lRemainingBytes = lHeader.Size;
                                 while (lRemainingBytes > BufferSize)
                                 {
-                                    gzStream.Read(lDataBuffer, 0, BufferSize);
+                                    ReadFully(gzStream, lDataBuffer, BufferSize);
                                     fileStream.Write(lDataBuffer, 0, BufferSize);
                                     lRemainingBytes -= BufferSize;
                                 }
                                 if (lRemainingBytes > 0)
                                 {
-                                    gzStream.Read(lDataBuffer, 0, CeilingMultiple((int)lRemainingBytes));
+                                    ReadFully(gzStream, lDataBuffer, CeilingMultiple((int)lRemainingBytes));
                                     fileStream.Write(lDataBuffer, 0, (int)lRemainingBytes);
                                 }
                                 fileStream.Close();
@@ -567,7 +571,7 @@ namespace BRASATEC.Data
 
             using (var gzStream = new GZipStream(File.Open(strArchive, FileMode.Open, FileAccess.Read), CompressionMode.Decompress))
             {
-                while (gzStream.Read(lHeaderBuffer, 0, lHeaderBuffer.Length) > 0)
+                while (ReadFully(gzStream, lHeaderBuffer, lHeaderBuffer.Length) > 0)
                 {
                     var lHeader = FileHeader.ToFileHeader(lHeaderBuffer);
                     if (String.IsNullOrEmpty(lHeader.Name)) break;
@@ -587,13 +591,13 @@ namespace BRASATEC.Data
                                     long lRemainingBytes = lHeader.Size;
                                     while (lRemainingBytes > BufferSize)
                                     {
-                                        gzStream.Read(lDataBuffer, 0, BufferSize);
+                                        ReadFully(gzStream, lDataBuffer, BufferSize);
                                         fileStream.Write(lDataBuffer, 0, BufferSize);
                                         lRemainingBytes -= BufferSize;
                                     }
                                     if (lRemainingBytes > 0)
                                     {
-                                        gzStream.Read(lDataBuffer, 0, CeilingMultiple((int)lRemainingBytes));
+                                        ReadFully(gzStream, lDataBuffer, CeilingMultiple((int)lRemainingBytes));
                                         fileStream.Write(lDataBuffer, 0, (int)lRemainingBytes);
                                     }
                                     fileStream.Close();
@@ -613,12 +617,12 @@ namespace BRASATEC.Data
                                 long lFullBlockCount = lHeader.Size;
                                 while (lFullBlockCount > BufferSize)
                                 {
-                                    gzStream.Read(lDataBuffer, 0, BufferSize);
+                                    ReadFully(gzStream, lDataBuffer, BufferSize);
                                     lFullBlockCount -= BufferSize;
                                 }
                                 if (lFullBlockCount > 0)
                                 {
-                                    gzStream.Read(lDataBuffer, 0, CeilingMultiple((int)lFullBlockCount));
+                                    ReadFully(gzStream, lDataBuffer, CeilingMultiple((int)lFullBlockCount));
                                 }
                             }
                             break;
@@ -651,6 +655,20 @@ namespace BRASATEC.Data
             var lFull = Path.GetFullPath(strPath);
             return lFull.StartsWith(lBase, StringComparison.OrdinalIgnoreCase)
                 || string.Equals(lFull + lSeparator, lBase, StringComparison.OrdinalIgnoreCase);
+        }
+
+        /// <summary>
+        /// Reads count bytes, or up to the end of the stream: a decompressing stream may return
+        /// fewer bytes than asked from one Read, and the archive's blocks must stay aligned.
+        /// </summary>
+        private static int ReadFully(Stream stream, byte[] buffer, int count)
+        {
+            int total = 0, read;
+            while (total < count && (read = stream.Read(buffer, total, count - total)) > 0)
+            {
+                total += read;
+            }
+            return total;
         }
 
         private static int CeilingMultiple(int num, int multiple = 512)

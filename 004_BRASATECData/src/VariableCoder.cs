@@ -189,6 +189,7 @@ namespace BRASATEC.Data
                 case VariableCodingMethod.DummyHead:
                     return categorycount - 1;
                 case VariableCodingMethod.None:
+                    return 1; // the category number itself, as Code gives
                 case VariableCodingMethod.DummyFull:
                     return categorycount;
                 default: throw new Exception("Invalid coding");

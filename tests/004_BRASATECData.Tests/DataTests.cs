@@ -58,6 +58,8 @@ namespace BRASATEC.Data.Tests
             Assert.True(info.HasHeaderRow);
             Assert.Empty(info.QueryErrors());
             Assert.Equal(3, info.Open(null, Inv).RespondentIDs.Count());
+            Assert.Equal("x.csv", XmlSerializer<CSVDemographicInfo>.ReadFromString(XmlSerializer<CSVDemographicInfo>.WriteToString(new CSVDemographicInfo { DemographicsFile = "x.csv" })).DemographicsFile);
+            Assert.Empty(CSVDemographicFile.GetVariableLabels(f + ".missing", Inv));
         }
 
         [Fact]
@@ -88,6 +90,8 @@ namespace BRASATEC.Data.Tests
             Assert.Equal(new[] { "r1", "r2" }, back.RespondentIDs);
             Assert.Equal("fine", back.GetRespondent("r1")["Comment"]);
             Assert.Equal("B", back["Segment"].Categories[1].Label);
+            back.RenameVariable("Comment", "Comment");
+            Assert.Equal("fine", back.GetRespondent("r1")["Comment"]);
             var reader = SDFDemographicFileReader.Open(f);
             Assert.Equal(new[] { "1", "ok" }, reader.GetRespondent("r2"));
             // a file that ends without [Data] keeps its last section
@@ -106,6 +110,7 @@ namespace BRASATEC.Data.Tests
                 w.AddRecord(new[] { "p\nq", "0" });
                 w.AddRecord(new[] { "a", "1" });
                 w.AddRecord(new[] { "b", "2" });
+                w.AddRecord(new[] { "\nstarts on a new line", "3" });
             }
             using (var r = StructuredDataFileReader.Open(f))
             {
@@ -115,8 +120,10 @@ namespace BRASATEC.Data.Tests
                 Assert.Equal(new[] { "p\nq", "0" }, r.ReadNextRecord());
                 Assert.Equal(new[] { "a", "1" }, r.ReadNextRecord());
                 Assert.Equal(new[] { "b", "2" }, r.ReadNextRecord());
+                Assert.Equal(new[] { "\nstarts on a new line", "3" }, r.ReadNextRecord());
                 Assert.Null(r.ReadNextRecord());
             }
+            Assert.Contains("invalid key/value pair", Assert.Throws<Exception>(() => StructuredDataFileReader.Open(Temp("nolabel.sdf", "a=1\n[S]\n[Data]\n"))).Message);
         }
 
         [Fact]
@@ -137,6 +144,7 @@ namespace BRASATEC.Data.Tests
                 Assert.Equal(new[] { "say \"hi\"", "2" }, r.ReadLine());
             }
             Assert.Null(CSVFileReader.Open(f + ".none", Inv));
+            Assert.Null(CSVFileReader.GetFirstRow(f + ".none", Inv));
             Assert.Throws<Exception>(() => CSVFileReader.Open(Temp("empty.csv", ""), Inv));
             Assert.Equal("\"a,b\"", CSVFile.FormatField("a,b", Inv));
         }
@@ -149,6 +157,9 @@ namespace BRASATEC.Data.Tests
             var dst = Temp("en.csv");
             CSVCultureConverter.Convert(src, de, dst, Inv);
             Assert.Equal(new[] { "1.5,2.25", "3,4.75" }, File.ReadAllLines(dst));
+            var text = Temp("text.csv", "\"x;y\",1.5\n");
+            CSVCultureConverter.Convert(text, Inv, dst, de);
+            Assert.Equal("\"x;y\";1,5", File.ReadAllLines(dst).Single());
         }
 
         [Fact]
@@ -182,6 +193,21 @@ namespace BRASATEC.Data.Tests
             var flat = Temp("flat.tar.gz");
             TarGzFile.CreateArchive(flat, src, false);
             Assert.Equal(new[] { "a.txt" }, TarGzFile.GetFileList(flat));
+
+            // a POSIX archive ("ustar\0") whose long name is split into prefix and name
+            var header = new byte[512];
+            void Put(int offset, string value) => System.Text.Encoding.ASCII.GetBytes(value).CopyTo(header, offset);
+            Put(0, "file.txt"); Put(124, "00000000005\0"); Put(156, "0"); Put(257, "ustar\0" + "00"); Put(345, "long/folder");
+            Put(148, "        ");
+            Put(148, Convert.ToString(header.Sum(b => b), 8).PadLeft(6, '0') + "\0 ");
+            var posix = Temp("posix.tar.gz");
+            using (var gz = new System.IO.Compression.GZipStream(File.Create(posix), System.IO.Compression.CompressionMode.Compress))
+            {
+                gz.Write(header, 0, 512);
+                gz.Write(System.Text.Encoding.ASCII.GetBytes("hello".PadRight(512, '\0')), 0, 512);
+                gz.Write(new byte[1024], 0, 1024);
+            }
+            Assert.Equal(new[] { "long/folder/file.txt" }, TarGzFile.GetFileList(posix));
         }
 
         internal static AttributeModel Model()
@@ -195,6 +221,10 @@ namespace BRASATEC.Data.Tests
         public void AttributeModelCountsAndErrors()
         {
             var m = Model();
+            Assert.False(m.AddInteraction(1, 0)); // already there: no change, though the model is dirty
+            Assert.Contains(new AttributeInteraction(1, 0), new HashSet<AttributeInteraction> { new AttributeInteraction(0, 1) });
+            Assert.True(new AttributeInteraction(0, 1) != null);
+            Assert.False(new AttributeInteraction(0, 1).Equals(null));
             Assert.Equal(2 + 1 + 0 + 2 * 1 + 1, m.GetCodedParameterCount(VariableCodingMethod.Effects, false, true));
             Assert.Equal(3 + 1 + 3, m.GetCodedParameterCount(VariableCodingMethod.DummyFull, true, false));
             Assert.Equal(3, m.GetInteractionTermCount(0));
@@ -246,6 +276,7 @@ namespace BRASATEC.Data.Tests
             Assert.Equal(new[] { 0, 1 }, VariableCoder.Effects(3, 1));
             Assert.Equal(new[] { 0, 0, 1 }, VariableCoder.DummyFull(3, 2));
             Assert.Equal(2, VariableCoder.GetCodedVariableLength(VariableCodingMethod.DummyTail, 3));
+            Assert.Equal(VariableCoder.Code(VariableCodingMethod.None, 3, 2).Count(), VariableCoder.GetCodedVariableLength(VariableCodingMethod.None, 3));
             var values = new[] { 10.0, 20.0, 40.0 };
             Assert.Equal(1.5, LevelValues.ToLevelCode(15, values));
             Assert.Equal(30.0, LevelValues.ToLevelValue(2.5, values));
@@ -280,6 +311,9 @@ namespace BRASATEC.Data.Tests
             Assert.False(filters.IsQualified(new[] { 1.0, 31 }));
             filters.AddRespondentFilter(1, RespondentFilterComparator.Equal, double.NaN);
             Assert.Contains(filters.QueryErrors(null), e => e.Type == ErrorQueryType.Warning);
+            filters.AddRespondentFilter(new RespondentFilter()); // no variable: variables are numbered from 1
+            Assert.True(filters.IsQualified(new[] { 2.0, 31 }));
+            Assert.Contains(filters.QueryErrors(null), e => e.Message.Contains("does not specify a variable"));
 
             var weights = new RespondentWeightInfo { WeightingVariable = 2 };
             Assert.Equal(1.5, weights.GetRespondentWeight(new[] { 9, 1.5 }));
@@ -299,7 +333,12 @@ namespace BRASATEC.Data.Tests
                 Assert.InRange(g.NextInt32(7), 0, 6);
                 Assert.All(Enumerable.Range(0, 50).Select(_ => g.NextUInt32(10)), u => Assert.InRange(u, 0u, 9u));
                 Assert.Equal(Enumerable.Range(0, 9), g.GenerateRandomSequence(9).OrderBy(x => x));
+                g.Seed(-11); // a negative seed, such as a tick count
+                Assert.InRange(g.NextDouble(), 0.0, 1.0);
             }
+            var c = new CRandomGenerator(5);
+            Assert.InRange(c.NextInt32(32768), 0, 32767);
+            Assert.True(Enumerable.Range(0, 2000).Max(_ => c.NextInt32(40000)) > 20000); // 0 to 32767, not 0 to 40000 % 32768
         }
 
         [Fact]
@@ -328,6 +367,13 @@ namespace BRASATEC.Data.Tests
             {
                 Assert.Equal(12, t.ReadInt32());
                 Assert.Equal("-3", t.ReadString());
+                t.Close(); // and Dispose after it
+            }
+            File.WriteAllBytes(f, new byte[] { 0x63, 0x61, 0x66, 0xff, 0x20, 0x22, 0x71, 0x22 }); // Latin-1 "caf\u00ff", then a quoted last word
+            using (var t = new TextFileReader(f, System.Text.Encoding.GetEncoding(28591)))
+            {
+                Assert.Equal("caf\u00ff", t.ReadString());
+                Assert.Equal("q", t.ReadQuotedString());
             }
             var m = new MemoryFile(4);
             m.Write(7);

@@ -36,7 +36,9 @@ namespace BRASATEC.Data.Conjoint
         public static bool Equals(AttributeInteraction ai1, AttributeInteraction ai2)
         {
             // Two pairs are equal when both numbers match in the same position. The ordering done
-            // by the constructor makes this independent of argument order.
+            // by the constructor makes this independent of argument order. Null equals only null.
+            if (ai1 is null || ai2 is null)
+                return ai1 is null && ai2 is null;
             return (ai1.Attribute1 == ai2.Attribute1 && ai1.Attribute2 == ai2.Attribute2);
         }
 
@@ -46,9 +48,9 @@ namespace BRASATEC.Data.Conjoint
         public override bool Equals(object o) => Equals(this, (AttributeInteraction)o);
 
         /// <summary>
-        /// Returns the hash code for for this object.
+        /// Returns the hash code for for this object, from the same two numbers that Equals compares.
         /// </summary>
-        public override int GetHashCode() => base.GetHashCode();
+        public override int GetHashCode() => (Attribute1 * 397) ^ Attribute2;
 
         /// <summary>
         /// The equality operator for common value comparison.
@@ -56,6 +58,8 @@ namespace BRASATEC.Data.Conjoint
         public static bool operator ==(AttributeInteraction ai1, AttributeInteraction ai2)
         {
             // Compares the same two fields as the static Equals, so == and Equals agree.
+            if (ai1 is null || ai2 is null)
+                return ai1 is null && ai2 is null;
             return (ai1.Attribute1 == ai2.Attribute1 && ai1.Attribute2 == ai2.Attribute2);
         }
 

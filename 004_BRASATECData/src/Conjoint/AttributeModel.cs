@@ -364,7 +364,7 @@ namespace BRASATEC.Data.Conjoint
             {
                 if (newint == currint)
                 {
-                    return _isDirty;
+                    return false;
                 }
             }
 

@@ -219,6 +219,10 @@ namespace BRASATEC.Data.IO
 		public static String[] GetVariableLabels(String strFile, System.Globalization.CultureInfo locale)
 		{
 			String[] row=CSVFileReader.GetFirstRow(strFile, locale);
+			if(row==null)
+			{
+				return new String[0];
+			}
 			Boolean isheader=false;
 			if(row!=null)
 			{

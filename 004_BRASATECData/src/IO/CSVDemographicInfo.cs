@@ -61,6 +61,7 @@ namespace BRASATEC.Data.IO
 			get { return !String.IsNullOrEmpty(_demographicFile) && File.Exists(_demographicFile); }
 		}
 
+		[XmlIgnore] // serialized as XmlDemographicsFile, whose element has this name
 		public String DemographicsFile
 		{
 			get

@@ -184,8 +184,9 @@ namespace BRASATEC.Data.IO
 		/// <param name="locale">The locale (or CultureInfo) that the CSV file was saved in.</param>
 		/// <returns>An array of items that make up the first row of the CSV file.</returns>
 		public static string[] GetFirstRow(string strFile, CultureInfo locale) {
+			// A missing file gives null, as Open does.
 			using (CSVFileReader reader = CSVFileReader.Open(strFile, locale)) {
-				return reader.ColumnLabels;
+				return reader?.ColumnLabels;
 			}
 		}
 

@@ -19,7 +19,8 @@ namespace BRASATEC.Data.IO
 		private CultureInfo locale;
 		
 		private CSVFileWriter() { }
-		~CSVFileWriter() { Close(); }
+		// The stream may have been finalized first; its closed file must not throw on the finalizer thread.
+		~CSVFileWriter() { try { Close(); } catch(ObjectDisposedException) { } }
 		
 		/// <summary>
 		/// Create a comma-separated value (CSV) file for writing.  The separator character is determined by

@@ -183,7 +183,8 @@ namespace BRASATEC.Data.IO
     public void RenameVariable(string oldlabel, string newlabel)
     {
       int index = _variables.IndexOf(v => v.Label == oldlabel);
-      if (index > -1)
+      // Renaming to the same label changes nothing; moving a value onto itself would remove it.
+      if (index > -1 && newlabel != oldlabel)
       {
         _variables[index].Label = newlabel;
         // Only inner dictionaries change, so enumerating the outer keys stays valid.

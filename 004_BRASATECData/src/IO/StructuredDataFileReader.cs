@@ -131,8 +131,9 @@ namespace BRASATEC.Data.IO
                 {
                     // Blank lines are skipped. Any other line must contain '=', and it is split at
                     // the first one, so a=b=c gives key a and value b=c.
+                    // A pair before the first section label has no section to go to.
                     int equalssign = currentline.IndexOf('=');
-                    if (equalssign == -1)
+                    if (equalssign == -1 || pending == null)
                     {
                         throw new Exception(
                             string.Format(
@@ -265,6 +266,12 @@ namespace BRASATEC.Data.IO
                             //we found a quoted string, read whole string
                             //until we find a closing quote (or end of line)
                             j++;
+                            // An opening quote that ends the line continues on the next line.
+                            while (j == text.Length)
+                            {
+                                text += "\n" + (reader.ReadLine() ?? throw new Exception("A quoted string did not have a closing quote."));
+                                lineincrementaction();
+                            }
                             while (j < text.Length)
                             {
                                 // When a quoted run reaches the end of the text without a closing

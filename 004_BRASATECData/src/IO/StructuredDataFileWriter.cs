@@ -59,7 +59,15 @@ namespace BRASATEC.Data.IO
         /// </summary>
         ~StructuredDataFileWriter()
         {
-            Dispose();
+            // The stream may have been finalized first; its closed file must not throw on the
+            // finalizer thread.
+            try
+            {
+                Dispose();
+            }
+            catch (ObjectDisposedException)
+            {
+            }
         }
         #endregion
 

@@ -120,7 +120,9 @@ namespace BRASATEC.Data.IO
                     str += c.ToString();
                     c = ReadChar();
                 }
-                if (Peek() == unchecked(-1))
+                // The end of the file was reached without the closing quote; a closing quote that
+                // is the file's last byte ends the string.
+                if (c != '\"')
                 {
                     throw new IOException("Unexpected end of file.");
                 }
@@ -225,7 +227,8 @@ namespace BRASATEC.Data.IO
         /// </summary>
         public void Close()
         {
-            _fs.Close();
+            // A second call, such as Dispose after Close, does nothing.
+            _fs?.Close();
             _fs = null;
         }
 
@@ -256,17 +259,18 @@ namespace BRASATEC.Data.IO
 
             // Bytes are fed to a fresh decoder one at a time until it yields a character, so a
             // character made of two or more bytes is assembled within this call.
-            // FileStream.ReadByte gives -1 at end of file, which the byte cast turns into 255, and
-            // that value ends the loop.
+            // FileStream.ReadByte gives -1 at end of file, and that value ends the loop; a byte of
+            // 255 is data like any other.
             Decoder decoder = _encoding.GetDecoder();
-            byte[] bytevalue = new byte[] { (Byte)_fs.ReadByte() };
+            int intByte = _fs.ReadByte();
+            byte[] bytevalue = new byte[] { (Byte)intByte };
             char[] charvalue = new char[1];
-            while (bytevalue[0] != 255 && decoder.GetChars(bytevalue, 0, 1, charvalue, 0) == 0)
+            while (intByte != -1 && decoder.GetChars(bytevalue, 0, 1, charvalue, 0) == 0)
             {
-                bytevalue[0] = (Byte)_fs.ReadByte();
+                bytevalue[0] = (Byte)(intByte = _fs.ReadByte());
             }
-            // Ending the loop on 255 is treated as reading past the end of the stream.
-            if (bytevalue[0] == 255) //Reading beyond the stream.
+            // Ending the loop on -1 is treated as reading past the end of the stream.
+            if (intByte == -1) //Reading beyond the stream.
             {
                 throw new Exception("Read beyond end of stream.");
             }
