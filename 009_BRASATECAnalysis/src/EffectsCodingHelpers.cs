@@ -38,6 +38,7 @@ namespace BRASATEC.Analysis
                         break;
                     case Data.Conjoint.AttributeCodingMethod.Linear:
                     case Data.Conjoint.AttributeCodingMethod.LinearCountNonzero:
+                    case Data.Conjoint.AttributeCodingMethod.LinearCoded:
                         adExpanded[iExpandedUtilityIndex++] = adUtilities[iUtilityIndex++];
 
                         break;
@@ -56,13 +57,13 @@ namespace BRASATEC.Analysis
                 model.GetInteraction(iInteraction, ref iAttributeA, ref iAttributeB);
 
                 int iLevelCountA = model.GetAttributeLevelCount(iAttributeA);
-                if (model.GetAttributeCodingMethod(iAttributeA) == Data.Conjoint.AttributeCodingMethod.Linear || model.GetAttributeCodingMethod(iAttributeA) == Data.Conjoint.AttributeCodingMethod.LinearCountNonzero)
+                if (model.GetAttributeCodingMethod(iAttributeA) == Data.Conjoint.AttributeCodingMethod.Linear || model.GetAttributeCodingMethod(iAttributeA) == Data.Conjoint.AttributeCodingMethod.LinearCountNonzero || model.GetAttributeCodingMethod(iAttributeA) == Data.Conjoint.AttributeCodingMethod.LinearCoded)
                 {
                     iLevelCountA = 1;
                 }
 
                 int iLevelCountB = model.GetAttributeLevelCount(iAttributeB);
-                if (model.GetAttributeCodingMethod(iAttributeB) == Data.Conjoint.AttributeCodingMethod.Linear || model.GetAttributeCodingMethod(iAttributeB) == Data.Conjoint.AttributeCodingMethod.LinearCountNonzero)
+                if (model.GetAttributeCodingMethod(iAttributeB) == Data.Conjoint.AttributeCodingMethod.Linear || model.GetAttributeCodingMethod(iAttributeB) == Data.Conjoint.AttributeCodingMethod.LinearCountNonzero || model.GetAttributeCodingMethod(iAttributeB) == Data.Conjoint.AttributeCodingMethod.LinearCoded)
                 {
                     iLevelCountB = 1;
                 }

@@ -126,7 +126,10 @@ namespace BRASATEC.Analysis
                         iResult = _attributeIndices[iAtt];
                         break;
                     case AttributeCodingMethod.FixedPriceSeries:
-                        iResult = _attributeIndices[iAtt] + iLev;
+                        if (iLev < _model.GetAttributeLevelCount(iAtt) - 1) //Only levels minus one parameters are estimated
+                        {
+                            iResult = _attributeIndices[iAtt] + iLev;
+                        }
                         break;
                     case AttributeCodingMethod.Excluded:
                         break;

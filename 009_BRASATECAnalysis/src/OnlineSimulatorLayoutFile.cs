@@ -117,6 +117,7 @@ namespace BRASATEC.Analysis
                             #endregion
                             break;
                         case AttributeCodingMethod.Linear:
+                        case AttributeCodingMethod.Piecewise:
                             #region Linear
 
                             for (int iLev = 0; iLev < modelinfo.GetAttributeLevelCount(iAtt); iLev++)
@@ -145,8 +146,6 @@ namespace BRASATEC.Analysis
                             }
 
                             #endregion
-                            break;
-                        case AttributeCodingMethod.Piecewise:
                             break;
                         default:
                             throw new Exception("Unknown attribute coding");

@@ -82,7 +82,10 @@ namespace BRASATEC.Analysis
 
             //  make sure coefficient is not too small 
             if (dCoefficient < .01)
+            {
                 dCoefficient = .01;
+                dIntercept = (dSumY - dCoefficient * dSumX); // the intercept goes with the raised coefficient
+            }
 
             return true;
         }

@@ -137,8 +137,8 @@ namespace BRASATEC.Analysis
             _utilities.Add((double[])adUtilities.Clone());
             _weights.Add(weight);
 
-            // reset our averages
-            if (_avgUtilities.Count() > 0)
+            // reset our averages, and importances computed without them
+            if (_avgUtilities.Count() > 0 || _avgImportances != null)
             {
                 _avgUtilities.Clear();
                 _utilitiesStdDev.Clear();

@@ -42,7 +42,7 @@ namespace BRASATEC.Analysis
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return ID == null ? 0 : ID.GetHashCode(); // equal records have equal IDs
         }
     }
 }

@@ -172,6 +172,9 @@ namespace BRASATEC.Analysis.Tests
             Assert.Equal(16.0 / 6, uc.EffectiveSampleSize, 10);
             uc.GetAverageImportances(out var avg, out var sd);
             Assert.Equal(3, avg.Length);
+            uc.AddRecord(new[] { 0, 0, 6, 0.5, 0, 0, 0 }, 1); // a record added after the importances were read counts in them
+            uc.GetAverageImportances(out var avg2, out sd);
+            Assert.True(avg2[0] > avg[0]);
 
             // Points: a linear attribute ahead of a part-worth one; ZeroFloor: a categorical-dummy one
             var priceBrand = AttributeModel.Create(new[] { 3, 3 }, codings: new[] { AttributeCodingMethod.Linear, AttributeCodingMethod.PartWorth });
@@ -233,6 +236,16 @@ namespace BRASATEC.Analysis.Tests
             var expanded = new[] { 1.0, 2, 0.5, 0.1, 0.2 }.Expand(model, false);
             Assert.Equal(new[] { 1.0, 2, -3, 0.5 }, expanded.Take(4));
             Assert.Equal(new[] { 1.0, 2, 0.5 }, expanded.Compress(model, false).Take(3));
+            // a linear-coded attribute has one value, in Expand as in Compress, also in an interaction
+            var codedBrand = AttributeModel.Create(new[] { 3, 3, 2 }, codings: new[] { AttributeCodingMethod.LinearCoded, AttributeCodingMethod.PartWorth, AttributeCodingMethod.LinearCoded });
+            codedBrand.AddInteraction(0, 1); codedBrand.AddInteraction(1, 2);
+            var compact = new[] { 0.5, 1, 2, 4, 0.25, 0.5, 0.125, 0.375 };
+            var codedExpanded = compact.Expand(codedBrand, false);
+            Assert.Equal(new[] { 0.5, 1, 2, -3, 4, 0.25, 0.5, -0.75, 0.125, 0.375, -0.5 }, codedExpanded);
+            Assert.Equal(compact, codedExpanded.Compress(codedBrand, false));
+            // a fixed price series has a parameter for each level but the last
+            var series = EffectsParameterIndexHelper.Create(AttributeModel.Create(new[] { 3, 2 }, codings: new[] { AttributeCodingMethod.FixedPriceSeries, AttributeCodingMethod.PartWorth }));
+            Assert.Equal(new[] { 0, 1, -1, 2 }, new[] { series.GetIndex(0, 0), series.GetIndex(0, 1), series.GetIndex(0, 2), series.GetIndex(1, 0) });
             Assert.Equal(2, PiecewiseCoding.Code(new[] { 1.0, 2, 4 }, 3).Count());
             Assert.Throws<Exception>(() => PiecewiseCoding.Code(new[] { 1.0, 2, 4 }, 5).ToArray());
         }
@@ -306,6 +319,9 @@ namespace BRASATEC.Analysis.Tests
             Assert.Contains("coding=\"linear\"", xml);
             Assert.Contains("coding=\"excluded\"", xml);
             Assert.Contains("Region", xml);
+            var piecewise = Temp("piecewise.xml", "");
+            OnlineSimulatorLayoutFile.Create(piecewise, "me", "proj", "ID", "Fit", null, AttributeModel.Create(new[] { 3 }, codings: new[] { AttributeCodingMethod.Piecewise }), false);
+            Assert.Equal(3, System.Text.RegularExpressions.Regex.Matches(File.ReadAllText(piecewise), "<value>").Count); // its levels, with their values
         }
 
         [Fact]

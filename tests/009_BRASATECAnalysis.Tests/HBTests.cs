@@ -103,6 +103,7 @@ namespace BRASATEC.Analysis.Tests
         [Fact]
         public void DrawsConvergenceGraph()
         {
+            using (new UtilityGraph().CreateGraph()) { } // no iterations set yet
             using (var graph = new UtilityGraph { Title = "Convergence", TotalIterations = 100, ConvergencePoint = 50 })
             {
                 using (var empty = graph.CreateGraph())

@@ -24,7 +24,7 @@ namespace BRASATEC.Analysis.HB
             // Example: 10,000 respondents with 300 betas give 4 + 4,800 + 8 = 4,812-byte records
             // and 48,120,000 in all, above Threshold, so MMFList is used; 1,000 respondents with
             // 20 betas total 332,000 and get MemList.
-            if (iNumResps * (sizeof(int) + iNumBetas * 2 * sizeof(double) + sizeof(double)) > Threshold)
+            if ((long)iNumResps * (sizeof(int) + iNumBetas * 2 * sizeof(double) + sizeof(double)) > Threshold)
                 return new MMFList(iNumResps, iNumBetas);
 
             return new MemList(iNumResps, iNumBetas);
@@ -71,7 +71,7 @@ namespace BRASATEC.Analysis.HB
 
                 // Sized for exactly iNumRespondents records, so idx must stay below the respondent
                 // count.
-                mmf = MemoryMappedFile.CreateNew(UniqueIdentifier.Generate(), iNumRespondents * iRecordLength);
+                mmf = MemoryMappedFile.CreateNew(UniqueIdentifier.Generate(), (long)iNumRespondents * iRecordLength);
             }
 
             /// <summary>
@@ -81,7 +81,7 @@ namespace BRASATEC.Analysis.HB
             /// </summary>
             public void GetAverage(int idx, ref double dFit, ref double[] adBeta, ref double[] adBetaSquared)
             {
-                using (MemoryMappedViewAccessor accessor = mmf.CreateViewAccessor(idx * iRecordLength, iRecordLength, MemoryMappedFileAccess.Read))
+                using (MemoryMappedViewAccessor accessor = mmf.CreateViewAccessor((long)idx * iRecordLength, iRecordLength, MemoryMappedFileAccess.Read))
                 {
                     int iDrawCount = accessor.ReadInt32(iCountIdx);
                     dFit = accessor.ReadDouble(iFitIdx) / iDrawCount;
@@ -99,7 +99,7 @@ namespace BRASATEC.Analysis.HB
             /// </summary>
             public void Add(int idx, double dFit, double[] adBeta, bool bInitialize = false)
             {
-                using (MemoryMappedViewAccessor accessor = mmf.CreateViewAccessor(idx * iRecordLength, iRecordLength, MemoryMappedFileAccess.ReadWrite))
+                using (MemoryMappedViewAccessor accessor = mmf.CreateViewAccessor((long)idx * iRecordLength, iRecordLength, MemoryMappedFileAccess.ReadWrite))
                 {
                     if (bInitialize)
                     {

@@ -18,7 +18,7 @@ namespace BRASATEC.Analysis.HB
         {
             // Example: 500 respondents, 1,000 draws and 10 utilities give 500 × 1,000 × 88 =
             // 44,000,000, above 33,554,432, so the mapped store is chosen.
-            if (iNumResps * iNumDraws * (iNumUtilities * sizeof(double) + sizeof(double)) > Threshold)
+            if ((long)iNumResps * iNumDraws * (iNumUtilities * sizeof(double) + sizeof(double)) > Threshold)
                 return new MMFList(iNumResps, iNumDraws, iNumUtilities);
             return new MemList();
         }
@@ -44,14 +44,14 @@ namespace BRASATEC.Analysis.HB
                 this.iNumBetas = iNumBetas;
                 iRecordLength = this.iNumBetas * sizeof(double) + sizeof(double);
 
-                mmf = MemoryMappedFile.CreateNew(UniqueIdentifier.Generate(), iNumRespondents * iNumDraws * iRecordLength);
+                mmf = MemoryMappedFile.CreateNew(UniqueIdentifier.Generate(), (long)iNumRespondents * iNumDraws * iRecordLength);
             }
 
             public void Get(int resp, int draw, ref double dRLH, ref double[] adBeta)
             {
                 // Example: with 100 respondents and 88-byte records, respondent 3 of draw 2 starts
                 // at (2 × 100 + 3) × 88 = 17,864.
-                using (MemoryMappedViewAccessor accessor = mmf.CreateViewAccessor((draw * iNumRespondents + resp) * iRecordLength, iRecordLength, MemoryMappedFileAccess.Read))
+                using (MemoryMappedViewAccessor accessor = mmf.CreateViewAccessor(((long)draw * iNumRespondents + resp) * iRecordLength, iRecordLength, MemoryMappedFileAccess.Read))
                 {
                     dRLH = accessor.ReadDouble(0);
                     accessor.ReadArray(sizeof(double), adBeta, 0, iNumBetas);
@@ -60,7 +60,7 @@ namespace BRASATEC.Analysis.HB
 
             public void Set(int resp, int draw, double dRLH, double[] adBeta)
             {
-                using (MemoryMappedViewAccessor accessor = mmf.CreateViewAccessor((draw * iNumRespondents + resp) * iRecordLength, iRecordLength, MemoryMappedFileAccess.Write))
+                using (MemoryMappedViewAccessor accessor = mmf.CreateViewAccessor(((long)draw * iNumRespondents + resp) * iRecordLength, iRecordLength, MemoryMappedFileAccess.Write))
                 {
                     accessor.Write(0, dRLH);
                     accessor.WriteArray(sizeof(double), adBeta, 0, iNumBetas);

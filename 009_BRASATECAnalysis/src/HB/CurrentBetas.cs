@@ -20,7 +20,7 @@ namespace BRASATEC.Analysis.HB
         {
             // Example: 20,000 respondents with 2 covariates and 200 betas need 16 + 1,600 + 8 =
             // 1,624 bytes each and 32,480,000 in all, just under 33,554,432, so MemList is used.
-            if (iNumResps * (iNumCovariates * sizeof(double) + iNumBetas * sizeof(double) + sizeof(double)) > Threshold)
+            if ((long)iNumResps * (iNumCovariates * sizeof(double) + iNumBetas * sizeof(double) + sizeof(double)) > Threshold)
                 return new MMFList(iNumResps, iNumCovariates, iNumBetas);
 
             return new MemList(iNumResps, iNumCovariates, iNumBetas);
@@ -58,13 +58,13 @@ namespace BRASATEC.Analysis.HB
 
                 iBetaArrayIdx = ZArrayIdx + this.iNumCovariates * sizeof(double);
 
-                mmf = MemoryMappedFile.CreateNew(UniqueIdentifier.Generate(), iNumRespondents* iRecordLength);
+                mmf = MemoryMappedFile.CreateNew(UniqueIdentifier.Generate(), (long)iNumRespondents* iRecordLength);
 
             }
 
             public void Get(int idx, ref double dLogLikelihood, ref double[] adZ, ref double[] adBeta)
             {
-                using (MemoryMappedViewAccessor accessor = mmf.CreateViewAccessor(idx * iRecordLength, iRecordLength, MemoryMappedFileAccess.Read))
+                using (MemoryMappedViewAccessor accessor = mmf.CreateViewAccessor((long)idx * iRecordLength, iRecordLength, MemoryMappedFileAccess.Read))
                 {
                     dLogLikelihood = accessor.ReadDouble(LogLikelihoodIdx);
                     accessor.ReadArray(ZArrayIdx, adZ, 0, iNumCovariates);
@@ -77,7 +77,7 @@ namespace BRASATEC.Analysis.HB
             /// </summary>
             public void Get(int idx, ref double[] adZ, ref double[] adBeta)
             {
-                using (MemoryMappedViewAccessor accessor = mmf.CreateViewAccessor(idx * iRecordLength, iRecordLength, MemoryMappedFileAccess.Read))
+                using (MemoryMappedViewAccessor accessor = mmf.CreateViewAccessor((long)idx * iRecordLength, iRecordLength, MemoryMappedFileAccess.Read))
                 {
                     accessor.ReadArray(ZArrayIdx, adZ, 0, iNumCovariates);
                     accessor.ReadArray(iBetaArrayIdx, adBeta, 0, iNumBetas);
@@ -85,7 +85,7 @@ namespace BRASATEC.Analysis.HB
             }
             public void Set(int idx, double dLogLikelihood, double[] adZ, double[] adBeta)
             {
-                using (MemoryMappedViewAccessor accessor = mmf.CreateViewAccessor(idx * iRecordLength, iRecordLength, MemoryMappedFileAccess.Write))
+                using (MemoryMappedViewAccessor accessor = mmf.CreateViewAccessor((long)idx * iRecordLength, iRecordLength, MemoryMappedFileAccess.Write))
                 {
                     accessor.Write(LogLikelihoodIdx, dLogLikelihood);
                     accessor.WriteArray(ZArrayIdx, adZ, 0, iNumCovariates);
@@ -99,7 +99,7 @@ namespace BRASATEC.Analysis.HB
             /// </summary>
             public void Set(int idx, double dLogLikelihood, double[] adBeta)
             {
-                using (MemoryMappedViewAccessor accessor = mmf.CreateViewAccessor(idx * iRecordLength, iRecordLength, MemoryMappedFileAccess.Write))
+                using (MemoryMappedViewAccessor accessor = mmf.CreateViewAccessor((long)idx * iRecordLength, iRecordLength, MemoryMappedFileAccess.Write))
                 {
                     accessor.Write(LogLikelihoodIdx, dLogLikelihood);
                     accessor.WriteArray(iBetaArrayIdx, adBeta, 0, iNumBetas);

@@ -178,7 +178,7 @@ namespace BRASATEC.Analysis.HB
 
             // Width is the ConvergencePoint share of the plot width; 4,000 of 10,000 iterations
             // shades 148 of 369 pixels.
-            Rectangle shadedConvergenceArea = new Rectangle(_rectGraphArea.X, _rectGraphArea.Y, Convert.ToInt32(((double)this.ConvergencePoint / (double)this.TotalIterations) * _rectGraphArea.Width), _rectGraphArea.Height);
+            Rectangle shadedConvergenceArea = new Rectangle(_rectGraphArea.X, _rectGraphArea.Y, (this.TotalIterations == 0 ? 0 : Convert.ToInt32(((double)this.ConvergencePoint / (double)this.TotalIterations) * _rectGraphArea.Width)), _rectGraphArea.Height);
 
             Rectangle verticalAxisTitleRect = new Rectangle(areaBorder.X, _rectGraphArea.Y, _rectGraphArea.X - areaBorder.X, _rectGraphArea.Height);
 
