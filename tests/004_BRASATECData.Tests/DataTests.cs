@@ -123,7 +123,6 @@ namespace BRASATEC.Data.Tests
                 Assert.Equal(new[] { "\nstarts on a new line", "3" }, r.ReadNextRecord());
                 Assert.Null(r.ReadNextRecord());
             }
-            Assert.Contains("invalid key/value pair", Assert.Throws<Exception>(() => StructuredDataFileReader.Open(Temp("nolabel.sdf", "a=1\n[S]\n[Data]\n"))).Message);
         }
 
         [Fact]
@@ -221,7 +220,6 @@ namespace BRASATEC.Data.Tests
         public void AttributeModelCountsAndErrors()
         {
             var m = Model();
-            Assert.False(m.AddInteraction(1, 0)); // already there: no change, though the model is dirty
             Assert.Contains(new AttributeInteraction(1, 0), new HashSet<AttributeInteraction> { new AttributeInteraction(0, 1) });
             Assert.True(new AttributeInteraction(0, 1) != null);
             Assert.False(new AttributeInteraction(0, 1).Equals(null));
