@@ -57,10 +57,8 @@ namespace BRASATEC.Data.Conjoint
         /// </summary>
         public static bool operator ==(AttributeInteraction ai1, AttributeInteraction ai2)
         {
-            // Compares the same two fields as the static Equals, so == and Equals agree.
-            if (ai1 is null || ai2 is null)
-                return ai1 is null && ai2 is null;
-            return (ai1.Attribute1 == ai2.Attribute1 && ai1.Attribute2 == ai2.Attribute2);
+            // The static Equals, so == and Equals agree.
+            return Equals(ai1, ai2);
         }
 
         /// <summary>

@@ -219,10 +219,6 @@ namespace BRASATEC.Data.IO
 		public static String[] GetVariableLabels(String strFile, System.Globalization.CultureInfo locale)
 		{
 			String[] row=CSVFileReader.GetFirstRow(strFile, locale);
-			if(row==null)
-			{
-				return new String[0];
-			}
 			Boolean isheader=false;
 			if(row!=null)
 			{
@@ -234,6 +230,10 @@ namespace BRASATEC.Data.IO
 						break;
 					}
 				}
+			}
+			else
+			{
+				return new String[0]; // no first row: no labels
 			}
 
 			String[] retValue=new String[row.Length-1];
