@@ -19,7 +19,7 @@ namespace BRASATEC
                 throw new System.Exception("This method cannot be called on objects that are not enumerations.");
             }
 
-            return (System.Collections.Generic.IEnumerable<T>)System.Enum.GetValues(typeof(T)).Cast<T>();
+            return System.Enum.GetValues(typeof(T)).Cast<T>();
         }
 
         /// <summary>

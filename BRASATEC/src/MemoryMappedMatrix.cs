@@ -100,7 +100,7 @@ namespace BRASATEC
                     currentpage = page;
                 }
 
-                var index = ComputeIndex(r, c) - (page + 0) * PageSize;
+                var index = ComputeIndex(r, c) - page * PageSize;
                 accessor.Read(index, out T val);
                 return val;
             }
@@ -118,7 +118,7 @@ namespace BRASATEC
                     currentpage = page;
                 }
 
-                var index = ComputeIndex(r, c) - (page + 0) * PageSize;
+                var index = ComputeIndex(r, c) - page * PageSize;
                 accessor.Write(index, ref value);
             }
         }

@@ -147,7 +147,7 @@ namespace BRASATEC
                 keyserializer.Serialize(writer, key);
                 writer.WriteEndElement();
                 writer.WriteStartElement("Value");
-                TValue val = this[key.ToArray()];
+                TValue val = this[key];
                 valserializer.Serialize(writer, val);
                 writer.WriteEndElement();
                 writer.WriteEndElement();

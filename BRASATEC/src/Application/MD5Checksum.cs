@@ -21,7 +21,7 @@ namespace BRASATEC.Application
 			get
 			{
 				string s = "Finish";
-				byte[] buffer = ASCIIEncoding.UTF8.GetBytes(s);
+				byte[] buffer = Encoding.UTF8.GetBytes(s);
 				md5.TransformFinalBlock(buffer, 0, buffer.Length);
 				return md5.Hash.Select(b => b.ToString("X2")).Aggregate((x, y) => x + y);
 			}
@@ -41,7 +41,7 @@ namespace BRASATEC.Application
 		/// <param name="data">data to add</param>
 		public void Add(string data)
 		{
-			byte[] buffer = ASCIIEncoding.UTF8.GetBytes(data);
+			byte[] buffer = Encoding.UTF8.GetBytes(data);
 			md5.TransformBlock(buffer, 0, buffer.Length, buffer, 0);
 		}
 
@@ -83,7 +83,7 @@ namespace BRASATEC.Application
 		/// <returns>The MD5 checksum.</returns>
 		public static string GetChecksum(string strContent)
 		{
-			byte[] data = ASCIIEncoding.UTF8.GetBytes(strContent);
+			byte[] data = Encoding.UTF8.GetBytes(strContent);
 			using (MD5CryptoServiceProvider md5Provider = new MD5CryptoServiceProvider())
 			{
 				return md5Provider.ComputeHash(data).Select(b => b.ToString("X2")).Aggregate((x, y) => x + y);

@@ -25,11 +25,11 @@ namespace BRASATEC.Application
 
 		static UsageTracking()
 		{
-			AppDomain.CurrentDomain.ProcessExit += new EventHandler(ProcessEnding);
+			AppDomain.CurrentDomain.ProcessExit += ProcessEnding;
 
 			//set path to file:
 			string folder = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData);
-			TrackingFilePath = Path.Combine(new string[] { folder, ValletecBaseFolder, TrackingFileBaseName });
+			TrackingFilePath = Path.Combine(folder, ValletecBaseFolder, TrackingFileBaseName);
 		}
 
 		private static void ProcessEnding(object sender, EventArgs e)
@@ -88,7 +88,7 @@ namespace BRASATEC.Application
 			try 
 			{
 				Directory.CreateDirectory(Path.GetDirectoryName(TrackingFilePath));
-				File.AppendAllText(TrackingFilePath, string.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3}\n", new object[] { DateTime.UtcNow.ToString("u", CultureInfo.InvariantCulture), product, id, message}));
+				File.AppendAllText(TrackingFilePath, string.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3}\n", DateTime.UtcNow.ToString("u", CultureInfo.InvariantCulture), product, id, message));
 				//if the file is too long, save the data and erase the tracking data file:
 				FileInfo tempFile = new FileInfo(TrackingFilePath);
 				if (tempFile.Length > MaximumSize) 
