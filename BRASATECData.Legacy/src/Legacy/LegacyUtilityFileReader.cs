@@ -156,7 +156,7 @@ namespace BRASATEC.Data.Legacy
             try
             {
                 // read labels for the attributes, levels, and interactions
-                var astrLabels2 = new List<string>();
+                var labels = new List<string>();
                 int iLabelCount = 0;
                 for (var i = 0; i < iNumAttributes; ++i)
                     switch (aenumAttCodings[i])
@@ -168,13 +168,13 @@ namespace BRASATEC.Data.Legacy
                                 // into at most three pieces keeps spaces inside the label, so "2 1
                                 // Extra large" yields "Extra large".
                                 var astrAtt = _datafile.GetNextLine().Split(new[] { ' ', '\t' }, 3, StringSplitOptions.RemoveEmptyEntries);
-                                astrLabels2.Add(astrAtt[2]);
+                                labels.Add(astrAtt[2]);
                                 ++iLabelCount;
                             }
                             break;
                         case AttributeCodingMethod.Linear:
                             var astrAttribute = _datafile.GetNextLine().Split(new[] { ' ', '\t' }, 3, StringSplitOptions.RemoveEmptyEntries);
-                            astrLabels2.Add(astrAttribute[2]);
+                            labels.Add(astrAttribute[2]);
                             ++iLabelCount;
                             break;
                     }
@@ -182,14 +182,14 @@ namespace BRASATEC.Data.Legacy
                 // Lines after the attribute labels, such as interaction and none labels, are taken
                 // whole until one label per parameter has been read.
                 for (; iLabelCount < iNumParams; ++iLabelCount)
-                    astrLabels2.Add(_datafile.GetNextLine());
+                    labels.Add(_datafile.GetNextLine());
 
                 // The last label is always dropped when a none parameter exists, so the returned
                 // array has one entry per parameter, minus the none.
                 if (_noneOption)
-                    astrLabels2.RemoveAt(astrLabels2.Count - 1);
+                    labels.RemoveAt(labels.Count - 1);
 
-                astrLabels = astrLabels2.ToArray();
+                astrLabels = labels.ToArray();
             }
             catch
             {
@@ -224,45 +224,45 @@ namespace BRASATEC.Data.Legacy
             var iMergedVarCount = _datafile.GetPositiveInteger("number of merged variables");
             var iParamCount = _datafile.GetPositiveInteger("number of parameters");
 
-            var iUnitInt = _datafile.GetInteger("none option");
+            var iNone = _datafile.GetInteger("none option");
             // int.MaxValue is treated as the file ending in the middle of a record.
-            if (iUnitInt == int.MaxValue)
+            if (iNone == int.MaxValue)
                 throw new Exception($"Unexpected end of file found on line {_datafile.Line}.");
 
             // When the header declares a none parameter, this field must be -1; otherwise any
             // value passes. The value is returned through iInterviewDuration.
-            if (_noneOption && iUnitInt != -1)
-                throw new Exception(string.Format("The none option ({0}) on line {1}, position {2} is not valid.", iUnitInt, _datafile.Line, _datafile.Token));
+            if (_noneOption && iNone != -1)
+                throw new Exception(string.Format("The none option ({0}) on line {1}, position {2} is not valid.", iNone, _datafile.Line, _datafile.Token));
 
-            iInterviewDuration = iUnitInt;
+            iInterviewDuration = iNone;
 
             // With no merged variables, the caller's array is left untouched rather than emptied.
             if (iMergedVarCount > 0)
             {
-                var adMergedVariables2 = new List<double>();
+                var mergedVariables = new List<double>();
                 for (int i = 0; i < iMergedVarCount; ++i)
                 {
                     var strUtility = _datafile.GetNextToken();
                     if (!strUtility.IsNumber(CultureInfo.InvariantCulture, false))
                         throw new Exception(string.Format("The merged variable {0} on line {1}, position {2} is not valid.", strUtility, _datafile.Line, _datafile.Token));
 
-                    adMergedVariables2.Add(Convert.ToDouble(strUtility, CultureInfo.InvariantCulture));
+                    mergedVariables.Add(Convert.ToDouble(strUtility, CultureInfo.InvariantCulture));
                 }
 
-                adMergedVariables = adMergedVariables2.ToArray();
+                adMergedVariables = mergedVariables.ToArray();
             }
 
-            var adUtilities2 = new List<double>();
+            var utilities = new List<double>();
             for (int i = 0; i < iParamCount; ++i)
             {
                 var strUtility = _datafile.GetNextToken();
                 if (!strUtility.IsNumber(CultureInfo.InvariantCulture, false))
                     throw new Exception(string.Format("The utility {0} on line {1}, position {2} is not valid.", strUtility, _datafile.Line, _datafile.Token));
 
-                adUtilities2.Add(Convert.ToDouble(strUtility, CultureInfo.InvariantCulture));
+                utilities.Add(Convert.ToDouble(strUtility, CultureInfo.InvariantCulture));
             }
 
-            adUtilities = adUtilities2.ToArray();
+            adUtilities = utilities.ToArray();
 
             return true;
         }

@@ -104,29 +104,29 @@ namespace BRASATEC.Data.Legacy
             // The effect matrix has 1 on the diagonal for part-worth, -1 for linear and 0 for
             // excluded. Interactions are written as 1 in both triangles, and the reader uses only
             // the upper one. Each value is preceded by a space.
-            var aaiTemp = new int[iNumAttributes, iNumAttributes];
+            var aaiEffects = new int[iNumAttributes, iNumAttributes];
             for (var i = 0; i < iNumAttributes; ++i)
                 switch (aenumAttCodings[i])
                 {
                     case AttributeCodingMethod.PartWorth:
-                        aaiTemp[i, i] = 1;
+                        aaiEffects[i, i] = 1;
                         break;
                     case AttributeCodingMethod.Linear:
-                        aaiTemp[i, i] = -1;
+                        aaiEffects[i, i] = -1;
                         break;
                 }
 
             if (aaiInteractions != default(int[][]))
                 foreach (var pair in aaiInteractions)
                 {
-                    aaiTemp[pair[0], pair[1]] = 1;
-                    aaiTemp[pair[1], pair[0]] = 1;
+                    aaiEffects[pair[0], pair[1]] = 1;
+                    aaiEffects[pair[1], pair[0]] = 1;
                 }
 
             for (var i = 0; i < iNumAttributes; ++i)
             {
                 for (var j = 0; j < iNumAttributes; ++j)
-                    _datafile.Write(" {0}", aaiTemp[i, j]);
+                    _datafile.Write(" {0}", aaiEffects[i, j]);
                 _datafile.WriteLine();
             }
 

@@ -32,10 +32,10 @@ namespace BRASATEC.Analysis
                 int iAttributes = 0;
                 int[] aiLevels = null;
                 AttributeCodingMethod[] aeCodings = null;
-                int[][] aadInteractions = null;
+                int[][] aaiInteractions = null;
                 string[] strExtraNames = null;
                 bool bContainsNone = false;
-                reader.ReadHeader(ref iAttributes, ref aiLevels, ref aeCodings, ref aadInteractions, ref strExtraNames, ref bContainsNone);
+                reader.ReadHeader(ref iAttributes, ref aiLevels, ref aeCodings, ref aaiInteractions, ref strExtraNames, ref bContainsNone);
 
                 // Generate attribute information.  
                 // Changed when v6 was introduced.  Level values changed
@@ -55,7 +55,7 @@ namespace BRASATEC.Analysis
                             {
                                 // Changed when v6 was introduced.  Level values changed
                                 // to increment by one during the import process in v6.
-                                model.AddAttributeLevel(iAttribute, (strExtraNames[iExtras++]), Convert.ToDouble(iLevel + 1));
+                                model.AddAttributeLevel(iAttribute, strExtraNames[iExtras++], Convert.ToDouble(iLevel + 1));
                             }
                             break;
                         case AttributeCodingMethod.Linear:
@@ -84,11 +84,11 @@ namespace BRASATEC.Analysis
                 }
 
                 // Generate interaction terms
-                for (int iInteraction = 0; iInteraction < aadInteractions.RowCount(); iInteraction++)
+                for (int iInteraction = 0; iInteraction < aaiInteractions.RowCount(); iInteraction++)
                 {
                     model.AddInteraction(
-                        aadInteractions[iInteraction][0],
-                        aadInteractions[iInteraction][1]);
+                        aaiInteractions[iInteraction][0],
+                        aaiInteractions[iInteraction][1]);
                 }
 
                 // Track whether none was estimated
@@ -97,14 +97,14 @@ namespace BRASATEC.Analysis
                 // Read each respondent
                 int iRespondentID = 0;
                 double dObjective = 0.0;
-                int iDraw = 0;
-                double[] adValues = null;
+                int iInterviewDuration = 0;
+                double[] adMergedVariables = null;
                 double[] adUtilities = null;
                 while (reader.ReadNextRespondent(
                     ref iRespondentID, 
                     ref dObjective, 
-                    ref iDraw, 
-                    ref adValues, 
+                    ref iInterviewDuration, 
+                    ref adMergedVariables, 
                     ref adUtilities))
                 {
                     UtilityRecord record = new UtilityRecord
