@@ -77,7 +77,7 @@ namespace BRASATEC.Windows.InfragisticsExtensions
             // in it would show literally.
             if (count > 1)
             {
-                promptMessage = string.Format(DeleteMultipleRecordsPrompt, e.Records.Count());
+                promptMessage = string.Format(DeleteMultipleRecordsPrompt, count);
             }
 
             // Only No sets Cancel; any other result lets the deletion go ahead.

@@ -45,11 +45,10 @@ namespace BRASATEC.Windows.InfragisticsExtensions
                 if (grid.Records[0] is DataRecord first)
                     grid.ActiveCell = first.Cells[0];
             }
-            var record_sel_type = grid.FieldLayoutSettings.SelectionTypeRecord;
-            if (record_sel_type != Infragistics.Windows.Controls.SelectionType.Extended)
+            var recordSelectionType = grid.FieldLayoutSettings.SelectionTypeRecord;
+            if (recordSelectionType != Infragistics.Windows.Controls.SelectionType.Extended)
             {
-                record_sel_type = grid.FieldLayoutSettings.SelectionTypeRecord;
-                grid.FieldLayoutSettings.SelectionTypeRecord = Infragistics.Windows.Controls.SelectionType.Extended; ;
+                grid.FieldLayoutSettings.SelectionTypeRecord = Infragistics.Windows.Controls.SelectionType.Extended;
             }
 
             foreach (var rec in grid.Records)
@@ -59,7 +58,7 @@ namespace BRASATEC.Windows.InfragisticsExtensions
                 rec.IsSelected = rec.IsDataRecord && ((DataRecord)rec).IsFilteredOut != true;
             }
             // Restores the selection type captured before the switch.
-            grid.FieldLayoutSettings.SelectionTypeRecord = record_sel_type;
+            grid.FieldLayoutSettings.SelectionTypeRecord = recordSelectionType;
         }
     }
 

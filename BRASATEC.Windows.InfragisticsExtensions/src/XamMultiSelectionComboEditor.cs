@@ -472,7 +472,7 @@ namespace BRASATEC.Windows.InfragisticsExtensions
                 {
                     // Makes the combo's selection hold the same items as the bound list. A list
                     // that does not implement IList becomes null here, and nothing is copied.
-                    TransferredSome(SelectedItemsInternal as IList, combo.SelectedItems);
+                    TransferItems(SelectedItemsInternal as IList, combo.SelectedItems);
                 }
 
                 // Need to set the combo editor width to the desired override.
@@ -511,8 +511,7 @@ namespace BRASATEC.Windows.InfragisticsExtensions
                 });
 
                 // This will help to focus the editor
-                DependencyObject specializedtextbox = Infragistics.Windows.Utilities.GetDescendantFromType(combo, typeof(SpecializedTextBox), false);
-                SpecializedTextBox textbox = specializedtextbox as SpecializedTextBox;
+                SpecializedTextBox textbox = Infragistics.Windows.Utilities.GetDescendantFromType(combo, typeof(SpecializedTextBox), false) as SpecializedTextBox;
                 if (textbox != null)
                 {
                     // Queued at Background priority, below layout and rendering, so the text box
@@ -545,7 +544,7 @@ namespace BRASATEC.Windows.InfragisticsExtensions
                     // Copies the combo's picks back into the existing list in place, keeping the
                     // bound instance. Value is not reassigned, and an observable list redraws the
                     // text through its CollectionChanged event.
-                    TransferredSome(combo.SelectedItems, SelectedItemsInternal as IList);
+                    TransferItems(combo.SelectedItems, SelectedItemsInternal as IList);
                     return;
                 }
 
@@ -557,7 +556,7 @@ namespace BRASATEC.Windows.InfragisticsExtensions
                 // the combo's picks are dropped.
                 if (list != null && list is IList)
                 {
-                    TransferredSome(combo.SelectedItems, list as IList);
+                    TransferItems(combo.SelectedItems, list as IList);
                     // Assigning Value goes through OnCoerceValue, which adopts this list as
                     // SelectedItemsInternal and redraws the text.
                     this.Value = list;
@@ -637,7 +636,7 @@ namespace BRASATEC.Windows.InfragisticsExtensions
         /// </summary>
         /// <param name="source"></param>
         /// <param name="target"></param>
-        private void TransferredSome(IList source, IList target)
+        private void TransferItems(IList source, IList target)
         {
             // A null list on either side leaves target unchanged.
             if (source == null || target == null)
@@ -649,11 +648,11 @@ namespace BRASATEC.Windows.InfragisticsExtensions
             Stack remove = new Stack();
             // Items to drop are gathered first and removed after the loop, so target is not
             // modified while it is being enumerated.
-            foreach (object retrieving in target)
+            foreach (object item in target)
             {
-                if (!source.Contains(retrieving))
+                if (!source.Contains(item))
                 {
-                    remove.Push(retrieving);
+                    remove.Push(item);
                 }
             }
 
