@@ -21,12 +21,12 @@ namespace BRASATEC.Data
         /// programs that can read CSVs and do something with the numbers.
         /// </summary>
         /// <param name="strSource">The source file to read and convert.</param>
-        /// <param name="localeScource">The locale to use when parsing numbers.</param>
+        /// <param name="localeSource">The locale to use when parsing numbers.</param>
         /// <param name="strDest">The file name in which to save the converted CSV file.</param>
         /// <param name="localeDest">The locale to use when writng numbers.</param>
-        public static void Convert(string strSource, CultureInfo localeScource, string strDest, CultureInfo localeDest)
+        public static void Convert(string strSource, CultureInfo localeSource, string strDest, CultureInfo localeDest)
         {
-            using (CsvReader csv = new CsvReader(new StreamReader(strSource), false, localeScource.TextInfo.ListSeparator[0]))
+            using (CsvReader csv = new CsvReader(new StreamReader(strSource), false, localeSource.TextInfo.ListSeparator[0]))
             using (StreamWriter writer = new StreamWriter(strDest, false, Encoding.UTF8))
             {
                 string strNewSeparator = localeDest.TextInfo.ListSeparator;
@@ -41,7 +41,7 @@ namespace BRASATEC.Data
                         {
                             if (!String.IsNullOrWhiteSpace(csv[i]))
                             {
-                                double d = Double.Parse(csv[i], localeScource);
+                                double d = Double.Parse(csv[i], localeSource);
                                 writer.Write(d.ToString(localeDest));
                             }
                         }

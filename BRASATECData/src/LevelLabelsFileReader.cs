@@ -40,15 +40,15 @@ namespace BRASATEC.Data
         {
             try
             {
-                LevelLabelsFileReader Reader = new LevelLabelsFileReader();
+                LevelLabelsFileReader reader = new LevelLabelsFileReader();
 
-                using (BRASATEC.Data.IO.CSVFileReader File = BRASATEC.Data.IO.CSVFileReader.Open(strFileName, locale))
+                using (BRASATEC.Data.IO.CSVFileReader file = BRASATEC.Data.IO.CSVFileReader.Open(strFileName, locale))
                 {
                     // Determine if there is a header row.
                     int iRows = 1;
                     try
                     {
-                        string[] lstColumns = File.ColumnLabels;
+                        string[] lstColumns = file.ColumnLabels;
                         if (lstColumns == null)
                             throw new System.Exception();
 
@@ -57,7 +57,7 @@ namespace BRASATEC.Data
                         if (!Double.TryParse(lstColumns[0], out dVal))
                         {
                             // Skip the header row
-                            File.ReadLine();
+                            file.ReadLine();
                             iRows = 2;
                         }
                     }
@@ -68,7 +68,7 @@ namespace BRASATEC.Data
 
                     // Read the rest of the file now.
                     string[] lstElements = null;
-                    while ((lstElements = File.ReadLine()) != null && lstElements.Length > 0)
+                    while ((lstElements = file.ReadLine()) != null && lstElements.Length > 0)
                     {
                         if (lstElements.Length != 3 && lstElements.Length != 4)
                         {
@@ -80,10 +80,10 @@ namespace BRASATEC.Data
                             int iColumn = Convert.ToInt32(lstElements[0]) - 1;
                             int iRow = Convert.ToInt32(lstElements[1]) - 1;
 
-                            if (!Reader.dicLabels.ContainsKey(iColumn))
+                            if (!reader.dicLabels.ContainsKey(iColumn))
                             {
-                                Reader.dicLabels[iColumn] = new Dictionary<int, string>();
-                                Reader.dicValues[iColumn] = new Dictionary<int, double>();
+                                reader.dicLabels[iColumn] = new Dictionary<int, string>();
+                                reader.dicValues[iColumn] = new Dictionary<int, double>();
                             }
 
                             string strLabel = lstElements[2];
@@ -97,12 +97,12 @@ namespace BRASATEC.Data
                             // Replace double double-quotes with a single double-quote
                             strLabel = strLabel.Replace("\"\"", "\"");
 
-                            Reader.dicLabels[iColumn][iRow] = strLabel;
+                            reader.dicLabels[iColumn][iRow] = strLabel;
 
                             if (lstElements.Length == 4)
-                                Reader.dicValues[iColumn][iRow] = Convert.ToDouble(lstElements[3], locale);
+                                reader.dicValues[iColumn][iRow] = Convert.ToDouble(lstElements[3], locale);
                             else
-                                Reader.dicValues[iColumn][iRow] = iRow;
+                                reader.dicValues[iColumn][iRow] = iRow;
                         }
                         catch
                         {
@@ -113,7 +113,7 @@ namespace BRASATEC.Data
                     }
                 }
 
-                return Reader;
+                return reader;
             }
             catch (IOException e)
             {

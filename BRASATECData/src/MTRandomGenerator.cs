@@ -136,7 +136,7 @@ namespace BRASATEC.Data
 
         public double NextDouble(double max = 1.0)
         {
-            return NextInt32() / 2147483647.0 * max;
+            return NextInt32() / (double)Int32.MaxValue * max;
         }
 
         public double NextDoubleNonZero(double max = 1d)

@@ -673,7 +673,7 @@ namespace BRASATEC.Data
 
         private static int CeilingMultiple(int num, int multiple = 512)
         {
-            int result = (int)(num / multiple) + 1;
+            int result = num / multiple + 1;
             if (num > 0 && (num % multiple) == 0) result--;
             return result * multiple;
         }

@@ -132,15 +132,15 @@ namespace BRASATEC.Data
             {
                 int iLow = Convert.ToInt32(Math.Floor(code));
                 int iHigh = Convert.ToInt32(Math.Ceiling(code));
-                double iRemain = (double)code % 1;
+                double dRemain = code % 1;
 
                 if (iLow > 0)
                 {
-                    codedvals[iLow - 1] = 1 - iRemain;
+                    codedvals[iLow - 1] = 1 - dRemain;
                 }
                 if (iLow < iHigh)
                 {
-                    codedvals[iHigh - 1] = iRemain;
+                    codedvals[iHigh - 1] = dRemain;
                 }
             }
 
@@ -151,21 +151,21 @@ namespace BRASATEC.Data
         /// Dispatcher for the Code method which encodes a variable number of columns with a categorical variable common method.
         /// </summary>
         /// <param name="coding">The coding method to use</param>
-        /// <param name="categarycount">The total number of levels in the variable</param>
+        /// <param name="categorycount">The total number of levels in the variable</param>
         /// <param name="category">Base-0 category key number</param>
         /// <returns>The coded values of the row</returns>
-        public static IEnumerable<int> Code(VariableCodingMethod coding, int categarycount, int category)
+        public static IEnumerable<int> Code(VariableCodingMethod coding, int categorycount, int category)
         {
             switch (coding)
             {
                 case VariableCodingMethod.Effects:
-                    return Effects(categarycount, category);
+                    return Effects(categorycount, category);
                 case VariableCodingMethod.DummyTail:
-                    return DummyTail(categarycount, category);
+                    return DummyTail(categorycount, category);
                 case VariableCodingMethod.DummyHead:
-                    return DummyHead(categarycount, category);
+                    return DummyHead(categorycount, category);
                 case VariableCodingMethod.DummyFull:
-                    return DummyFull(categarycount, category);
+                    return DummyFull(categorycount, category);
                 case VariableCodingMethod.None:
                     return new int[] { category };
                 default:

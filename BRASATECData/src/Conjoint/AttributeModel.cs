@@ -75,24 +75,24 @@ namespace BRASATEC.Data.Conjoint
         public static AttributeModel Create(IEnumerable<int> levelcounts, IEnumerable<VariableDataType> vartypes = null, IEnumerable<AttributeCodingMethod> codings = null, IEnumerable<AttributeRankOrder> rankorders = null, IEnumerable<bool> areprices = null, double[][] aadLevelValues = null)
         {
             AttributeModel model = new AttributeModel();
-            int iAtt = levelcounts.Count();
-            int[] aiatts = levelcounts.ToArray();
+            int nAtts = levelcounts.Count();
+            int[] anLevelCounts = levelcounts.ToArray();
 
-            AttributeCodingMethod[] codings2 = null;
+            AttributeCodingMethod[] aCodings = null;
             if (codings != null)
-                codings2 = codings.ToArray();
+                aCodings = codings.ToArray();
             else
-                codings2 = Enumerable.Repeat(AttributeCodingMethod.PartWorth, iAtt).ToArray();
+                aCodings = Enumerable.Repeat(AttributeCodingMethod.PartWorth, nAtts).ToArray();
 
-            VariableDataType[] types2 = null;
+            VariableDataType[] aVarTypes = null;
             if (vartypes != null)
             {
-                types2 = vartypes.ToArray();
+                aVarTypes = vartypes.ToArray();
             }
             else
             {
                 List<VariableDataType> newtypes = new List<VariableDataType>();
-                foreach (var coding in codings2)
+                foreach (var coding in aCodings)
                 {
                     switch (CountedAs(coding))
                     {
@@ -110,30 +110,30 @@ namespace BRASATEC.Data.Conjoint
                             break;
                     }
                 }
-                types2 = newtypes.ToArray();
+                aVarTypes = newtypes.ToArray();
             }
 
-            AttributeRankOrder[] orders2 = null;
+            AttributeRankOrder[] aRankOrders = null;
             if (rankorders != null)
-                orders2 = rankorders.ToArray();
+                aRankOrders = rankorders.ToArray();
             else
-                orders2 = Enumerable.Repeat(AttributeRankOrder.None, iAtt).ToArray();
+                aRankOrders = Enumerable.Repeat(AttributeRankOrder.None, nAtts).ToArray();
 
-            bool[] prices2 = null;
+            bool[] aIsPrice = null;
             if (areprices != null)
-                prices2 = areprices.ToArray();
+                aIsPrice = areprices.ToArray();
             else
-                prices2 = new bool[iAtt];
+                aIsPrice = new bool[nAtts];
 
-            for (int iAttribute = 0; iAttribute < iAtt; iAttribute++)
+            for (int iAttribute = 0; iAttribute < nAtts; iAttribute++)
             {
-                Data.Conjoint.Attribute att = new Data.Conjoint.Attribute(String.Format("Attribute {0}", iAttribute + 1), types2[iAttribute], orders2[iAttribute], prices2[iAttribute], null);
+                Data.Conjoint.Attribute att = new Data.Conjoint.Attribute(String.Format("Attribute {0}", iAttribute + 1), aVarTypes[iAttribute], aRankOrders[iAttribute], aIsPrice[iAttribute], null);
 
-                model._attributeCodings[iAttribute] = codings2[iAttribute];
+                model._attributeCodings[iAttribute] = aCodings[iAttribute];
 
-                for (int iLevel = 0; iLevel < aiatts[iAttribute]; iLevel++)
+                for (int iLevel = 0; iLevel < anLevelCounts[iAttribute]; iLevel++)
                 {
-                    double levelval = (double)(iLevel + 1);
+                    double levelval = iLevel + 1;
                     if (aadLevelValues != null)
                         levelval = aadLevelValues[iAttribute][iLevel];
                     att.AddLevel(new AttributeLevel() { Label = String.Format("Level {0}", iLevel + 1), Value = levelval });

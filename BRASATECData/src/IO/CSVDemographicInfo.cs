@@ -115,8 +115,7 @@ namespace BRASATEC.Data.IO
 		public Boolean IsDirty { get; private set; }
 		public void SetDirty()
 		{
-			Boolean val = true;
-			IsDirty |= val;
+			IsDirty = true;
 			EventDirtyChanged?.Invoke(this, IsDirty ? DirtyEventArgs.Dirty : DirtyEventArgs.NotDirty);
 		}
 

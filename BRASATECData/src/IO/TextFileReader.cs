@@ -99,11 +99,11 @@ namespace BRASATEC.Data.IO
             // Whitespace before the opening quote is skipped. The string ends at the next quote
             // with no escape handling, and the quotes themselves are not returned.
             char c = ReadChar();
-            while (Peek() != unchecked(-1) && Char.IsWhiteSpace(c))
+            while (Peek() != -1 && Char.IsWhiteSpace(c))
             {
                 c = ReadChar();
             }
-            if (Peek() == unchecked(-1))
+            if (Peek() == -1)
             {
                 throw new IOException("Read beyond end of file.");
             }
@@ -115,7 +115,7 @@ namespace BRASATEC.Data.IO
             {
                 string str = string.Empty;
                 c = ReadChar();
-                while (Peek() != unchecked(-1) && (c != '\"'))
+                while (Peek() != -1 && (c != '\"'))
                 {
                     str += c.ToString();
                     c = ReadChar();
@@ -156,7 +156,7 @@ namespace BRASATEC.Data.IO
                 {
                     str += c.ToString();
                 }
-                if (Peek() == unchecked(-1)) //Added to cascade along corrupted-ish files.
+                if (Peek() == -1) //Added to cascade along corrupted-ish files.
                 {
                     break;
                 }
@@ -287,12 +287,12 @@ namespace BRASATEC.Data.IO
         private string ReadToken()
         {
             char c = ReadChar();
-            while (Peek() != unchecked(-1) && Char.IsWhiteSpace(c)) //Reading past whitespace.
+            while (Peek() != -1 && Char.IsWhiteSpace(c)) //Reading past whitespace.
             {
                 c = ReadChar();
             }
             // Only whitespace was left before end of file, so there is no token to return.
-            if (Peek() == unchecked(-1) && Char.IsWhiteSpace(c)) //Throw if we reached end of file.
+            if (Peek() == -1 && Char.IsWhiteSpace(c)) //Throw if we reached end of file.
             {
                 throw new IOException("Read beyond end of file.");
             }
@@ -300,7 +300,7 @@ namespace BRASATEC.Data.IO
             while (!Char.IsWhiteSpace(c))
             {
                 str += c.ToString();
-                if (Peek() == unchecked(-1))
+                if (Peek() == -1)
                 {
                     break;
                 }

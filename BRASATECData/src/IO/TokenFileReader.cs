@@ -55,7 +55,7 @@ namespace BRASATEC.Data.IO
         /// Tokens of the current line not yet returned. When it is empty, the next GetNextToken
         /// starts a new line.
         /// </summary>
-        private Queue<string> que = new Queue<string>();
+        private Queue<string> queue = new Queue<string>();
 
         private TokenFileReader() { }
 
@@ -86,7 +86,7 @@ namespace BRASATEC.Data.IO
         /// <exception cref="IOException">The file could not be read.</exception>
         public string GetNextToken()
         {
-            if (que.Count == 0)
+            if (queue.Count == 0)
             {
                 // Lines holding only whitespace are skipped and do not advance Line.
                 string strline = reader.ReadLine();
@@ -109,14 +109,14 @@ namespace BRASATEC.Data.IO
                 string[] tokens = strline.Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
                 foreach (string t in tokens)
                 {
-                    que.Enqueue(t);
+                    queue.Enqueue(t);
                 }
             }
 
             // Token becomes the one-based position of the token being returned, which the
             // extension methods put in their error text.
             Token++;
-            return que.Dequeue();
+            return queue.Dequeue();
         }
 
         /// <summary>
@@ -129,7 +129,7 @@ namespace BRASATEC.Data.IO
             // Runs only when no tokens are pending, so a line is never split between the two
             // methods. After the last token of a line has been taken, this returns the following
             // line. Line advances even when the result is null at end of file.
-            if (que.Count == 0)
+            if (queue.Count == 0)
             {
                 Line++;
                 return reader.ReadLine();
@@ -151,7 +151,7 @@ namespace BRASATEC.Data.IO
             reader.DiscardBufferedData();
             Line = 0;
             Token = 0;
-            que.Clear();
+            queue.Clear();
         }
 
         /// <summary>
