@@ -175,100 +175,76 @@ namespace CalvaVel.Tools.Evaluator.Visitors
             switch (binaryOperator)
             {
                 case OperatorToken.BinaryMinus:
-                    var result0 = new NumberValue
+                    return new NumberValue
                     {
                         Value = leftNumber.Value - rightNumber.Value
                     };
 
-                    return result0;
-
                 case OperatorToken.BinaryPlus:
-                    var result1 = new NumberValue
+                    return new NumberValue
                     {
                         Value = leftNumber.Value + rightNumber.Value
                     };
 
-                    return result1;
-
                 case OperatorToken.Power:
-                    var result2 = new NumberValue
+                    return new NumberValue
                     {
                         Value = System.Math.Pow(leftNumber.Value, rightNumber.Value)
                     };
 
-                    return result2;
-
                 case OperatorToken.Asterisk:
-                    var result3 = new NumberValue
+                    return new NumberValue
                     {
                         Value = leftNumber.Value * rightNumber.Value
                     };
 
-                    return result3;
-
                 case OperatorToken.Slash:
-                    var result4 = new NumberValue
+                    return new NumberValue
                     {
                         Value = leftNumber.Value / rightNumber.Value
                     };
 
-                    return result4;
-
                 case OperatorToken.Modulo:
-                    var result5 = new NumberValue
+                    return new NumberValue
                     {
                         Value = leftNumber.Value % rightNumber.Value
                     };
 
-                    return result5;
-
                 case OperatorToken.LessThan:
-                    var result6 = new BooleanValue
+                    return new BooleanValue
                     {
                         Value = leftNumber.Value < rightNumber.Value
                     };
 
-                    return result6;
-
                 case OperatorToken.GreaterThan:
-                    var result7 = new BooleanValue
+                    return new BooleanValue
                     {
                         Value = leftNumber.Value > rightNumber.Value
                     };
 
-                    return result7;
-
                 case OperatorToken.LessThanOrEqual:
-                    var result8 = new BooleanValue
+                    return new BooleanValue
                     {
                         Value = leftNumber.Value <= rightNumber.Value
                     };
 
-                    return result8;
-
                 case OperatorToken.GreatherThanOrEqual:
-                    var result9 = new BooleanValue
+                    return new BooleanValue
                     {
                         Value = leftNumber.Value >= rightNumber.Value
                     };
 
-                    return result9;
-
                 case OperatorToken.Equals:
-                    var result10 = new BooleanValue
+                    return new BooleanValue
                     {
                         Value = leftNumber.Value == rightNumber.Value
                     };
 
-                    return result10;
-
                 case OperatorToken.NotEquals:
-                    var result11 = new BooleanValue
+                    return new BooleanValue
                     {
                         Value = leftNumber.Value != rightNumber.Value
                     };
-
-                    return result11;
             }
 
             throw new System.NotSupportedException("Add more operators to OperatorToken.");
@@ -279,60 +255,46 @@ namespace CalvaVel.Tools.Evaluator.Visitors
             switch (binaryOperator)
             {
                 case OperatorToken.Concat:
-                    var result0 = new StringValue
+                    return new StringValue
                     {
                         Value = leftString.Value + rightString.Value
                     };
 
-                    return result0;
-
                 case OperatorToken.LessThan:
-                    var result1 = new BooleanValue
+                    return new BooleanValue
                     {
                         Value = string.Compare(leftString.Value, rightString.Value) < 0
                     };
 
-                    return result1;
-
                 case OperatorToken.GreaterThan:
-                    var result2 = new BooleanValue
+                    return new BooleanValue
                     {
                         Value = string.Compare(leftString.Value, rightString.Value) > 0
                     };
 
-                    return result2;
-
                 case OperatorToken.LessThanOrEqual:
-                    var result3 = new BooleanValue
+                    return new BooleanValue
                     {
                         Value = string.Compare(leftString.Value, rightString.Value) <= 0
                     };
 
-                    return result3;
-
                 case OperatorToken.GreatherThanOrEqual:
-                    var result4 = new BooleanValue
+                    return new BooleanValue
                     {
                         Value = string.Compare(leftString.Value, rightString.Value) >= 0
                     };
 
-                    return result4;
-
                 case OperatorToken.Equals:
-                    var result5 = new BooleanValue
+                    return new BooleanValue
                     {
                         Value = string.Compare(leftString.Value, rightString.Value) == 0
                     };
 
-                    return result5;
-
                 case OperatorToken.NotEquals:
-                    var result6 = new BooleanValue
+                    return new BooleanValue
                     {
                         Value = string.Compare(leftString.Value, rightString.Value) != 0
                     };
-
-                    return result6;
             }
 
             throw new System.NotSupportedException("Add more operators to OperatorToken.");
@@ -343,36 +305,28 @@ namespace CalvaVel.Tools.Evaluator.Visitors
             switch (binaryOperator)
             {
                 case OperatorToken.LogicalAnd:
-                    var result0 = new BooleanValue
+                    return new BooleanValue
                     {
                         Value = leftBoolean.Value && rightBoolean.Value
                     };
 
-                    return result0;
-
                 case OperatorToken.LogicalOr:
-                    var result1 = new BooleanValue
+                    return new BooleanValue
                     {
                         Value = leftBoolean.Value || rightBoolean.Value
                     };
 
-                    return result1;
-
                 case OperatorToken.Equals:
-                    var result2 = new BooleanValue
+                    return new BooleanValue
                     {
                         Value = leftBoolean.Value == rightBoolean.Value
                     };
 
-                    return result2;
-
                 case OperatorToken.NotEquals:
-                    var result3 = new BooleanValue
+                    return new BooleanValue
                     {
                         Value = leftBoolean.Value != rightBoolean.Value
                     };
-
-                    return result3;
             }
 
             throw new System.NotSupportedException("Add more operators to OperatorToken.");

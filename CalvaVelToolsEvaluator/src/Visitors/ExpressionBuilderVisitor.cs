@@ -26,12 +26,12 @@ namespace CalvaVel.Tools.Evaluator.Visitors
 
         public override Expression VisitMain([NotNull] CalvaVelParser.MainContext context)
         {
-            return Visit((IParseTree)context.script());
+            return Visit(context.script());
         }
 
         public override Expression VisitScript([NotNull] CalvaVelParser.ScriptContext context)
         {
-            return Expression.Block(context.scriptStatement().Select(s => Visit((IParseTree)s)).Where(e => e != null));
+            return Expression.Block(context.scriptStatement().Select(s => Visit(s)).Where(e => e != null));
         }
 
         public override Expression VisitScriptStatement([NotNull] CalvaVelParser.ScriptStatementContext context)
@@ -46,12 +46,12 @@ namespace CalvaVel.Tools.Evaluator.Visitors
 
         public override Expression VisitParenthesesExpression([NotNull] CalvaVelParser.ParenthesesExpressionContext context)
         {
-            return Visit((IParseTree)context.expression());
+            return Visit(context.expression());
         }
 
         public override Expression VisitUnaryOpExpression([NotNull] CalvaVelParser.UnaryOpExpressionContext context)
         {
-            Expression expression = Visit((IParseTree)context.expression());
+            Expression expression = Visit(context.expression());
 
             switch (TokenUtilities.ConvertToOperatorToken(context.GetChild(0).GetText()))
             {
@@ -109,9 +109,7 @@ namespace CalvaVel.Tools.Evaluator.Visitors
             string tokenValue = context.NumberToken().GetText();
             double value = TokenUtilities.ConvertNumberLiteral(tokenValue);
 
-            var constant = Expression.Constant(value, _numberType);
-
-            return constant;
+            return Expression.Constant(value, _numberType);
         }
 
         public override Expression VisitBooleanLiteral([NotNull] CalvaVelParser.BooleanLiteralContext context)
@@ -120,9 +118,7 @@ namespace CalvaVel.Tools.Evaluator.Visitors
 
             var value = TokenUtilities.ConvertBooleanLiteral(tokenValue);
 
-            var constant = Expression.Constant(value, _booleanType);
-
-            return constant;
+            return Expression.Constant(value, _booleanType);
         }
 
         public override Expression VisitStringLiteral([NotNull] CalvaVelParser.StringLiteralContext context)
@@ -131,9 +127,7 @@ namespace CalvaVel.Tools.Evaluator.Visitors
 
             var value = TokenUtilities.ConvertStringLiteral(tokenValue);
 
-            var constant = Expression.Constant(value);
-
-            return constant;
+            return Expression.Constant(value);
         }
 
         public override Expression VisitFunctionCallExpression([NotNull] CalvaVelParser.FunctionCallExpressionContext context)
@@ -143,15 +137,15 @@ namespace CalvaVel.Tools.Evaluator.Visitors
             return _expressionBuilderLogic.FunctionCallToExpressionTree(
                 context.Symbol().GetText(),
                 arguments.Select(a => a.AllTypes).ToArray(),
-                arguments.Select(a => Visit((IParseTree)a)).ToArray());
+                arguments.Select(a => Visit(a)).ToArray());
         }
 
         public override Expression VisitTernaryExpression([NotNull] CalvaVelParser.TernaryExpressionContext context)
         {
             var expressions = context.expression();
-            Expression test = Visit((IParseTree)expressions[0]);
-            Expression ifTrue = Visit((IParseTree)expressions[1]);
-            Expression ifFalse = expressions.Length == 3 ? Visit((IParseTree)expressions[2]) : Expression.Default(ifTrue.Type);
+            Expression test = Visit(expressions[0]);
+            Expression ifTrue = Visit(expressions[1]);
+            Expression ifFalse = expressions.Length == 3 ? Visit(expressions[2]) : Expression.Default(ifTrue.Type);
 
             if (test.Type != typeof(bool))
             {
@@ -170,9 +164,7 @@ namespace CalvaVel.Tools.Evaluator.Visitors
         {
             var name = context.Symbol().GetText();
 
-            var memberExpression = _expressionBuilderLogic.IdentifierToExpressionTree(name, context.ValueType, _parameter);
-
-            return memberExpression;
+            return _expressionBuilderLogic.IdentifierToExpressionTree(name, context.ValueType, _parameter);
         }
 
         private Expression BinaryOpLogic(IParseTree context)
