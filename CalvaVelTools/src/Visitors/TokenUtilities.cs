@@ -1,4 +1,5 @@
 using Antlr4.Runtime;
+using CalvaVel.Tools.Parser;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -122,16 +123,28 @@ namespace CalvaVel.Tools.Visitors
 
         #region Token Types
 
-        private const int ErrorCharacterTokenType = 31;
+        private const int ErrorCharacterTokenType = CalvaVelLexer.ErrorCharacter;
 
         private static readonly HashSet<int> PossibleStringContentTokenTypes = new HashSet<int>
-        { 12, 14, 13, 27, 24, 25, 26, 22, 33, 21, 36 };
+        {
+            CalvaVelLexer.NumberToken, CalvaVelLexer.StringToken, CalvaVelLexer.BooleanToken, CalvaVelLexer.Symbol,
+            CalvaVelLexer.If, CalvaVelLexer.ElseIf, CalvaVelLexer.Else, CalvaVelLexer.BeginHtml, CalvaVelLexer.EndHtml,
+            CalvaVelLexer.BeginUnverifiedPerl, CalvaVelLexer.EndUnverifiedPerl
+        };
 
         private static readonly HashSet<int> KeywordTokenTypes = new HashSet<int>
-        { 24, 25, 26, 22, 33, 21, 36 };
+        {
+            CalvaVelLexer.If, CalvaVelLexer.ElseIf, CalvaVelLexer.Else, CalvaVelLexer.BeginHtml, CalvaVelLexer.EndHtml,
+            CalvaVelLexer.BeginUnverifiedPerl, CalvaVelLexer.EndUnverifiedPerl
+        };
 
         private static readonly HashSet<int> OperatorTokenTypes = new HashSet<int>
-        { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11 };
+        {
+            CalvaVelLexer.UnaryOperator, CalvaVelLexer.Minus, CalvaVelLexer.Plus, CalvaVelLexer.Eq,
+            CalvaVelLexer.SixthLevelBinaryOperator, CalvaVelLexer.FifthLevelBinaryOperator, CalvaVelLexer.FourthLevelBinaryOperator,
+            CalvaVelLexer.ThirdLevelBinaryOperator, CalvaVelLexer.SecondLevelBinaryOperator, CalvaVelLexer.FirstLevelBinaryOperator,
+            CalvaVelLexer.ZeroLevelBinaryOperator
+        };
 
         private static readonly string[] TokenFriendlyNames =
         {

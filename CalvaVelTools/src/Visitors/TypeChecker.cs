@@ -54,9 +54,7 @@ namespace CalvaVel.Tools.Visitors
         protected virtual IParseTree Parse(string script)
         {
             IParseTree parseTree;
-            CalvaVelParser parser;
-
-            parser = SetupParser(script);
+            CalvaVelParser parser = SetupParser(script);
             try
             {
                 parseTree = ParserContext(parser);
@@ -86,7 +84,6 @@ namespace CalvaVel.Tools.Visitors
 
         private CalvaVelParser SetupParser(string input)
         {
-            CalvaVelParser returnVal;
             var lexer = new CalvaVelLexer(new AntlrInputStream(input), _configuration.EnableExpandedVariableNames, _locale);
 
             CheckInput(lexer);
@@ -95,11 +92,10 @@ namespace CalvaVel.Tools.Visitors
             // so that it is going from the beginning. This allows for embedded listeners (such as the
             // ConfigurationListener) to trigger.
             lexer.Reset();
-            returnVal = new CalvaVelParser(new CommonTokenStream(lexer))
+            return new CalvaVelParser(new CommonTokenStream(lexer))
             {
                 ErrorHandler = new BailErrorStrategy()
             };
-            return returnVal;
         }
 
         private void CheckInput(CalvaVelLexer lexer)
