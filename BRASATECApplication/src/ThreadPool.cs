@@ -9,7 +9,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.Linq;
 using System.Management;
 using System.Threading;
 
@@ -180,14 +179,14 @@ namespace BRASATEC.Application
                             }
                             if (work != null)
                             {
-                                Trace.WriteLine($"Work started on object {work.ToString()}");
+                                Trace.WriteLine($"Work started on object {work}");
                                 LastOperation = DateTime.Now;
                                 Busy = true;
                                 // The job runs on this worker thread. An exception it throws is
                                 // caught below and logged, and the worker goes on to its next
                                 // pass.
                                 work.Action.Invoke();
-                                Trace.WriteLine($"Work ended on object {work.ToString()}");
+                                Trace.WriteLine($"Work ended on object {work}");
                             }
                             else
                             {
@@ -223,7 +222,7 @@ namespace BRASATEC.Application
         readonly int _idleTimeThreshold = 5; // seconds
         readonly int _maxThreads = Environment.ProcessorCount;
 
-        public int QueueLength => Queue.Count();
+        public int QueueLength => Queue.Count;
         public int ThreadCount => _threads.Count;
         /// <summary>
         /// Gives zero on an empty queue, which lets a waiting worker's memory check pass.
