@@ -102,10 +102,10 @@ namespace BRASATEC.Windows.Data.Segmentation
         private void SegmentsParentCheckBox_OnClick(object sender, RoutedEventArgs e)
         {
             SegmentsMenuTool.IsOpen = true;
-            var vm = (CheckBox) sender;
-            if (!vm.IsChecked.HasValue)
+            var checkBox = (CheckBox) sender;
+            if (!checkBox.IsChecked.HasValue)
             {
-                vm.IsChecked = false;
+                checkBox.IsChecked = false;
             }
             if (SegmentsChangedCommand != null && SegmentsChangedCommand.CanExecute(SegmentsChangedCommandParameter))
             {

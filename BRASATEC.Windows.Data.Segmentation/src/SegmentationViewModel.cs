@@ -32,9 +32,9 @@ namespace BRASATEC.Windows.Data.Segmentation
 
         public static SegmentationViewModel Create(IConjointExerciseInfo exercise, IDemographicProvider demographics)
         {
-            var transferViewModel = new SegmentationViewModel { _exercise = exercise, _demographicProvider = demographics };
-            transferViewModel.LoadSegmentAndWeightInfo();
-            return transferViewModel;
+            var viewModel = new SegmentationViewModel { _exercise = exercise, _demographicProvider = demographics };
+            viewModel.LoadSegmentAndWeightInfo();
+            return viewModel;
         }
 
         public void UpdateDemographicsSource()
@@ -57,14 +57,14 @@ namespace BRASATEC.Windows.Data.Segmentation
 
                 var demoSettingsViewModel = SegmentSettingsViewModel.Create(_demographicProvider, shareSegments, hiddenSegments,
                 VariableDataType.Categorical, VariableDataType.CategoricalLogic);
-                var toolObejct = parameter as WindowAndMenuToolObject;
-                if (toolObejct.Window != null)
+                var toolObject = parameter as WindowAndMenuToolObject;
+                if (toolObject.Window != null)
                 {
-                    WindowViewLoadService.ShowWindow(demoSettingsViewModel, true, toolObejct.Window);
+                    WindowViewLoadService.ShowWindow(demoSettingsViewModel, true, toolObject.Window);
                 }
                 else
                 {
-                    var source = (PresentationSource.FromVisual(toolObejct.Tool)) as System.Windows.Interop.HwndSource;
+                    var source = PresentationSource.FromVisual(toolObject.Tool) as System.Windows.Interop.HwndSource;
                     WindowViewLoadService.ShowWindow(demoSettingsViewModel, true, source.Handle);
                 }
 
@@ -117,14 +117,14 @@ namespace BRASATEC.Windows.Data.Segmentation
                 var hiddenWeights = GetHiddenWeights();
 
                 var demoSettingsViewModel = SegmentSettingsViewModel.Create(_demographicProvider, shareWeights, hiddenWeights, VariableDataType.Continuous, VariableDataType.ContinuousLogic);
-                var toolObejct = parameter as WindowAndMenuToolObject;
-                if (toolObejct.Window != null)
+                var toolObject = parameter as WindowAndMenuToolObject;
+                if (toolObject.Window != null)
                 {
-                    WindowViewLoadService.ShowWindow(demoSettingsViewModel, true, toolObejct.Window);
+                    WindowViewLoadService.ShowWindow(demoSettingsViewModel, true, toolObject.Window);
                 }
                 else
                 {
-                    var source = (PresentationSource.FromVisual(toolObejct.Tool)) as System.Windows.Interop.HwndSource;
+                    var source = PresentationSource.FromVisual(toolObject.Tool) as System.Windows.Interop.HwndSource;
                     WindowViewLoadService.ShowWindow(demoSettingsViewModel, true, source.Handle);
                 }
 
@@ -187,7 +187,7 @@ namespace BRASATEC.Windows.Data.Segmentation
         //Updating Segments and Weights for First Time
         private void LoadSegmentAndWeightInfo()
         {
-            using (var loop = new TraceTimer("LoadSegmentAndWeightInfo"))
+            using (var timer = new TraceTimer("LoadSegmentAndWeightInfo"))
             {
                 SegmentOptions = new ObservableCollection<SegmentsViewModel>();
                 WeightOptions = new ObservableCollection<CheckBoxOption>();
@@ -203,7 +203,7 @@ namespace BRASATEC.Windows.Data.Segmentation
                     {
                         if (weightingVar.VariableType.IsOneOf(VariableDataType.Continuous, VariableDataType.ContinuousLogic))
                         {
-                            if (!hiddenWeights.Contains(weightingVar.Label) && !hiddenWeights.Contains(weightingVar.Label))
+                            if (!hiddenWeights.Contains(weightingVar.Label))
                             {
                                 WeightOptions.Add(new CheckBoxOption(weightingVar.Label, false, -1, true));
                             }
@@ -233,13 +233,13 @@ namespace BRASATEC.Windows.Data.Segmentation
                 RaisePropertyChanged(nameof(SegmentOptions));
                 RaisePropertyChanged(nameof(WeightOptions));
 
-                loop.Finish(bWriteToConsole: false);
+                timer.Finish(bWriteToConsole: false);
             }
         }
         //Updating Segment and Weights after Initialisation
         private void UpdateSegmentAndWeightInfo()
         {
-            using (var loop = new TraceTimer("UpdateSegmentAndWeightInfo"))
+            using (var timer = new TraceTimer("UpdateSegmentAndWeightInfo"))
             {
                 var newSegment = new ObservableCollection<SegmentsViewModel>();
                 var newWeightings = new ObservableCollection<CheckBoxOption> { new CheckBoxOption("None", false, -1, true) };
@@ -343,7 +343,7 @@ namespace BRASATEC.Windows.Data.Segmentation
 
                 RaisePropertyChanged(nameof(SegmentOptions));
                 RaisePropertyChanged(nameof(WeightOptions));
-                loop.Finish(bWriteToConsole: false);
+                timer.Finish(bWriteToConsole: false);
             }
         }
     }
