@@ -8,7 +8,7 @@ namespace BRASATEC.Analysis
     {
         IRandomNumberGenerator rand;
 
-        const int QueSize = 500;
+        const int QueueSize = 500;
 
         public BoxMullerNormalSampler(IRandomNumberGenerator rand)
         {
@@ -16,7 +16,7 @@ namespace BRASATEC.Analysis
         }
 
        
-        Queue<double> que = new Queue<double>();
+        Queue<double> queue = new Queue<double>();
 
        
 
@@ -27,9 +27,9 @@ namespace BRASATEC.Analysis
             double x2 = 0;
             double w = 0;
 
-            if (que.Count == 0)
+            if (queue.Count == 0)
             {
-                for (int i = 0; i < QueSize; i++)
+                for (int i = 0; i < QueueSize; i++)
                 {
                     do
                     {
@@ -38,11 +38,11 @@ namespace BRASATEC.Analysis
                         w = x1 * x1 + x2 * x2;
                     } while (w <= 0 || w >= 1);
                     mult = Math.Sqrt((-2 * Math.Log(w)) / w);
-                    que.Enqueue(x2 * mult);
-                    que.Enqueue(x1 * mult);
+                    queue.Enqueue(x2 * mult);
+                    queue.Enqueue(x1 * mult);
                 }
             }
-            return que.Dequeue();
+            return queue.Dequeue();
         }
 
 

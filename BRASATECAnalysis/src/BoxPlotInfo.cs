@@ -20,23 +20,23 @@ namespace BRASATEC.Analysis
 
         public static BoxPlotInfo Create(IEnumerable<double> values)
         {
-            BoxPlotInfo o = new BoxPlotInfo();
+            BoxPlotInfo info = new BoxPlotInfo();
 
             if (values.Count() == 0)
             {
-                return o;
+                return info;
             }
 
-            IOrderedEnumerable<double> values_sorted = values.OrderBy(x => x);
+            IOrderedEnumerable<double> sortedValues = values.OrderBy(x => x);
 
-            o.Minimum = values_sorted.Min();
-            o.Maximum = values_sorted.Max();
+            info.Minimum = sortedValues.Min();
+            info.Maximum = sortedValues.Max();
 
-            o.FirstQuartile = GetQuartile(values_sorted, 0.25);
-            o.Median = GetQuartile(values_sorted, 0.5);
-            o.ThirdQuartile = GetQuartile(values_sorted, 0.75);
+            info.FirstQuartile = GetQuartile(sortedValues, 0.25);
+            info.Median = GetQuartile(sortedValues, 0.5);
+            info.ThirdQuartile = GetQuartile(sortedValues, 0.75);
 
-            return o;
+            return info;
         }
 
         private static double GetQuartile(IOrderedEnumerable<double> list, double quartile)

@@ -33,15 +33,15 @@ namespace BRASATEC.Analysis
                 };
                 using (CsvReader reader = new CsvReader(new StreamReader(strFile), true, locale.TextInfo.ListSeparator[0]))
                 {
-                    String[] UtilityLabels = reader.GetFieldHeaders();
-                    int FieldCount = reader.FieldCount;
-                    provider.Utilities = new Double[FieldCount];
+                    String[] utilityLabels = reader.GetFieldHeaders();
+                    int fieldCount = reader.FieldCount;
+                    provider.Utilities = new Double[fieldCount];
                     int iLine = 1;
                     while (reader.ReadNextRecord())
                     {
                         try
                         {
-                            for (int i = 0; i < FieldCount; i++)
+                            for (int i = 0; i < fieldCount; i++)
                             {
                                 if (String.IsNullOrWhiteSpace(reader[i]))
                                 {

@@ -110,7 +110,7 @@ namespace BRASATEC.Analysis
         {
             if (_maineffects[iAtt, iLev] == PARAM_INDEX_UNINITIALIZED)
             {
-                int iResult = -1;
+                int iResult = PARAM_INDEX_NOT_AVAILABLE;
 
                 switch (_model.GetAttributeCodingMethod(iAtt))
                 {
@@ -159,14 +159,14 @@ namespace BRASATEC.Analysis
 
             int iElemX = GetIndex(iAtt1, iLev1);
             int iElemY = GetIndex(iAtt2, iLev2);
-            if (iElemX == -1 || iElemY == -1)
+            if (iElemX == PARAM_INDEX_NOT_AVAILABLE || iElemY == PARAM_INDEX_NOT_AVAILABLE)
             {
-                return -1;
+                return PARAM_INDEX_NOT_AVAILABLE;
             }
 
             if (_interactionEffects[iElemX, iElemY] == PARAM_INDEX_UNINITIALIZED)
             {
-                int iResult = -1;
+                int iResult = PARAM_INDEX_NOT_AVAILABLE;
 
                 int iInteractionIdx = _interactionStartingIdx;
 

@@ -79,7 +79,7 @@ namespace BRASATEC.Analysis
         /// <summary>
         /// The number of series in the histogram
         /// </summary>
-        public int SeriesCount { get { return Values.Count(); } }
+        public int SeriesCount { get { return Values.Count; } }
 
         /// <summary>
         /// The data for this histogram
@@ -146,7 +146,7 @@ namespace BRASATEC.Analysis
 
             int binCount = _bins.Length;
             double[] vals = values.ToArray();
-            double[] _weights = weights.ToArray();
+            double[] adWeights = weights.ToArray();
             for (int j = 0; j < vals.Length; j++)
             {
                 // Find the bin it should go in
@@ -154,7 +154,7 @@ namespace BRASATEC.Analysis
                 {
                     if (vals[j] <= _bins[i].Max)
                     {
-                        Values[series][i] += _weights[j];
+                        Values[series][i] += adWeights[j];
                         break;
                     }
                 }
@@ -179,13 +179,13 @@ namespace BRASATEC.Analysis
                 n = 1;
             }
             
-            double iWidth = (max - min) / n;
+            double dWidth = (max - min) / n;
 
             Bin[] pasRet = new Bin[n];
             pasRet[0] = new Bin()
             {
                 Min = min,
-                Max = min + iWidth
+                Max = min + dWidth
             };
 
             for (int i = 1; i < n; i++)
@@ -193,7 +193,7 @@ namespace BRASATEC.Analysis
                 pasRet[i] = new Bin()
                 {
                     Min = pasRet[i - 1].Max,
-                    Max = pasRet[i - 1].Max + iWidth,
+                    Max = pasRet[i - 1].Max + dWidth,
                 };
             }
 

@@ -346,17 +346,17 @@ namespace BRASATEC.Analysis
             double[] mtrxOut = new double[iNumRows];
 
             double dSum = 0;
-            double[] adColumn = null;
+            double[] adRow = null;
 
             //iterate over rows in mtrxA
             for (int r = 0; r < iNumRows; r++)
             {
                 dSum = 0;
-                adColumn = mtrxA[r];
+                adRow = mtrxA[r];
                 //iterate over common elements (columns of mtrxA & rows of mtrxB)
                 for (int i = 0; i < iNumCommon; i++)
                 {
-                    dSum += adColumn[i] * mtrxB[i];
+                    dSum += adRow[i] * mtrxB[i];
                 }
                 mtrxOut[r] += dSum;
             }
@@ -707,7 +707,7 @@ namespace BRASATEC.Analysis
             {
                 throw new Exception("The dimensions of the matrices are not compatible");
             }
-            double[][] mtrxOut = mtrxA.Copy(); ;
+            double[][] mtrxOut = mtrxA.Copy();
             int nrow = mtrxOut.RowCount();
             int ncol = mtrxOut.ColumnCount();
             for (int r = 0; r < nrow; r++)
@@ -725,12 +725,12 @@ namespace BRASATEC.Analysis
 
         public static double Dot(this double[] a, double[] b)
         {
-            if (a.Count() != b.Count())
+            if (a.Length != b.Length)
             {
                 throw new Exception("The dimensions of the vectors are not compatible");
             }
             double dSum = 0.0;
-            for (int iItter = 0; iItter < a.Count(); iItter++)
+            for (int iItter = 0; iItter < a.Length; iItter++)
             {
                 dSum += a[iItter] * b[iItter];
             }
@@ -762,7 +762,7 @@ namespace BRASATEC.Analysis
             {
                 throw new Exception("The dimensions of the matrices are not compatible");
             }
-            double[][] mtrxOut = mtrxA.Copy(); ;
+            double[][] mtrxOut = mtrxA.Copy();
             int nrow = mtrxOut.RowCount();
             int ncol = mtrxOut.ColumnCount();
             for (int r = 0; r < nrow; r++)

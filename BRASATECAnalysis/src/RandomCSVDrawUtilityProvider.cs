@@ -41,10 +41,10 @@ namespace BRASATEC.Analysis
                 Trace.WriteLine("RandomCSVDrawUtilityProvider created temp file " + provider._mmffilename);
                 using (CSVFileReader reader = CSVFileReader.Open(strFile, locale))
                 {
-                    String[] ColumnLabels = reader.ColumnLabels;
-                    int FieldCount = reader.ColumnCount;
-                    provider.UtilityCount = FieldCount - 3;
-                    provider._recordLength = 8 * (provider.UtilityCount + 1);
+                    String[] columnLabels = reader.ColumnLabels;
+                    int fieldCount = reader.ColumnCount;
+                    provider.UtilityCount = fieldCount - 3;
+                    provider._recordLength = sizeof(double) * (provider.UtilityCount + 1);
 
                     reader.ReadLine();
                     using (BinaryWriter writer = new BinaryWriter(new FileStream(provider._mmffilename, FileMode.Create, FileAccess.Write)))
@@ -57,18 +57,18 @@ namespace BRASATEC.Analysis
                             {
                                 // Store file offset for response ID and draw index
                                 long offset = writer.BaseStream.Position;
-                                string ID = vValues[0];
+                                string id = vValues[0];
                                 int idx = Convert.ToInt32(vValues[1], locale) - 1;
-                                if (!provider._offsets.ContainsKey(ID))
+                                if (!provider._offsets.ContainsKey(id))
                                 {
-                                    provider._offsets[ID] = new Dictionary<int, long>();
+                                    provider._offsets[id] = new Dictionary<int, long>();
                                 }
-                                provider._offsets[ID][idx] = offset;
+                                provider._offsets[id][idx] = offset;
 
                                 // Write fit statistic
                                 writer.Write(Convert.ToDouble(vValues[2], locale));
 
-                                for (int i = 3; i < FieldCount; i++)
+                                for (int i = 3; i < fieldCount; i++)
                                 {
                                     if (String.IsNullOrWhiteSpace(vValues[i]))
                                     {
@@ -237,7 +237,7 @@ namespace BRASATEC.Analysis
             using (MemoryMappedViewAccessor accessor = _mmf.CreateViewAccessor(_offsets[strID][draw], _recordLength, MemoryMappedFileAccess.Read))
             {
                 record.UtilityFit = accessor.ReadDouble(0);
-                accessor.ReadArray<double>(8, record.Utilities, 0, UtilityCount);
+                accessor.ReadArray<double>(sizeof(double), record.Utilities, 0, UtilityCount);
             }
 
             return record;

@@ -60,10 +60,10 @@ namespace BRASATEC.Analysis
                 var resp = _cache[idx];
                 if(resp == null)
                 {
-                    using (var stream = _mmf.CreateViewAccessor(_offsets[idx], _lengths[idx], MemoryMappedFileAccess.Read))
+                    using (var accessor = _mmf.CreateViewAccessor(_offsets[idx], _lengths[idx], MemoryMappedFileAccess.Read))
                     {
                         resp = new T();
-                        resp.Deserialize(stream, true);
+                        resp.Deserialize(accessor, true);
                         _cache.Add(idx, resp);
                     }
                 }

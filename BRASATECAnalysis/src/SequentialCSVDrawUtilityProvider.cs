@@ -42,9 +42,9 @@ namespace BRASATEC.Analysis
                 System.Diagnostics.Trace.WriteLine(String.Format("SequentialCSVDrawUtilityProvider created temp file {0}", provider._mmffilename));
                 using (CSVFileReader reader = CSVFileReader.Open(strFile, locale))
                 {
-                    String[] UtilityLabels = reader.ColumnLabels;
-                    int FieldCount = reader.ColumnCount;
-                    provider.UtilityCount = FieldCount - 3;
+                    String[] utilityLabels = reader.ColumnLabels;
+                    int fieldCount = reader.ColumnCount;
+                    provider.UtilityCount = fieldCount - 3;
                     provider._recordLength = 8 + 8 * (provider.UtilityCount + 1);
 
                     reader.ReadLine();
@@ -57,10 +57,10 @@ namespace BRASATEC.Analysis
                             try
                             {
                                 // Store index to response ID
-                                int IDx = provider._respIDs.IndexOf(vValues[0]);
-                                if (IDx >= 0)
+                                int idx = provider._respIDs.IndexOf(vValues[0]);
+                                if (idx >= 0)
                                 {
-                                    writer.Write(IDx);
+                                    writer.Write(idx);
                                 }
                                 else
                                 {
@@ -74,7 +74,7 @@ namespace BRASATEC.Analysis
                                 // Write fit statistic
                                 writer.Write(Convert.ToDouble(vValues[2], locale));
 
-                                for (int i = 3; i < FieldCount; i++)
+                                for (int i = 3; i < fieldCount; i++)
                                 {
                                     if (String.IsNullOrWhiteSpace(vValues[i]))
                                     {
@@ -246,10 +246,10 @@ namespace BRASATEC.Analysis
 
             using (MemoryMappedViewAccessor accessor = _mmf.CreateViewAccessor(_offset, _recordLength, MemoryMappedFileAccess.Read))
             {
-                int recIdx2 = accessor.ReadInt32(0);
-                int draw2 = accessor.ReadInt32(4);
+                int storedRecIdx = accessor.ReadInt32(0);
+                int storedDraw = accessor.ReadInt32(4);
 
-                if ((recIdx != recIdx2) || (draw != draw2))
+                if ((recIdx != storedRecIdx) || (draw != storedDraw))
                 {
                     throw new Exception("The read draw is not the one expected.");
                 }

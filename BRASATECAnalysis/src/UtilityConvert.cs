@@ -17,7 +17,7 @@ namespace BRASATEC.Analysis
         {
             get
             {
-                if (_weights.Count() == 0) return 0;
+                if (_weights.Count == 0) return 0;
                 return Statistics.EffectiveSampleSize(_weights);
             }
         }
@@ -138,7 +138,7 @@ namespace BRASATEC.Analysis
             _weights.Add(weight);
 
             // reset our averages, and importances computed without them
-            if (_avgUtilities.Count() > 0 || _avgImportances != null)
+            if (_avgUtilities.Count > 0 || _avgImportances != null)
             {
                 _avgUtilities.Clear();
                 _utilitiesStdDev.Clear();
@@ -179,8 +179,8 @@ namespace BRASATEC.Analysis
                 }
 
                 // compute averages
-                double[] adAvgUtilities2 = new double[n];
-                double[] adStdDeviations2 = new double[n];
+                double[] adComputedAverages = new double[n];
+                double[] adComputedDeviations = new double[n];
 
                 if (_utilities.Count >= 1)
                 {
@@ -189,16 +189,16 @@ namespace BRASATEC.Analysis
                     {
                         for (int j = 0; j < n; j++)
                         {
-                            adAvgUtilities2[j] = adTtlUtilities[j] / total;
-                            if (!adAvgUtilities2[j].IsValid()) adAvgUtilities2[j] = 0;
-                            adStdDeviations2[j] = Math.Sqrt((adTtlSquared[j] - adTtlUtilities[j] * adTtlUtilities[j] / total) / (total - Enumerable.Average(_weights)));
-                            if (!adStdDeviations2[j].IsValid()) adStdDeviations2[j] = 0;
+                            adComputedAverages[j] = adTtlUtilities[j] / total;
+                            if (!adComputedAverages[j].IsValid()) adComputedAverages[j] = 0;
+                            adComputedDeviations[j] = Math.Sqrt((adTtlSquared[j] - adTtlUtilities[j] * adTtlUtilities[j] / total) / (total - Enumerable.Average(_weights)));
+                            if (!adComputedDeviations[j].IsValid()) adComputedDeviations[j] = 0;
                         }
                     }
                 }
 
-                _avgUtilities[type] = adAvgUtilities2;
-                _utilitiesStdDev[type] = adStdDeviations2;
+                _avgUtilities[type] = adComputedAverages;
+                _utilitiesStdDev[type] = adComputedDeviations;
             }
 
             adAvgUtilities = _avgUtilities[type];
@@ -283,8 +283,8 @@ namespace BRASATEC.Analysis
                 }
 
                 // compute averages
-                double[] adImportances2 = new double[n];
-                double[] adStdDeviations2 = new double[n];
+                double[] adComputedImportances = new double[n];
+                double[] adComputedDeviations = new double[n];
 
                 if (_utilities.Count >= 1)
                 {
@@ -294,16 +294,16 @@ namespace BRASATEC.Analysis
                     {
                         for (int j = 0; j < n; j++)
                         {
-                            adImportances2[j] = adTtlImportances[j] / total;
-                            if (!adImportances2[j].IsValid()) adImportances2[j] = 0;
-                            adStdDeviations2[j] = Math.Sqrt((adTtlSquared[j] - adTtlImportances[j] * adTtlImportances[j] / total) / (total - Enumerable.Average(_weights)));
-                            if (!adStdDeviations2[j].IsValid()) adStdDeviations2[j] = 0;
+                            adComputedImportances[j] = adTtlImportances[j] / total;
+                            if (!adComputedImportances[j].IsValid()) adComputedImportances[j] = 0;
+                            adComputedDeviations[j] = Math.Sqrt((adTtlSquared[j] - adTtlImportances[j] * adTtlImportances[j] / total) / (total - Enumerable.Average(_weights)));
+                            if (!adComputedDeviations[j].IsValid()) adComputedDeviations[j] = 0;
                         }
                     }
                 }
 
-                _avgImportances = adImportances2;
-                _importancesStdDev = adStdDeviations2;
+                _avgImportances = adComputedImportances;
+                _importancesStdDev = adComputedDeviations;
             }
 
             adImportances = _avgImportances;

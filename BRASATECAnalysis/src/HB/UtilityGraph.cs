@@ -54,12 +54,12 @@ namespace BRASATEC.Analysis.HB
         // colors are cycled through when graphing
         public static readonly Color[] GraphColors = new Color[] {
 			Color.FromArgb(0, 0, 0),
-			Color.FromArgb(0, 0, (int) byte.MaxValue),
-			Color.FromArgb(0, (int) byte.MaxValue, 0),
-			Color.FromArgb(0, (int) byte.MaxValue, (int) byte.MaxValue),
-			Color.FromArgb((int) byte.MaxValue, 0, 0),
-			Color.FromArgb((int) byte.MaxValue, 0, (int) byte.MaxValue),
-			Color.FromArgb((int) byte.MaxValue, 192, 0),
+			Color.FromArgb(0, 0, byte.MaxValue),
+			Color.FromArgb(0, byte.MaxValue, 0),
+			Color.FromArgb(0, byte.MaxValue, byte.MaxValue),
+			Color.FromArgb(byte.MaxValue, 0, 0),
+			Color.FromArgb(byte.MaxValue, 0, byte.MaxValue),
+			Color.FromArgb(byte.MaxValue, 192, 0),
 			Color.FromArgb(0, 0, 128),
 			Color.FromArgb(0, 128, 0),
 			Color.FromArgb(0, 128, 128),
@@ -67,17 +67,17 @@ namespace BRASATEC.Analysis.HB
 			Color.FromArgb(128, 0, 128),
 			Color.FromArgb(128, 128, 0),
 			Color.FromArgb(128, 128, 128),
-			Color.FromArgb(0, 191, (int) byte.MaxValue),
-			Color.FromArgb(127, (int) byte.MaxValue, 0),
+			Color.FromArgb(0, 191, byte.MaxValue),
+			Color.FromArgb(127, byte.MaxValue, 0),
 			Color.FromArgb(176, 224, 230),
 			Color.FromArgb(240, 128, 128),
 			Color.FromArgb(255, 105, 180),
-			Color.FromArgb((int) byte.MaxValue, 140, 0),
+			Color.FromArgb(byte.MaxValue, 140, 0),
 			Color.FromArgb(72, 61, 139),
 			Color.FromArgb(154, 205, 50),
 			Color.FromArgb(176, 196, 222),
-			Color.FromArgb((int) byte.MaxValue, 99, 71),
-			Color.FromArgb((int) byte.MaxValue, (int) byte.MaxValue - 40, 0)
+			Color.FromArgb(byte.MaxValue, 99, 71),
+			Color.FromArgb(byte.MaxValue, byte.MaxValue - 40, 0)
 		};
 
         /// <summary>
@@ -86,12 +86,12 @@ namespace BRASATEC.Analysis.HB
         /// </summary>
         public static readonly Brush[] GraphBrushes = new Brush[] {
 			new SolidBrush(Color.FromArgb(0, 0, 0)),
-			new SolidBrush(Color.FromArgb(0, 0, (int) byte.MaxValue)),
-			new SolidBrush(Color.FromArgb(0, (int) byte.MaxValue, 0)),
-			new SolidBrush(Color.FromArgb(0, (int) byte.MaxValue, (int) byte.MaxValue)),
-			new SolidBrush(Color.FromArgb((int) byte.MaxValue, 0, 0)),
-			new SolidBrush(Color.FromArgb((int) byte.MaxValue, 0, (int) byte.MaxValue)),
-			new SolidBrush(Color.FromArgb((int) byte.MaxValue, 192, 0)),
+			new SolidBrush(Color.FromArgb(0, 0, byte.MaxValue)),
+			new SolidBrush(Color.FromArgb(0, byte.MaxValue, 0)),
+			new SolidBrush(Color.FromArgb(0, byte.MaxValue, byte.MaxValue)),
+			new SolidBrush(Color.FromArgb(byte.MaxValue, 0, 0)),
+			new SolidBrush(Color.FromArgb(byte.MaxValue, 0, byte.MaxValue)),
+			new SolidBrush(Color.FromArgb(byte.MaxValue, 192, 0)),
 			new SolidBrush(Color.FromArgb(0, 0, 128)),
 			new SolidBrush(Color.FromArgb(0, 128, 0)),
 			new SolidBrush(Color.FromArgb(0, 128, 128)),
@@ -99,17 +99,17 @@ namespace BRASATEC.Analysis.HB
 			new SolidBrush(Color.FromArgb(128, 0, 128)),
 			new SolidBrush(Color.FromArgb(128, 128, 0)),
 			new SolidBrush(Color.FromArgb(128, 128, 128)),
-			new SolidBrush(Color.FromArgb(0, 191, (int) byte.MaxValue)),
-			new SolidBrush(Color.FromArgb(127, (int) byte.MaxValue, 0)),
+			new SolidBrush(Color.FromArgb(0, 191, byte.MaxValue)),
+			new SolidBrush(Color.FromArgb(127, byte.MaxValue, 0)),
 			new SolidBrush(Color.FromArgb(176, 224, 230)),
 			new SolidBrush(Color.FromArgb(240, 128, 128)),
 			new SolidBrush(Color.FromArgb(255, 105, 180)),
-			new SolidBrush(Color.FromArgb((int) byte.MaxValue, 140, 0)),
+			new SolidBrush(Color.FromArgb(byte.MaxValue, 140, 0)),
 			new SolidBrush(Color.FromArgb(72, 61, 139)),
 			new SolidBrush(Color.FromArgb(154, 205, 50)),
 			new SolidBrush(Color.FromArgb(176, 196, 222)),
-			new SolidBrush(Color.FromArgb((int) byte.MaxValue, 99, 71)),
-			new SolidBrush(Color.FromArgb((int) byte.MaxValue, (int) byte.MaxValue - 40, 0))
+			new SolidBrush(Color.FromArgb(byte.MaxValue, 99, 71)),
+			new SolidBrush(Color.FromArgb(byte.MaxValue, byte.MaxValue - 40, 0))
 		};
 
         public UtilityGraph()
@@ -381,20 +381,17 @@ namespace BRASATEC.Analysis.HB
             /// </summary>
             public void Add(Iteration iter)
             {
-                using (MemoryStream ms = new MemoryStream())
+                long lOffset = 0;
+                if (_offsets.Count > 0)
+                    lOffset = _offsets.Last() + _recordLength;
+
+                using (MemoryMappedViewAccessor accessor = _mmf.CreateViewAccessor(lOffset, _recordLength, MemoryMappedFileAccess.Write))
                 {
-                    long lOffset = 0;
-                    if (_offsets.Count > 0)
-                        lOffset = _offsets.Last() + _recordLength;
-
-                    using (MemoryMappedViewAccessor accessor = _mmf.CreateViewAccessor(lOffset, _recordLength, MemoryMappedFileAccess.Write))
-                    {
-                        accessor.Write(0, iter.X);
-                        accessor.WriteArray(sizeof(int), iter.Utilities, 0, _numUtilities);
-                    }
-
-                    _offsets.Add(lOffset);
+                    accessor.Write(0, iter.X);
+                    accessor.WriteArray(sizeof(int), iter.Utilities, 0, _numUtilities);
                 }
+
+                _offsets.Add(lOffset);
             }
 
             public void Dispose()
