@@ -103,7 +103,7 @@ namespace CalvaVel.Tools.Visitors
         {
             if (!VariableSymbolTable.ContainsKey(name))
             {
-                throw new TypeCheckException($"'{name}' is not a valid identifier.");
+                throw new TypeCheckException(string.Format(TypeCheckException.InvalidIdentifierFormat, name));
             }
             return VariableSymbolTable[name];
         }
@@ -117,7 +117,7 @@ namespace CalvaVel.Tools.Visitors
         {
             if (!FunctionSymbolTable.ContainsKey(name))
             {
-                throw new TypeCheckException($"'{name}' is not a valid function.");
+                throw new TypeCheckException(string.Format(TypeCheckException.FunctionNotFoundFormat, name));
             }
 
             int numArguments = typesOfArguments.Length;
@@ -142,7 +142,7 @@ namespace CalvaVel.Tools.Visitors
 
             if (types.Count == 0)
             {
-                throw new TypeCheckException($"The function '{name}' is being used with the wrong type or the wrong number of arguments.");
+                throw new TypeCheckException(string.Format(TypeCheckException.FunctionWrongTypesFormat, name));
             }
             return new ExpressionTypeCheckResult(types);
         }

@@ -45,7 +45,7 @@ namespace CalvaVel.Tools.Visitors
 
             if (!success)
             {
-                throw new TypeCheckException($"'{text}' is not a valid {nameof(CalvaVelType.Number)}.", context);
+                throw new TypeCheckException(string.Format(TypeCheckException.NotAValidTypeFormat, text, TypeCheckException.NumberFillIn), context);
             }
 
             var result = new ExpressionTypeCheckResult(CalvaVelType.Number);
@@ -90,7 +90,7 @@ namespace CalvaVel.Tools.Visitors
                 }
                 else
                 {
-                    throw new TypeCheckException($"'{unaryOpText}' can't be used with '{expressionText}' because it is not a {nameof(CalvaVelType.Number)}.", context);
+                    throw new TypeCheckException(string.Format(TypeCheckException.InvalidOperandFormat, unaryOpText, expressionText, TypeCheckException.NumberFillIn), context);
                 }
             }
             else if (TokenUtilities.IsUnaryBooleanOperator(unaryOpText))
@@ -101,7 +101,7 @@ namespace CalvaVel.Tools.Visitors
                 }
                 else
                 {
-                    throw new TypeCheckException($"'{unaryOpText}' can't be used with '{expressionText}' because it is not a {nameof(CalvaVelType.Boolean)}.", context);
+                    throw new TypeCheckException(string.Format(TypeCheckException.InvalidOperandFormat, unaryOpText, expressionText, TypeCheckException.BooleanFillIn), context);
                 }
             }
             else
@@ -172,7 +172,7 @@ namespace CalvaVel.Tools.Visitors
                             }
                             else
                             {
-                                throw new TypeCheckException("Loop index is too large.", context);
+                                throw new TypeCheckException(TypeCheckException.LoopIndexTooLargeMessage, context);
                             }
                         }
 
@@ -180,7 +180,7 @@ namespace CalvaVel.Tools.Visitors
                     }
                     else
                     {
-                        throw new TypeCheckException("Non-Loop Variables cannot be indexed.", context);
+                        throw new TypeCheckException(TypeCheckException.IndexNonLoopVariableMessage, context);
                     }
                 }
                 else
@@ -227,7 +227,7 @@ namespace CalvaVel.Tools.Visitors
 
             if (!ifExpressionResult.Contains(CalvaVelType.Boolean))
             {
-                throw new TypeCheckException($"{ifExpressionContext.GetText()} is not a {nameof(CalvaVelType.Boolean)}. If Function expected a {nameof(CalvaVelType.Boolean)}.", context);
+                throw new TypeCheckException(string.Format(TypeCheckException.NotATypeFormat, ifExpressionContext.GetText(), TypeCheckException.BooleanFillIn, TypeCheckException.TernaryFillIn), context);
             }
 
             if (expressions.Length == 3)
@@ -238,7 +238,7 @@ namespace CalvaVel.Tools.Visitors
 
                 if (sharedTypes.Count == 0)
                 {
-                    throw new TypeCheckException($"{trueExpressionContext.GetText()} and {falseExpressionContext.GetText()} are not the same type. The If Function expects the true expression's type to match the false expression's type.", context);
+                    throw new TypeCheckException(string.Format(TypeCheckException.NotMatchingBranchesFormat, trueExpressionContext.GetText(), falseExpressionContext.GetText(), TypeCheckException.TernaryFillIn), context);
                 }
 
                 context.SetTypes(sharedTypes);
@@ -289,12 +289,12 @@ namespace CalvaVel.Tools.Visitors
 
         public override ExpressionTypeCheckResult VisitIfBranch([NotNull] CalvaVelParser.IfBranchContext context)
         {
-            return ConditionalBranchLogic(context.block(), context.expression(), context, "If Branch");
+            return ConditionalBranchLogic(context.block(), context.expression(), context, TypeCheckException.IfBranchFillIn);
         }
 
         public override ExpressionTypeCheckResult VisitElseIfBranch([NotNull] CalvaVelParser.ElseIfBranchContext context)
         {
-            return ConditionalBranchLogic(context.block(), context.expression(), context, "Else If Branch");
+            return ConditionalBranchLogic(context.block(), context.expression(), context, TypeCheckException.ElseIfBranchFillIn);
         }
 
         public override ExpressionTypeCheckResult VisitElseBranch([NotNull] CalvaVelParser.ElseBranchContext context)
@@ -331,16 +331,16 @@ namespace CalvaVel.Tools.Visitors
                 {
                     if (variableIndexes[i] > loopVariableDeclaration.MaxDotNotation[i])
                     {
-                        throw new TypeCheckException($"Loop index '{variableIndexes[i]}' is greater than the number of iterations in the loop ({loopVariableDeclaration.MaxDotNotation[i]}).", context);
+                        throw new TypeCheckException(string.Format(TypeCheckException.LoopOutOfBoundsFormat, variableIndexes[i], loopVariableDeclaration.MaxDotNotation[i]), context);
                     }
                 }
 
                 return;
             }
 
-            var indexFormat = string.Join(".", Enumerable.Repeat("[number]", loopDepth));
+            var indexFormat = string.Join(".", Enumerable.Repeat(TypeCheckException.LoopIndexFillIn, loopDepth));
             var exampleReference = loopVariableDeclaration.Name + "." + indexFormat;
-            throw new TypeCheckException($"The question '{loopVariableDeclaration.Name}' is {loopDepth} loops deep. Your reference to it is {variableIndexes.Count} deep ('{context.GetText()}'). Format the reference like this: {exampleReference}", context);
+            throw new TypeCheckException(string.Format(TypeCheckException.IncorrectLoopIndexersFormat, loopVariableDeclaration.Name, loopDepth, variableIndexes.Count, context.GetText(), exampleReference), context);
         }
 
         private ExpressionTypeCheckResult BinaryOpLogic(string binaryOpText, CalvaVelParser.ExpressionContext[] expressions, CalvaVelParser.ExpressionContext context)
@@ -378,23 +378,23 @@ namespace CalvaVel.Tools.Visitors
                     var typeDescription0 = type0.Types.Single().GetDescription();
                     var typeDescription1 = type1.Types.Single().GetDescription();
 
-                    errorText = $"'{binaryOpText}' can't compare a {typeDescription0} and a {typeDescription1}.";
+                    errorText = string.Format(TypeCheckException.NotMatchingOperandsBothSingleFormat, binaryOpText, typeDescription0, typeDescription1);
                 }
                 else if (type0.Types.Count == 1)
                 {
                     var typeDescription0 = type0.Types.Single().GetDescription();
 
-                    errorText = $"'{binaryOpText}' can't compare '{expressionText0}' to '{expressionText1}' because '{expressionText1}' is not a {typeDescription0}.";
+                    errorText = string.Format(TypeCheckException.NotMatchingOperandsLeftSingleFormat, binaryOpText, expressionText0, expressionText1, typeDescription0);
                 }
                 else if (type1.Types.Count == 1)
                 {
                     var typeDescription1 = type1.Types.Single().GetDescription();
 
-                    errorText = $"'{binaryOpText}' can't compare '{expressionText0}' to '{expressionText1}' because '{expressionText0}' is not a {typeDescription1}.";
+                    errorText = string.Format(TypeCheckException.NotMatchingOperandsRightSingleFormat, binaryOpText, expressionText0, expressionText1, typeDescription1);
                 }
                 else
                 {
-                    errorText = $"'{binaryOpText}' can only be used between two expressions of the same type (e.g., between two strings).";
+                    errorText = string.Format(TypeCheckException.NotMatchingOperandsNeitherSingleFormat, binaryOpText);
                 }
 
                 throw new TypeCheckException(errorText, context);
@@ -422,7 +422,7 @@ namespace CalvaVel.Tools.Visitors
             if (expressions[0].ValueType == CalvaVelType.Invalid ||
                 expressions[1].ValueType == CalvaVelType.Invalid)
             {
-                throw new TypeCheckException("Invalid comparison type.", context);
+                throw new TypeCheckException(TypeCheckException.InvalidComparisonTypeMessage, context);
             }
         }
 
@@ -440,17 +440,17 @@ namespace CalvaVel.Tools.Visitors
 
             if (!op1ContainsType && !op2ContainsType)
             {
-                throw new TypeCheckException($"'{binaryOpText}' can't be used with '{expression0Text}' and '{expression1Text}' because they are not {description}s.", context);
+                throw new TypeCheckException(string.Format(TypeCheckException.InvalidOperandsFormat, binaryOpText, expression0Text, expression1Text, description), context);
             }
 
             if (!op1ContainsType)
             {
-                throw new TypeCheckException($"'{binaryOpText}' can't be used with '{expression0Text}' because it is not a {description}.", context);
+                throw new TypeCheckException(string.Format(TypeCheckException.InvalidOperandFormat, binaryOpText, expression0Text, description), context);
             }
 
             if (!op2ContainsType)
             {
-                throw new TypeCheckException($"'{binaryOpText}' can't be used with '{expression1Text}' because it is not a {description}.", context);
+                throw new TypeCheckException(string.Format(TypeCheckException.InvalidOperandFormat, binaryOpText, expression1Text, description), context);
             }
 
             var result = new ExpressionTypeCheckResult(opType);
@@ -468,7 +468,7 @@ namespace CalvaVel.Tools.Visitors
         {
             if (!Visit(expressionContext).Types.Contains(CalvaVelType.Boolean))
             {
-                throw new TypeCheckException($"{expressionContext.GetText()} is not a {nameof(CalvaVelType.Boolean)}. {parentName} expected a {nameof(CalvaVelType.Boolean)}.", context);
+                throw new TypeCheckException(string.Format(TypeCheckException.NotATypeFormat, expressionContext.GetText(), TypeCheckException.BooleanFillIn, parentName), context);
             }
 
             return Visit(blockContext);
