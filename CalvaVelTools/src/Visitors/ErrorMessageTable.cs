@@ -62,7 +62,7 @@ namespace CalvaVel.Tools.Visitors
             {"=", string.Format(ComparisonBetweenFormat, "=")},
             {"!=", string.Format(ComparisonBetweenFormat, "!=")},
             {"==", InvalidEqualToOperatorMessage},
-            {"(,", "Expression expected before ','."}
+            {"(,", string.Format(ParseException.ExpressionExpectedBeforeTokenFormat, ",")}
         };
 
         public static string GetMessage(string offendingToken, CultureInfo cultureInfo)
@@ -73,7 +73,7 @@ namespace CalvaVel.Tools.Visitors
                     ? string.Format(DecimalSeparatorInNumberFormat, offendingToken)
                     : TokenUtilities.IsListSeparator(offendingToken, cultureInfo)
                         ? string.Format(ListSeparatorBetweenArgumentsFormat, offendingToken)
-                        : $"The syntax is incorrect near: '{offendingToken}'.";
+                        : string.Format(ParseException.DefaultTokenFormat, offendingToken);
         }
     }
 }
