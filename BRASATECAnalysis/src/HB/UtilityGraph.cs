@@ -13,7 +13,6 @@ using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using BRASATEC.Application;
 using System.Linq;
-using System.IO;
 using System.IO.MemoryMappedFiles;
 
 namespace BRASATEC.Analysis.HB
